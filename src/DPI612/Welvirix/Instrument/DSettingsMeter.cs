@@ -1,0 +1,6 @@
+namespace Welvirix.Instrument {
+    class DSettingsMeter {
+        public DSettingsMeter() {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Welvirix.Instrument
+{
+		class DSettingsScope
+		{
+			public DSettingsScope()
+			{
+
+			}
+		}
+}
