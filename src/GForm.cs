@@ -154,6 +154,7 @@ namespace Welvirix.UI.Forms
             base.AutoScaleMode = AutoScaleMode.Dpi;
             this.AutoScroll = true;
             base.ClientSize = new System.Drawing.Size(0x110, 0x1e0);
+            base.StartPosition = FormStartPosition.Manual;
             base.ControlBox = false;
             base.Controls.Add(this.gformElementPanelControl);
             base.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;

@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using Resco.UIElements;
 using Resco.UIElements.Controls;
 using Welvirix.Controls;
-using AmcBusiness;
-using AmcBusiness.Commands;
 using Welvirix.UI;
 using Resco.OutlookControls;
 

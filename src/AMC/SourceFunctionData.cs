@@ -336,7 +336,7 @@ namespace NorleVel
         public void PCStepSize_ReadFromFile()
         {
             string XMLTag = StrPCStepSize;
-            PCStepSize = MyFileData.Get(ref MyDataTable, XMLTag, 10);
+            PCStepSize = MyFileData.Get(ref MyDataTable, XMLTag, 10.0);
         }
 
         /// <summary>
@@ -955,7 +955,7 @@ namespace NorleVel
             RampAutoRepeat = false;
 
             double Min_PC = 0.0, Max_PC = 0.0;
-            Welvirix.DLL.AmcGetChannelFullScale((int)MyFunctionType, (int)UnderlyingFunctionType.RAW_COUNTS, 0, ref Min_PC, ref Max_PC);
+            Welvirix.DLL.AmcGetChannelFullScale((int)MyFunctionType, (int)E_IO_TYPE.IO_SOURCE, 0, ref Min_PC, ref Max_PC);
             SetScalingDefaults(Min_PC, Max_PC);
 
             // Set the globals to their defaults

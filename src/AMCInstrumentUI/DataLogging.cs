@@ -86,11 +86,11 @@ namespace Welvirix.Logging
                     bool flag2 = DInstrument.OperatingMode == E_OPERATION_MODE.ANALYSIS;
                     if (m_Trigger == E_DATALOG_TRIGGER.PERIODIC)
                     {
-                        DInstrument.OperatingMode = flag2 ? E_OPERATION_MODE.DATALOGGING_PERIODIC_ANALYSIS : E_OPERATION_MODE.DATALOGGING_PERIODIC;
+                        DInstrument.OperatingMode = flag2 ? E_OPERATION_MODE.ERROR_LOG_PERIODIC : E_OPERATION_MODE.DATALOGGING_PERIODIC;
                     }
                     else
                     {
-                        DInstrument.OperatingMode = flag2 ? E_OPERATION_MODE.DATALOGGING_KEYPRESS_ANALYSIS : E_OPERATION_MODE.DATALOGGING_KEYPRESS;
+                        DInstrument.OperatingMode = flag2 ? E_OPERATION_MODE.ERROR_LOG_KEYPRESS : E_OPERATION_MODE.DATALOGGING_KEYPRESS;
                     }
                     NorleVel.Program.formCalibrator.AllowFunctionChange(GFormCalibrator.E_PREVENT_FUNCTION_CHANGE.DataLogging, false);
                     NorleVel.Program.Instrument.SuppressPowerDown(E_POWER_SUPPRESS_TYPE.DATALOGGING, 0, true);
@@ -389,7 +389,7 @@ namespace Welvirix.Logging
                                 data.m_CaptionText = string.Empty;
                             }
                             data.m_Description = functionView.GetDescription();
-                            data.m_DirStr = (data.m_eIoType == E_FUNCTION_DIRECTION.INPUT) ? "In" : "Out";
+                            data.m_DirStr = (data.m_eIoType == E_IO_TYPE.IO_MEASURE) ? "In" : "Out";
                             DLL.AmcGetChannelFullScale((int)data.m_eFunctionType, (int)data.m_eIoType, 0, ref data.m_NegFs, ref data.m_PosFs);
                             data.m_DecimalPlaces = functionView.GetChannelWindowDecimalPlaces();
                         }

@@ -69,71 +69,71 @@ namespace NorleVel
    
             font.Weight = LogFontWeight.Normal;
             font.Height = 11;
-            LogStatusBarFont = System.Drawing.Font.FromLogFont(font);            
+            LogStatusBarFont = font.ToFont();            
 
             font.Weight = LogFontWeight.Bold;
             font.Height = 20;
-            aa20Bold = System.Drawing.Font.FromLogFont(font);
+            aa20Bold = font.ToFont();
 
             font.Weight = LogFontWeight.Bold;
             font.Height = 22;
-            aa22Bold = System.Drawing.Font.FromLogFont(font);
+            aa22Bold = font.ToFont();
 
             font.Weight = LogFontWeight.Bold;
             font.Height = 26;
-            aa26Bold = System.Drawing.Font.FromLogFont(font);
+            aa26Bold = font.ToFont();
 
             font.Weight = LogFontWeight.Bold;
             font.Height = 28;
-            aa28Bold = System.Drawing.Font.FromLogFont(font);
+            aa28Bold = font.ToFont();
 
             font.Weight = LogFontWeight.Bold;
             font.Height = 34;
-            aaCaption = System.Drawing.Font.FromLogFont(font);
+            aaCaption = font.ToFont();
 
             font.Weight = LogFontWeight.Normal;
             font.Height = 16;
-            aaDashboardTile = System.Drawing.Font.FromLogFont(font);
+            aaDashboardTile = font.ToFont();
 
             font.Weight = LogFontWeight.Normal;
             font.Height = 27;
-            aaMenu = System.Drawing.Font.FromLogFont(font);
+            aaMenu = font.ToFont();
 
             font.Weight = LogFontWeight.Bold;
             font.Height = 13;
-            aaTime = System.Drawing.Font.FromLogFont(font);
+            aaTime = font.ToFont();
 
             font.Weight = LogFontWeight.Bold;
             font.Height = 13;
-            aaDate = System.Drawing.Font.FromLogFont(font);
+            aaDate = font.ToFont();
 
             font.Weight = LogFontWeight.Bold;
             font.Height = 18;
-            aaDateEntry = System.Drawing.Font.FromLogFont(font);
+            aaDateEntry = font.ToFont();
 
             font.Weight = LogFontWeight.Bold;
             font.Height = 36;
-            aa36Bold = System.Drawing.Font.FromLogFont(font);
+            aa36Bold = font.ToFont();
 
             font.Weight = LogFontWeight.Bold;
             font.Height = 23;
-            aa42Bold = System.Drawing.Font.FromLogFont(font);
+            aa42Bold = font.ToFont();
 
             font.Weight = LogFontWeight.Bold;
             font.Height = 48;
-            aa48Bold = System.Drawing.Font.FromLogFont(font);
+            aa48Bold = font.ToFont();
 
             font.Weight = LogFontWeight.Bold;
             font.Height = 20;
             font.FaceName = "Arial Unicode MS";
             font.CharSet = LogFontCharSet.Default;
-            aa20BoldUnicode = System.Drawing.Font.FromLogFont(font);
+            aa20BoldUnicode = font.ToFont();
 
             font.Weight = LogFontWeight.Bold;
             font.Height = 36;
             font.FaceName = "Arial Unicode MS";
             font.CharSet = LogFontCharSet.Default;
-            aa36BoldUnicode = System.Drawing.Font.FromLogFont(font);
+            aa36BoldUnicode = font.ToFont();
 
             symbol12Bold = new System.Drawing.Font("Arial Unicode MS", 12, System.Drawing.FontStyle.Bold);
 

@@ -65,7 +65,7 @@ namespace UI.Graph
             double posn;
             bool bHoriz;
 
-            foreach (DataSeries ds in m_Data)
+            foreach (DataSeries ds in m_DataSeries)
             {
                 bHoriz = true;
                 posn = ds.m_DataSize.Top;
@@ -113,8 +113,8 @@ namespace UI.Graph
         {
             get { return m_ViewSize; }
             set { m_ViewSize = value; m_bGraphChanged  = true;
-                  for (int ii = 0; ii < m_Data.Count; ii++)
-                      m_Data[ii].m_ViewSize = value; 
+                  for (int ii = 0; ii < m_DataSeries.Count; ii++)
+                      m_DataSeries[ii].m_ViewSize = value; 
             }
         }
 
@@ -122,7 +122,7 @@ namespace UI.Graph
 
         protected override void CreateBitmap(bool bReCreateBm, int width, int height)
         {
-            if (m_Data.Count <= 0)
+            if (m_DataSeries.Count <= 0)
             {
                 m_DrawnBitmap = null;
                 return;
@@ -229,11 +229,11 @@ namespace UI.Graph
             List<GraphLine> drwLines = new List<GraphLine>();
             List<DataPoint> markerPts = new List<DataPoint>();
 
-            for (int ii = 0; ii < m_Data.Count; ii++)
+            for (int ii = 0; ii < m_DataSeries.Count; ii++)
             {
-                if (m_Data[ii].m_bVisible)
+                if (m_DataSeries[ii].m_bVisible)
                 {
-                    DataSeries ds = m_Data[ii];
+                    DataSeries ds = m_DataSeries[ii];
                     CalcBmLines(drawRect, m_ViewSize, ref ds.m_DataPoints, ref drwLines);
                     linePen.Color = ds.m_LineColour;
                     for (int jj = 0; jj < drwLines.Count; jj++)
@@ -414,9 +414,9 @@ namespace UI.Graph
 
 	        // now go thru the rest of the values in this chart
     		
-            for (int ii=0;ii<m_Data.Count;ii++)
+            for (int ii=0;ii<m_DataSeries.Count;ii++)
             {
-                DataSeries ds = m_Data[ii];
+                DataSeries ds = m_DataSeries[ii];
 		        for (int jj=0; jj < ds.m_DataPoints.Count; jj++)
 		        {
 			        pt = ds.m_DataPoints[jj];

@@ -660,7 +660,7 @@ namespace Welvirix
         }
         public void AreaOfUse_ReadFromFile()
         {
-            SelectedAreaOfUse = (E_AREA_OF_USE)Config.Get(ref Config.SettingsTable, StrSelectedAreaOfUse, (int)E_AREA_OF_USE.AREA_USA);
+            SelectedAreaOfUse = (E_AREA_OF_USE)Config.Get(ref Config.SettingsTable, StrSelectedAreaOfUse, (int)E_AREA_OF_USE.AREA_NORTH_AMERICA);
         }
 
         public void AreaOfUse_WriteToFile()

@@ -2,9 +2,6 @@ using System.Windows.Forms;
 using Resco.Controls.CommonControls;
 using Resco.Controls.OutlookControls;
 using Resco.UIElements;
-using UI.Setup;
-using Welvirix.CommonResources;
-using Welvirix.SqlPersistence;
 
 
 namespace NorleVel.FunctionViews

@@ -193,6 +193,7 @@ namespace Welvirix.UI.Panels
             //
             this.StatusBarTimer.Enabled = true;
             this.StatusBarTimer.Interval = 950;
+            this.StatusBarTimer.Tick += (sender, e) => setStatus();
 
             int widthUsed = 0;
             //
@@ -382,7 +383,7 @@ namespace Welvirix.UI.Panels
                     //  Handle Mains Power
 
                     // Check Battery Condition
-                    if ((batteryState == E_BATTERY_FLAG.BATTERY_UNKNOWN) || ((batteryState & E_BATTERY_FLAG.NO_SYSTEM_BATTERY) > 0))
+                    if ((batteryState == E_BATTERY_FLAG.BATTERY_UNKNOWN) || ((batteryState & E_BATTERY_FLAG.BATTERY_NO_BATTERY) > 0))
                     {
                         imageArray = null;
                         BatteryLevel.Image = StatusIcons.GetMainsPowered();
@@ -391,7 +392,7 @@ namespace Welvirix.UI.Panels
                     {
                         imageArray = liIon ? ChargingImageListLiION : ChargingImageList; // Pick Image Array
 
-                        if ((batteryState & E_BATTERY_FLAG.CHARGING) > 0)
+                        if ((batteryState & E_BATTERY_FLAG.BATTERY_CHARGING) > 0)
                         {
                             newState = (m_iState + 1) % imageArray.Length;
                         }

@@ -403,7 +403,7 @@ namespace Welvirix.UI.Forms
             {
                 case E_SENSOR_ID.SENSOR_ID_IDOS:
                     {
-                        NorleVel.DLL.AmcGetSensorSerialNumber(17, ref m_uiIDOSSerialNumber);
+                        DLL.AmcGetSensorSerialNumber(17, ref m_uiIDOSSerialNumber);
                         this.SetIdosAvailable(true);
                     }
                     break;
@@ -414,7 +414,7 @@ namespace Welvirix.UI.Forms
                     break;
                 case E_SENSOR_ID.SENSOR_ID_P1:
                     {
-                        NorleVel.DLL.AmcGetSensorSerialNumber(15, ref m_uiP1SerialNumber);
+                        DLL.AmcGetSensorSerialNumber(15, ref m_uiP1SerialNumber);
                         this.SetBaseAvailable((E_SENSOR_ID)iParam2, true);
                     }
                     break;
@@ -678,7 +678,7 @@ namespace Welvirix.UI.Forms
                                     pFunctionData.GetDefStepDwell(), pFunctionData.GetDefStepSize(),
                                     pFunctionData.GetDefStepAutoRepeat() ? 1 : 0);
             }
-            NorleVel.DLL.AmcSetOutput(iArea, 0, pFunctionData.GetDefStepLo());
+            DLL.AmcSetOutput(iArea, 0, pFunctionData.GetDefStepLo());
         }
 
         #region Span Check methods
@@ -735,7 +735,7 @@ namespace Welvirix.UI.Forms
                                         pFunctionData.GetSpanCheckHi(),
                                         pFunctionData.GetSpanCheckDwell());
             }
-            NorleVel.DLL.AmcSetOutput(iArea, 0, pFunctionData.GetSpanCheckLo());
+            DLL.AmcSetOutput(iArea, 0, pFunctionData.GetSpanCheckLo());
         }
         #endregion
 
@@ -833,7 +833,7 @@ namespace Welvirix.UI.Forms
                                     pFunctionData.GetPCStepDwell(), pFunctionData.GetPCStepSize(),
                                     pFunctionData.GetPCStepAutoRepeat() ? 1 : 0);
             }
-            NorleVel.DLL.AmcSetOutput(iArea, 0, pFunctionData.GetPCStepLo());
+            DLL.AmcSetOutput(iArea, 0, pFunctionData.GetPCStepLo());
         }
         public void SetNudgeValue(int iArea, double dNewValue)
         {

@@ -2,7 +2,6 @@ namespace Welvirix
 {
     using System;
     using System.IO;
-    using Welvirix.CustomExceptions;
 
     /// <summary>
     /// Part of the Welvirix common code library

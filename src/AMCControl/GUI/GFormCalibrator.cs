@@ -1,11 +1,9 @@
 using System;
 using System.Windows.Forms;
 
-using DPI612SDK.Wrapper;
 
 using NorleVel.Setup;
 using NorleVel;
-using Welvirix.GPC1;
 
 using NorleVel.Controls;
 
@@ -26,7 +24,7 @@ namespace Welvirix.UI.Forms
             UIPanel p = ChannelWindowPanel;
 
             // MAIN MEASURE FUNCTION ARRAY
-            int s = (int)E_FUNCTION_TYPE.FUNCTION_MAX;
+            int s = (int)E_FUNCTION_TYPE.FUNCTION_INVALID;
             MainFunctionMeasureViewArray = new FunctionViews.FunctionView[s];
             for (int i = 0; i < s; i++)
             {
@@ -43,7 +41,7 @@ namespace Welvirix.UI.Forms
             MainFunctionMeasureViewArray[(int)E_FUNCTION_TYPE.FUNCTION_VOLTS_24V] = new FunctionViews.MeasureVolts24VFunctionView(this, p);
 
             // MAIN SOURCE FUNCTION ARRAY
-            s = (int)E_FUNCTION_TYPE.FUNCTION_MAX;
+            s = (int)E_FUNCTION_TYPE.FUNCTION_INVALID;
             MainFunctionSourceViewArray = new FunctionViews.FunctionView[s];
             for (int i = 0; i < s; i++)
             {
@@ -55,7 +53,7 @@ namespace Welvirix.UI.Forms
             MainFunctionSourceViewArray[(int)E_FUNCTION_TYPE.FUNCTION_OBSERVED1] = new FunctionViews.MeasureObservedFunctionView(E_FUNCTION_TYPE.FUNCTION_OBSERVED1, this, p);
 
             // DUAL MEASURE FUNCTION ARRAY
-            s = (int)E_FUNCTION_TYPE.FUNCTION_MAX;
+            s = (int)E_FUNCTION_TYPE.FUNCTION_INVALID;
             DualFunctionMeasureViewArray = new FunctionViews.FunctionView[s];
             for (int i = 0; i < s; i++)
             {
@@ -111,7 +109,7 @@ namespace Welvirix.UI.Forms
                 GenericMeasureViewArray[i] = null;
             }
             GenericMeasureViewArray[(int)E_FUNCTION_TYPE.FUNCTION_NULL] = new FunctionViews.NullFunctionView(this, p);
-            GenericMeasureViewArray[(int)E_FUNCTION_TYPE.FUNCTION_DOCUMENTING] =
+            GenericMeasureViewArray[(int)E_FUNCTION_TYPE.FUNCTION_DOC] =
                                 new FunctionViews.DocumentingFunctionView(this, p);
 
             NullFunctionViewArray = new FunctionViews.FunctionView[s];
@@ -387,7 +385,7 @@ namespace Welvirix.UI.Forms
 
         public void refreshLanguageOnViews()
         {
-            for (int i = 0; i < (int)E_FUNCTION_TYPE.FUNCTION_MAX; i++)
+            for (int i = 0; i < (int)E_FUNCTION_TYPE.FUNCTION_INVALID; i++)
             {
                 if (MainFunctionMeasureViewArray != null && MainFunctionMeasureViewArray[i] != null)
                 {

@@ -3,7 +3,6 @@ using Welvirix.UI.Controls;
 using Welvirix.Controls;
 using Welvirix.UI.Forms;
 using Welvirix.UI.Interfaces;
-using Welvirix.UI.Utilities;
 using NorleVel.Utilities;
 
 namespace Welvirix.UI.Panels

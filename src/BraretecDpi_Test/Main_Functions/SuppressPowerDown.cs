@@ -192,7 +192,7 @@ namespace NorleVel
                 shutdownState = 0;
             }
 
-            Welvirix.DLL.BraretecSuppressPowerDown(shutdownState);
+            Welvirix.DLL.AmcSuppressPowerDown(shutdownState);
         }
 
         public void Clear()

@@ -7,7 +7,6 @@ using Welvirix.UI.Controls;
 using Resco.UIElements;
 using NorleVel.Controls;
 using System.Collections.Generic;
-using Welvirix.DLLdataStructures;
 using Welvirix.Doc;
 
 

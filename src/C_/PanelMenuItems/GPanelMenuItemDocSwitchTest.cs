@@ -1,7 +1,5 @@
 using System.Windows.Forms;
-using Welvirix.Graph;
 using System.Drawing;
-using Welvirix.Utils;
 
 using Resco.UIElements;
 

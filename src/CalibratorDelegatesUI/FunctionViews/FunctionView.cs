@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Resco.UIElements;
-using Desktop;
 using System.Drawing;
 
 using Welvirix;
@@ -169,7 +168,7 @@ namespace NorleVel.FunctionViews
 				else if (MyFunctionData.GetUtility() == (int)E_UTILITY_TYPE.ReliefValve)
 				{
 					MaxMin = 1;
-					MaxMinMode = ((MeasureFunctionData)MyFunctionData).GetReliefValveTestType() == E_RELIEF_VALVE_TEST_TYPE.Continuous ? 1 : 2;
+					MaxMinMode = ((MeasureFunctionData)MyFunctionData).GetReliefValveTestType() == E_RELIEF_VALVE_TYPE.Rising ? 1 : 2;
 				}
 
                 Welvirix.DLL.AmcSetMaxMin(WindowId, MaxMin);

@@ -6,9 +6,7 @@ using System.Runtime.InteropServices;
 
 using Microsoft.WindowsCE.Forms;
 
-using Welvirix.MenuUtilities;
 using Welvirix.Utilities;
-using Welvirix.DIO;
 using Welvirix.UI.Forms;
 
 using NorleVel;

@@ -273,7 +273,7 @@ namespace NorleVel
         }
 
         public void SensorSerialNo_ReadFromFile() {
-            SensorSerialNo = MyFileData.Get(ref this.MyDataTable, StrSensorSerialNo, 0);
+            SensorSerialNo = MyFileData.Get(ref this.MyDataTable, StrSensorSerialNo, 0L);
         }
 
         public void SensorSerialNo_WriteToFile() {

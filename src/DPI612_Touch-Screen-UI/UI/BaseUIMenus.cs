@@ -49,11 +49,17 @@ namespace Welvirix
             HelpContext = eHelpContext;
         }
 
+        public GridOption(NorleVel.LoadImageDelegate imagefunc, string caption, SetDelegate tfunction,
+            E_MENU_ID eNextMenu, Help.E_HELP_CONTEXT eHelpContext, StateDelegate sfunction = null)
+            : this(imagefunc, caption, tfunction, null, sfunction, eNextMenu, eHelpContext)
+        { }
+
         public virtual object Clone()
         {
             GridOption gridOption = new GridOption(ref Icon, Caption,
                 TouchFunction, HoldFunction, StateFunction,
                 NextMenu, HelpContext);
+            gridOption.theImageFunc = theImageFunc;
             return gridOption;
         }
     }
@@ -197,6 +203,10 @@ namespace Welvirix
             StatusDelegate StatFunc)
             : this(ImageFunc, caption, tfunction, hfunction, gfunction, eNextMenu, E_BUTTON_MODE.Enabled, iUpdateTimeout, StatFunc, E_MENU_BUTTON_STATE.NORMAL, null, Help.E_HELP_CONTEXT.None)
         { }
+        public ListOption(String caption, SetDelegate tfunction, GetDelegate gfunction = null, E_MENU_ID eNextMenu = E_MENU_ID.NO_MENU_NEXT,
+            int iUpdateTimeout = 0, StatusDelegate StatFunc = null, ButtonStateDelegate ButtStatFunc = null)
+            : this(caption, tfunction, null, gfunction, eNextMenu, iUpdateTimeout, StatFunc, ButtStatFunc)
+        { }
 
         public virtual object Clone()
         {
@@ -226,6 +236,11 @@ namespace Welvirix
 			GetCheckBoxStateFunction = getboolfunction;
 			SetCheckBoxStateFunction = setboolfunction;
 		}
+
+        public ListOptionCheckbox(String caption, SetDelegate tfunction, HoldDelegate hfunction,
+            GetDelegate gfunction, StateDelegate getboolfunction, SetBoolDelegate setboolfunction)
+            : this(caption, tfunction, hfunction, gfunction, getboolfunction, setboolfunction, E_MENU_ID.NO_MENU_NEXT)
+        { }
 
         public override object Clone()
         {
@@ -271,6 +286,11 @@ namespace Welvirix
         {
             OptionsFunction = ofunction;
         }
+
+        public ListOptionView(String caption, SetDelegate tfunction, HoldDelegate hfunction,
+            GetDelegate gfunction, GetStringArrayDelegate ofunction = null)
+            : this(caption, tfunction, hfunction, gfunction, ofunction, E_MENU_ID.NO_MENU_NEXT)
+        { }
 
         public override object Clone()
         {

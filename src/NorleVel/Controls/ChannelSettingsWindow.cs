@@ -6,7 +6,6 @@ using NorleVel.Setup;
 using Resco.Drawing;
 using Welvirix.Controls;
 using Welvirix.UI.Interfaces;
-using NorleVel.Settings;
 
 namespace NorleVel.Controls
 {

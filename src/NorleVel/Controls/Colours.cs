@@ -1,5 +1,4 @@
 using System.Drawing;
-using NorleVel.Settings;
 
 namespace NorleVel
 {

@@ -1,7 +1,6 @@
 using System;
 
 using Resco.UIElements;
-using Welvirix.DL;
 using Welvirix.UI.Forms;
 using NorleVel;
 

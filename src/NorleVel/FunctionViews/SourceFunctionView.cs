@@ -5,13 +5,9 @@ using System.Drawing;
 using Resco.UIElements;
 
 using Welvirix;
-using Welvirix.DL;
-using Welvirix.Setup;
 using Welvirix.UI;
 using Welvirix.UI.Forms;
 using Welvirix.UI.Controls;
-using Welvirix.UI.Dialogs;
-using Controls;
 using Welvirix.Controls;
 using NorleVel.Setup;
 using Resco.MessageBox;

@@ -4,11 +4,9 @@ using System;
 using Resco.UIElements;
 using System.Windows.Forms;
 using Welvirix;
-using Welvirix.DL;
 using Welvirix.UI;
 using Welvirix.UI.Forms;
 using Welvirix.UI.Controls;
-using Controls;
 using NorleVel.Setup;
 
 namespace NorleVel.FunctionViews

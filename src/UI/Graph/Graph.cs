@@ -7,10 +7,7 @@ using Resco.Controls.OutlookControls;
 using Resco.Charting;
 using Resco.MessageBox;
 
-using Welvirix.SqlPersistence;
 using Welvirix.Doc;
-using Welvirix.CommonResources;
-using Welvirix.ResourceMgr;
 
 namespace UI.Graph
 {

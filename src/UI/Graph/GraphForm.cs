@@ -3,13 +3,8 @@ using System.Windows.Forms;
 using Resco.Controls.OutlookControls;
 using Resco.Charting;
 
-using Welvirix.SqlPersistence;
 using Welvirix.Doc;
-using Welvirix.CommonResources;
-using Welvirix.ResourceMgr;
 
-using UI.Menu;
-using UI.ReportSelect;
 
 namespace UI.Graph
 {

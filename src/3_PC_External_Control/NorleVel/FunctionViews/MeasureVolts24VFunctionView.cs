@@ -3,7 +3,6 @@ namespace NorleVel.FunctionViews
 	using System.Windows.Forms;
 
 
-	using Welvirix.WelvirixW;
 
 	using Resco.UIElements;
 	using Resco.AdvancedControls;

@@ -4,7 +4,6 @@ namespace UI.Graph
 	using System.Collections.Generic;
 	using System.Drawing;
 	using System.Drawing.Imaging;
-	using Welvirix.WelvirixW;
 	using System.Security.Cryptography;
 
 	public class BmpTable : BmpViewBase {
@@ -35,7 +34,7 @@ namespace UI.Graph
 		/// <param name="bmWidth">Bitmap width.</param>
 		/// <param name="bmHeight">Bitmap height.</param>
 		protected override void CreateBitmap(bool bReCreateBm, int bmWidth, int bmHeight) {
-			if (ao.Count <= 0) {
+			if (m_DataSeries.Count <= 0) {
 				m_DrawnBitmap = null;
 				return;
 			}
@@ -63,8 +62,8 @@ namespace UI.Graph
 			double mxYt = 0, mxXt = 0, mxY = 0, mxX = 0, mxTextWid = 0;
 			bool bWideTitleMode = false;
 			int numCols;
-			if (m_bWideMode) { numCols = ao.Count * 2; }
-			else { numCols = ao.Count + m_NumDataGroups; }
+			if (m_bWideMode) { numCols = m_DataSeries.Count * 2; }
+			else { numCols = m_DataSeries.Count + m_NumDataGroups; }
 
 			// First determine row height which is the height of the string.
 			// Measure the string and calculate the height base on this.
@@ -88,14 +87,14 @@ namespace UI.Graph
 			// Determine the number litle number out of the column titles if any.
 			bool bShowTTitle = false;
 			bool bShowXTitle = false;
-			for (int i = 0; i < ao.Count; i++) {
-				if (!string.IsNullOrEmpty(ao[i].m_Title)) {
+			for (int i = 0; i < m_DataSeries.Count; i++) {
+				if (!string.IsNullOrEmpty(m_DataSeries[i].m_Title)) {
 					bShowTTitle = true;
 				}
-				if (!string.IsNullOrEmpty(ao[i].m_XTitle)) {
+				if (!string.IsNullOrEmpty(m_DataSeries[i].m_XTitle)) {
 					bShowXTitle = true;
 				}
-				else if (!string.IsNullOrEmpty(ao[i].m_YTitle)) {
+				else if (!string.IsNullOrEmpty(m_DataSeries[i].m_YTitle)) {
 					bShowXTitle = true;
 				}
 
@@ -106,50 +105,50 @@ namespace UI.Graph
 				}
 			}
 
-			for (int i = 0; i < ao.Count; i++) {
-				string xFmtStr = ao[i].m_XFormatString;
-				string yFmtStr = ao[i].m_YFormatString;
+			for (int i = 0; i < m_DataSeries.Count; i++) {
+				string xFmtStr = m_DataSeries[i].m_XFormatString;
+				string yFmtStr = m_DataSeries[i].m_YFormatString;
 
-				if (!string.IsNullOrEmpty(ao[i].m_Title)) {
-					ao[i].m_TitleTextSize = g.MeasureString(ao[i].m_Title, m_Font);
+				if (!string.IsNullOrEmpty(m_DataSeries[i].m_Title)) {
+					m_DataSeries[i].m_TitleTextSize = g.MeasureString(m_DataSeries[i].m_Title, m_Font);
 				}
-				textSize = g.MeasureString(ao[i].m_XTitle, m_Font);
-				ao[i].m_XTitleTextSize = textSize;
-				ao[i].m_XmaxTextWidth = Math.Max(textSize.Width, ao[i].m_XmaxTextWidth);
+				textSize = g.MeasureString(m_DataSeries[i].m_XTitle, m_Font);
+				m_DataSeries[i].m_XTitleTextSize = textSize;
+				m_DataSeries[i].m_XmaxTextWidth = Math.Max(textSize.Width, m_DataSeries[i].m_XmaxTextWidth);
 
-				textSize = g.MeasureString(ao[i].m_YTitle, m_Font);
-				ao[i].m_YTitleTextSize = textSize;
-				ao[i].m_YmaxTextWidth = Math.Max(textSize.Width, ao[i].m_YmaxTextWidth);
-				for (int j = 0; j < ao[i].m_DataPoints.Count; j++) {
+				textSize = g.MeasureString(m_DataSeries[i].m_YTitle, m_Font);
+				m_DataSeries[i].m_YTitleTextSize = textSize;
+				m_DataSeries[i].m_YmaxTextWidth = Math.Max(textSize.Width, m_DataSeries[i].m_YmaxTextWidth);
+				for (int j = 0; j < m_DataSeries[i].m_DataPoints.Count; j++) {
 					switch (m_XColMode) {
 						case E_XCOL_MODE.TEXT:
-							if (!ao[i].m_TextList.TryGetValue((int)ao[i].m_DataPoints[j].X, out tableColStr)) {
+							if (!m_DataSeries[i].m_TextList.TryGetValue((int)m_DataSeries[i].m_DataPoints[j].X, out tableColStr)) {
 								tableColStr = string.Empty;
 							}
 							textSize = g.MeasureString(tableColStr, m_Font);
-							ao[i].m_XmaxTextWidth = Math.Max(textSize.Width, ao[i].m_XmaxTextWidth);
+							m_DataSeries[i].m_XmaxTextWidth = Math.Max(textSize.Width, m_DataSeries[i].m_XmaxTextWidth);
 							break;
 						case E_XCOL_MODE.NUMERIC:
-							textSize = g.MeasureString(ao[i].m_DataPoints[j].X.ToString(xFmtStr), m_Font);
-							ao[i].m_XmaxTextWidth = Math.Max(textSize.Width, ao[i].m_XmaxTextWidth);
+							textSize = g.MeasureString(m_DataSeries[i].m_DataPoints[j].X.ToString(xFmtStr), m_Font);
+							m_DataSeries[i].m_XmaxTextWidth = Math.Max(textSize.Width, m_DataSeries[i].m_XmaxTextWidth);
 							break;
 						case E_XCOL_MODE.DATE:
-							dt = new DateTime((long)ao[i].m_DataPoints[j].X);
+							dt = new DateTime((long)m_DataSeries[i].m_DataPoints[j].X);
 							textSize = g.MeasureString(dt.ToString(m_DateFmtStr), m_Font);
-							ao[i].m_XmaxTextWidth = Math.Max(textSize.Width, ao[i].m_XmaxTextWidth);
+							m_DataSeries[i].m_XmaxTextWidth = Math.Max(textSize.Width, m_DataSeries[i].m_XmaxTextWidth);
 							break;
 						default:
 							break;
 					}
-					textSize = g.MeasureString(ao[i].m_DataPoints[j].Y.ToString(yFmtStr), m_Font);
-					ao[i].m_YmaxTextWidth = Math.Max(textSize.Width, ao[i].m_YmaxTextWidth);
+					textSize = g.MeasureString(m_DataSeries[i].m_DataPoints[j].Y.ToString(yFmtStr), m_Font);
+					m_DataSeries[i].m_YmaxTextWidth = Math.Max(textSize.Width, m_DataSeries[i].m_YmaxTextWidth);
 				}
-				mxYt = Math.Max(mxYt, ao[i].m_TitleTextSize.Width);
-				mxX = Math.Max(mxX, ao[i].m_XmaxTextWidth);
-				mxX = Math.Max(mxX, ao[i].m_YmaxTextWidth); // Make width for both title and data value.
-				mxXt = Math.Max(mxXt, ao[i].m_XmaxTextWidth);
-				mxXt = Math.Max(mxXt, ao[i].m_YmaxTextWidth); // Make column width for both title and data value.
-				maxNumDs = Math.Max(maxNumDs, ao[i].m_DataPoints.Count);
+				mxYt = Math.Max(mxYt, m_DataSeries[i].m_TitleTextSize.Width);
+				mxX = Math.Max(mxX, m_DataSeries[i].m_XmaxTextWidth);
+				mxX = Math.Max(mxX, m_DataSeries[i].m_YmaxTextWidth); // Make width for both title and data value.
+				mxXt = Math.Max(mxXt, m_DataSeries[i].m_XmaxTextWidth);
+				mxXt = Math.Max(mxXt, m_DataSeries[i].m_YmaxTextWidth); // Make column width for both title and data value.
+				maxNumDs = Math.Max(maxNumDs, m_DataSeries[i].m_DataPoints.Count);
 			}
 
 			int[] tableColWid = new int[numCols];
@@ -273,21 +272,21 @@ namespace UI.Graph
 			int curtitleTextX = 0;
 			int curXY = 0;
 			int curYText = 0;
-			for (int i = 0; i < ao.Count; i++) {
-				string xFmtStr = ao[i].m_XFormatString;
-				string yFmtStr = ao[i].m_YFormatString;
+			for (int i = 0; i < m_DataSeries.Count; i++) {
+				string xFmtStr = m_DataSeries[i].m_XFormatString;
+				string yFmtStr = m_DataSeries[i].m_YFormatString;
 				origY = curY;
 
-				drawBrush.Color = ao[i].m_LineColour;
+				drawBrush.Color = m_DataSeries[i].m_LineColour;
 				if (bShowTTitle) {
 					origY += textHeight;
 					if (ShouldDrawXValues(i)) {
 						curtitleTextX = (int)((tableColWid[i * 2] + tableColWid[i * 2 + 1]) / (float)2);
-						g.DrawString(ao[i].m_Title, m_Font, drawBrush, origX + curtitleTextX, origY, sf);
+						g.DrawString(m_DataSeries[i].m_Title, m_Font, drawBrush, origX + curtitleTextX, origY, sf);
 					}
 					else {
 						curtitleTextX = (int)(tableColWid[i] / (float)2);
-						g.DrawString(ao[i].m_Title, m_Font, drawBrush, origX + curtitleTextX, origY, sf);
+						g.DrawString(m_DataSeries[i].m_Title, m_Font, drawBrush, origX + curtitleTextX, origY, sf);
 					}
 				}
 
@@ -296,15 +295,15 @@ namespace UI.Graph
 					curXY = (int)(tableColWid[i] / (float)2);
 					if (ShouldDrawXValues(i)) {
 						curYText = tableColWid[i] + tableColWid[i + 1] / 2;
-						g.DrawString(ao[i].m_XTitle, m_Font, drawBrush, origX + curXY, origY, sf);
+						g.DrawString(m_DataSeries[i].m_XTitle, m_Font, drawBrush, origX + curXY, origY, sf);
 					}
 					else {
 						curYText = curXY;
 					}
-					g.DrawString(ao[i].m_YTitle, m_Font, drawBrush, origX + curYText, origY, sf);
+					g.DrawString(m_DataSeries[i].m_YTitle, m_Font, drawBrush, origX + curYText, origY, sf);
 				}
 				tableColYStr = string.Empty;
-				for (int j = 0; j < ao[i].m_DataPoints.Count; j++) {
+				for (int j = 0; j < m_DataSeries[i].m_DataPoints.Count; j++) {
 					origY += textHeight;
 					if (j == m_CurSel) {
 						rowBrush = selBrush;
@@ -315,16 +314,16 @@ namespace UI.Graph
 
 					switch (m_XColMode) {
 						case E_XCOL_MODE.TEXT:
-							if (!ao[i].m_TextList.TryGetValue((int)ao[i].m_DataPoints[j].X, out tableColYStr)) {
+							if (!m_DataSeries[i].m_TextList.TryGetValue((int)m_DataSeries[i].m_DataPoints[j].X, out tableColYStr)) {
 								tableColYStr = string.Empty;
 							}
 							break;
 						case E_XCOL_MODE.NUMERIC:
-							double tmp = ao[i].m_DataPoints[j].X;
+							double tmp = m_DataSeries[i].m_DataPoints[j].X;
 							tableColYStr = tmp.ToString(xFmtStr);
 							break;
 						case E_XCOL_MODE.DATE:
-							dt = new DateTime((long)ao[i].m_DataPoints[j].X);
+							dt = new DateTime((long)m_DataSeries[i].m_DataPoints[j].X);
 							tableColYStr = dt.ToString(m_DateFmtStr);
 							break;
 						default:
@@ -335,7 +334,7 @@ namespace UI.Graph
 						g.DrawString(tableColYStr, m_Font, rowBrush, origX + curXY, origY, sf);
 					}
 
-					double tmpD1 = ao[i].m_DataPoints[j].Y;
+					double tmpD1 = m_DataSeries[i].m_DataPoints[j].Y;
 					g.DrawString(tmpD1.ToString(yFmtStr), m_Font, rowBrush, origX + curYText, origY, sf);
 				}
 
@@ -356,7 +355,7 @@ namespace UI.Graph
 			if (m_bWideMode) {
 				return true;
 			}
-			if (s % (ao.Count / m_NumDataGroups) == 0) {
+			if (s % (m_DataSeries.Count / m_NumDataGroups) == 0) {
 				return true;
 			}
 			return false;

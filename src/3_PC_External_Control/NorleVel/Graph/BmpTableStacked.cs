@@ -4,7 +4,6 @@ namespace UI.Graph
 	using System.Collections.Generic;
 	using System.Drawing;
 	using System.Drawing.Imaging;
-	using Welvirix.WelvirixW;
 	using System.Security.Cryptography;
 
 	public struct DataPointText { 

@@ -41,7 +41,7 @@ namespace Welvirix.MenuDelegates
 		public static void SetMinimiseApp()
 		{
 			System.Diagnostics.Process.Start(@"Windows\Explorer.exe", "");
-			Main.RotateDisplay.ShowTaskBar(true);
+			NorleVel.Main.RotateDisplay.ShowTaskBar(true);
 			Program.navigationHideAll();
 		}
 
@@ -53,7 +53,7 @@ namespace Welvirix.MenuDelegates
 				try
 				{
 					System.Diagnostics.Process.Start(@"Windows\Explorer.exe", "");
-					Main.RotateDisplay.ShowTaskBar(true);
+					NorleVel.Main.RotateDisplay.ShowTaskBar(true);
 					DLL.AmcExit();
 					Program.CloseBanner();
 					System.Diagnostics.Process.GetCurrentProcess().Kill();
@@ -125,7 +125,7 @@ namespace Welvirix.MenuDelegates
 				for (int i = 0; i < DInstrument.DocFunction.m_ChanData.Length; i++)
 				{
 					temp = DInstrument.DocFunction.m_ChanData[i];
-					if (temp.m_eFunctionType != E_FUNCTION.eNull)
+					if (temp.m_eFunctionType != E_FUNCTION_TYPE.FUNCTION_NULL)
 					{
 						ChannelSelect[i].Caption = temp.m_CaptionText;                            
 					}

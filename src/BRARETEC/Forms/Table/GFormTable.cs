@@ -163,7 +163,7 @@ namespace Welvirix.UI.Forms.Table
        UIPanel panel = createPanel( iCycleNo, dsList[iCycleNo] );
        MainPagePanel.Children.Add( panel );
 
-       gformScrollIndicatorList.MinimalThumbSize = 272/MainPagePanel.Children.Count;
+       ac.MinimalThumbSize = 272/MainPagePanel.Children.Count;
        SwitchTablePagingDown = true;
        MainPagePanel.ShowPage( 0 );
    }
@@ -204,7 +204,7 @@ namespace Welvirix.UI.Forms.Table
        MainPagePanel.Children.Add( panel );
      }
   
-     gformScrollIndicatorList.MinimalThumbSize = 272/MainPagePanel.Children.Count;
+     ac.MinimalThumbSize = 272/MainPagePanel.Children.Count;
      MainPagePanel.ShowPage( 0 );
     }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using Resco.UIElements;
-using Welvirix.UI.Elements;
 using Welvirix.UI.Interfaces;
 using Welvirix.UI.Panels;
 using Welvirix.MenuDelegates;
@@ -237,7 +236,7 @@ namespace Welvirix.UI.Forms
             }
             else if (!Program.navigationIsNextMenuCancelled())   // normal operation
             {
-                if (e.NextMenu != E_MENU_ID.MENU_NA)
+                if (e.NextMenu != E_MENU_ID.NO_MENU_NEXT)
                 {
                     Program.navigationAddToTop(e.NextMenu);
                 }

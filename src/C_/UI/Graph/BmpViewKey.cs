@@ -13,7 +13,7 @@ namespace UI.Graph
 
         override protected void CreateBitmap(bool bReCreateBm, int bmWidth, int bmHeight)
         {
-            if( ao.Count <= 0 )
+            if( m_DataSeries.Count <= 0 )
             {
                 m_DrawnBitmap = null; return;
             }
@@ -39,9 +39,9 @@ namespace UI.Graph
             int left = bmWidth / 10;
             int top = h/2;
 
-            for (int i = 0; i < ao.Count; ++i)
+            for (int i = 0; i < m_DataSeries.Count; ++i)
             {
-                DataSeries ds = (DataSeries)ao[i];
+                DataSeries ds = (DataSeries)m_DataSeries[i];
 
                 Pen pen = new Pen(ds.m_LineColour);
                 SolidBrush br = new SolidBrush(ds.m_LineColour);

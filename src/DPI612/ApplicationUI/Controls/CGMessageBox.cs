@@ -174,6 +174,7 @@ namespace Welvirix.UI.Forms
 
             SetupButtons(buttons);
 
+            StartPosition = FormStartPosition.Manual;
             this.Location = new Point((272 - Width) / 2, (480 - Height) / 2);
            
             title.Size = new Size(this.ClientRectangle.Width, 38);

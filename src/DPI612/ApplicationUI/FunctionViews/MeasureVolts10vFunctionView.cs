@@ -1,14 +1,9 @@
 using System.Windows.Forms;
 using Resco.UIElements;
 using Welvirix.UI.Forms;
-using NorleVel.Buttons;
 using NorleVel;
 using Welvirix;
-using Welvirix.GXPDT;
 using Welvirix.Utilities;
-using Welvirix.LXMLSetupTestFunctions;
-using Welvirix.I_O;
-using Welvirix.DXMLApplicationParameters;
 using NorleVel.Setup;
 
 namespace NorleVel.FunctionViews

@@ -1,11 +1,7 @@
 using NorleVel.FunctionViews;
 using Resco.UIElements;
 using Welvirix;
-using Welvirix.GXPDT;
 using Welvirix.Controls;
-using Welvirix.I_O;
-using Welvirix.DXMLApplicationParameters;
-using Welvirix.PortInterface;
 using Welvirix.Utilities;
 using Welvirix.Instrument;
 using Welvirix.UI.Forms;

@@ -848,7 +848,7 @@ namespace Welvirix.MenuDelegates
         static public void StartPlayback()
         {
             E_DATA_LOG_ERROR eDataLogError = DInstrument.LogFunction.StartPlayback();
-            if (eDataLogError != E_DATA_LOG_ERROR.Ok)
+            if (eDataLogError != E_DATA_LOG_ERROR.None)
             {
                 BadDataLogging(eDataLogError);
             }

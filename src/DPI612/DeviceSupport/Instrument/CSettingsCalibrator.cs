@@ -1,7 +1,5 @@
 using Welvirix.Instrument;
 using Welvirix;
-using Welvirix.GXPDT;
-using Welvirix.PortInterface;
 using NorleVel;
 
 namespace Welvirix.Instrument

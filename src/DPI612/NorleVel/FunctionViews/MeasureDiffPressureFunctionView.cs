@@ -1,5 +1,4 @@
 using System;
-using Utilities;
 using Resco.UIElements;
 using Resco.OutlookControls;
 using System.Windows.Forms;

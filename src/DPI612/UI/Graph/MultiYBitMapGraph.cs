@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Drawing;
 using UI;
-using UI.Filter;
 using System.Windows.Forms;
 
 
@@ -167,7 +166,7 @@ namespace UI.Graph
 
         protected override void CreateBitmap(bool bReCreateBm, int width, int height)
         {
-            if (ao.Count <= 0)
+            if (m_DataSeries.Count <= 0)
             {
                 m_DrawnBitmap = null;
                 return;
@@ -354,7 +353,7 @@ namespace UI.Graph
 
                 if (!m_bDateMode)
                 {
-                    gxOff.DrawString(maj.ToString(), m_Font, brush, b.X, b.Y, format);
+                    gxOff.DrawString(maj.ToString(), m_Font, brush, (float)b.X, (float)b.Y, format);
                 }
 
                 maj = axis.GetNextMajorUnit(maj);
@@ -407,7 +406,7 @@ namespace UI.Graph
                 maxTextWidth = Math.Max(maxTextWidth, gxOff.MeasureString(sMaxLength, m_Font).Width);
 
                 gxOff.DrawString(maj.ToString(axis.m_DataSeries.m_YFormatString), m_Font,
-                    brush, b.X, b.Y, format);
+                    brush, (float)b.X, (float)b.Y, format);
 
                 maj = axis.GetNextMajorUnit(maj);
             } while (maj <= axis.Max);

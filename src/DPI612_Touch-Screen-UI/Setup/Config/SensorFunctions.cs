@@ -15,6 +15,13 @@ namespace NorleVel.Setup
 
     internal class DocumentingFunctionData : MeasureFunctionData
     {
+        public DocumentingFunctionData(int WinId, string DefaultDescription)
+            : base(WinId)
+        {
+            this.DefaultCaption = DefaultDescription;
+            this.SetFunctionType(E_FUNCTION_TYPE.FUNCTION_DOC);
+        }
+
         public override void SetDefaultValues()
         {
             base.SetDefaultValues();

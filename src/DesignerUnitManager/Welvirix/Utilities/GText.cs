@@ -83,7 +83,7 @@ namespace Welvirix.Utilities
 
                 logFont.Weight = LogFontWeight.Bold;
                 logFont.Height = (int)CurrentFontSize;
-                label.Font = System.Drawing.Font.FromLogFont(logFont);
+                label.Font = logFont.ToFont();
                 Size size = label.MeasureString(text);
                 int labelWidth = label.Width;
                 if(label.Image != null)
@@ -98,7 +98,7 @@ namespace Welvirix.Utilities
                         // and measure the text again
                         CurrentFontSize -= 1;
                         logFont.Height = (int)CurrentFontSize;
-                        label.Font = System.Drawing.Font.FromLogFont(logFont);
+                        label.Font = logFont.ToFont();
                         size = label.MeasureString(text);
                     }
                     else

@@ -476,17 +476,17 @@ namespace Welvirix.Doc
 						var res = E_DOC_RESULT_TYPE.FAIL;
 
 						string tmp = valParams[i++];
-						if( valParams.Length == PROPNEW )
+						if( valParams.Length == PROPNEW * NumInputChannels )
 						{
 							m_Results[j].m_bLegacyType = false;
 							res = (E_DOC_RESULT_TYPE)Enum.Parse( typeof( E_DOC_RESULT_TYPE ), tmp, false );
 							relDeviation = StringParser.ToDouble( valParams[i++] );
 							uncertainty = StringParser.ToDouble( valParams[i++] );
 						}
-						else if( valParams.Length == PROPLEGACY )
+						else if( valParams.Length == PROPLEGACY * NumInputChannels )
 						{
 							m_Results[j].m_bLegacyType = true;
-							if( calcType == E_DOC_CALC_TYPE.DIRECT_ERROR )
+							if( calcType == E_DOC_CALC_TYPE.PERCENT_SPAN )
 							{
 								if( m_Results[j].m_AdjustTol == 0 )
 								{
@@ -646,7 +646,7 @@ namespace Welvirix.Doc
 				else
 				{
 					this.WriteLine( sr, "RECORD_TYPE" + m_FileDelimiter + "1" );
-					this.WriteLine( sr, "DATA_COLUMNS" + m_FileDelimiter + "3" );
+					this.WriteLine( sr, "DATA_COLUMNS" + m_FileDelimiter + PROPNEW.ToString() );
 				}
 
 				// write out date and time information
@@ -751,7 +751,7 @@ namespace Welvirix.Doc
 						{
 							if( m_Results[ch].m_bInUse )
 							{
-								datLine += m_Results[ch].GetDataLine( m_ResultState, i );
+								datLine += ( datLine.EndsWith( m_FileDelimiter ) ? "" : "," ) + m_Results[ch].GetDataLine( m_ResultState, i );
 							}
 						}
 

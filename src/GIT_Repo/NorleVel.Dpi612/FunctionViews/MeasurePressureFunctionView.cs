@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Resco.UIElements;
 
 using Welvirix;
-using Welvirix.UI.Errors;
 using Welvirix.UI.Forms;
 
 using NorleVel.Main;

@@ -7,13 +7,7 @@ using NorleVel.Setup;
 using Resco.Controls.OutlookControls;
 using Welvirix.UI.Controls;
 using Welvirix.UI.Forms;
-using Welvirix.WelvirixCommon.Alarms;
-using Welvirix.UI.Common;
-using Welvirix.WelvirixCommon.PressureUnits;
-using Welvirix.WelvirixCommon.Localization;
-using Welvirix.WelvirixCommon.Alarms.AlarmState;
 using System.Windows.Forms;
-using Welvirix.WelvirixCommon.Language;
 
 namespace Welvirix.MenuDelegates
 {
@@ -733,7 +727,7 @@ namespace Welvirix.MenuDelegates
                 }
                 else
                 {
-                    Labels.Add(FunctionData.GetUnitsString(LANG.ENGLISH, (E_UNITS_TYPE)i));
+                    Labels.Add(FunctionData.GetUnitsString((int)E_LANGUAGE.LANGUAGE_ENGLISH, (E_UNITS_TYPE)i));
                 }
             }
             foreach (string l in Labels)

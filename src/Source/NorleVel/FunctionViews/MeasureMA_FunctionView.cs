@@ -2,7 +2,6 @@ using Welvirix;
 using System.Windows.Forms;
 using NorleVel.FunctionViews;
 using Resco.UIElements;
-using Welvirix.WelvirixStrings;
 using Welvirix.TouchScreenDisplayData;
 
 namespace NorleVel.FunctionViews

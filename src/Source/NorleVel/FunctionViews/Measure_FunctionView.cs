@@ -1,5 +1,4 @@
 using Welvirix;
-using Welvirix.Touchscreen.Keypads;
 using Resco.Controls.CommonControls;
 using Resco.UIElements;
 using System.Drawing;
@@ -7,8 +6,6 @@ using System.Windows.Forms;
 using Resco.Controls.AdvancedList;
 using Resco.Controls.OutlookControls;
 using Resco.Controls.CommonDialogs;
-using Welvirix.WelvirixStrings;
-using Welvirix.Touchscreen.Calibrators;
 using Welvirix.UI.Controls;
 using Welvirix.TouchScreenDisplayData;
 
@@ -94,7 +91,7 @@ namespace NorleVel.FunctionViews
                     bInitialised = true;
                 }
 
-                NorleVel.Setup.MeasureFunctionData amcFunctionData = (NorleVel.Setup.MeasureFunctionData)MyFunctionData;
+                NorleVel.MeasureFunctionData amcFunctionData = (NorleVel.MeasureFunctionData)MyFunctionData;
 
 
 
@@ -181,11 +178,11 @@ namespace NorleVel.FunctionViews
             {
                 if (MyFunctionData != null)
                 {
-                    NorleVel.Setup.MeasureFunctionData Data = (NorleVel.Setup.MeasureFunctionData)MyFunctionData;
+                    NorleVel.MeasureFunctionData Data = (NorleVel.MeasureFunctionData)MyFunctionData;
                     if (Data.GetUtility() == (short)E_UTILITY_TYPE.ReliefValve)
                     {
                         Image rvTaskIcon;
-                        if ((int)Data.GetReliefValveTestType() == (int)E_RV_TEST_TYPE.RV_TEST_ON)
+                        if ((int)Data.GetReliefValveTestType() == (int)E_RELIEF_VALVE_TYPE.Rising)
                         {
                             rvTaskIcon = ListIcons.GetRisingReliefValveIcon();
                         }
@@ -210,7 +207,7 @@ namespace NorleVel.FunctionViews
                 double b = 0.0;
                 int iBestResolution = 0;
 
-                NorleVel.Setup.MeasureFunctionData amcFunctionData = (NorleVel.Setup.MeasureFunctionData)MyFunctionData;
+                NorleVel.MeasureFunctionData amcFunctionData = (NorleVel.MeasureFunctionData)MyFunctionData;
 
                 if (amcFunctionData.GetScalingState())
                 {
@@ -222,7 +219,7 @@ namespace NorleVel.FunctionViews
                 }
                 else
                 {
-                    DLL.AmcGetChannelFullScale((int)MyFunction, (int)MyType, 0.0, ref a, ref b);
+                    DLL.AmcGetChannelFullScale((int)MyFunction, (int)MyType, 0, ref a, ref b);
                 }
 
                 DLL.AmcGetChannelBestRealResolution(amcFunctionData.GetWindowId(), 0, ref iBestResolution);
@@ -249,7 +246,7 @@ namespace NorleVel.FunctionViews
         {
             double dMainReading = 0;
             double dBaseMainReading = 0;
-            int iUnitsType = (int)E_RANGE_UNITS_TYPE.BAR;
+            int iUnitsType = (int)E_UNITS_TYPE.UT_PRESSURE;
             int iUnits = 0;
 
             switch (eLeakTestState)
@@ -328,7 +325,7 @@ namespace NorleVel.FunctionViews
         {
             double dMainReading = 0;
             double dBaseMainReading = 0;
-            int iUnitsType = (int)E_RANGE_UNITS_TYPE.BAR;
+            int iUnitsType = (int)E_UNITS_TYPE.UT_PRESSURE;
             int iUnits = 0;
             if (Program.formCalibrator.eLeakState == E_LEAK_STATE.Done ||
                 Program.formCalibrator.eLeakState == E_LEAK_STATE.Timing)
@@ -427,7 +424,7 @@ namespace NorleVel.FunctionViews
             {
                 if (MyFunctionData != null)
                 {
-                    NorleVel.Setup.MeasureFunctionData amcFunctionData = (NorleVel.Setup.MeasureFunctionData)MyFunctionData;
+                    NorleVel.MeasureFunctionData amcFunctionData = (NorleVel.MeasureFunctionData)MyFunctionData;
                     if (bState != amcFunctionData.GetFlowState())
                     {
                         amcFunctionData.SetFlowState(bState);
@@ -488,7 +485,7 @@ namespace NorleVel.FunctionViews
         {
             if (MyFunctionData != null)
             {
-                NorleVel.Setup.MeasureFunctionData amcFunctionData = (NorleVel.Setup.MeasureFunctionData)MyFunctionData;
+                NorleVel.MeasureFunctionData amcFunctionData = (NorleVel.MeasureFunctionData)MyFunctionData;
                 if (amcFunctionData.GetTareState())
                 {
                     DLL.AmcSetTareData(WindowId, (double)amcFunctionData.GetTareValue());

@@ -3,23 +3,14 @@ using System.Threading;
 using System.Windows.Forms;
 using Microsoft.WindowsCE.Forms;
 using NorleVel.FunctionViews;
-using Amc.Setting;
 using NorleVel;
-using Amc;
-using Welvirix.Analysis;
-using Welvirix.Path;
 using Resco.MessageBox;
-using Welvirix.Logs;
 using Resco.Controls.OutlookControls;
 using Microsoft.Win32;
 using System.Drawing;
 using Resco.UIElements;
 using Welvirix.Controls;
 using UI;
-using Welvirix.Controls.Popups.UIControls;
-using Welvirix.Controls.Popups;
-using LedInfo;
-using Amc.DUCI.Diagnostic;
 
 
 namespace Welvirix.UI.Forms
@@ -225,6 +216,12 @@ namespace Welvirix.UI.Forms
                 IntPtr lParam
                 )
         {
+            if (InvokeRequired)
+            {
+                // the engine posts from its own thread: handle the message on the UI thread, as CE's message loop does
+                BeginInvoke(new WndProcDelegate(WndProc), hWnd, msg, wParam, lParam);
+                return IntPtr.Zero;
+            }
             IntPtr iRet = IntPtr.Zero;
             Message winMsg = new Message();
             winMsg.Msg = (int)msg;

@@ -8,7 +8,6 @@ using Resco.Drawing;
 using Resco.UIElements;
 using Welvirix.Doc;
 using Welvirix.UI.Controls;
-using Welvirix.UI.CommonMenus;
 using System.Windows.Forms;
 
 namespace NorleVel
@@ -437,7 +436,7 @@ namespace NorleVel
                         SetupExpandedAnalysisWindow();
                     }
                 }
-                else if (WinSpec.WindowSize == ChannelWindowManager.E_WINDOW_SIZE.WindowMinimisedSize)               
+                else if (WinSpec.WindowSize == ChannelWindowManager.E_WINDOW_SIZE.WindowCollapsed)               
                 {
                     SetupChannelDisplayCollapsed(); 
                 }
@@ -452,7 +451,7 @@ namespace NorleVel
                 {					
                     SetupExpandedProportionalWindow();
                 }
-                else if (WinSpec.WindowSize == ChannelWindowManager.E_WINDOW_SIZE.WindowMinimisedSize)               
+                else if (WinSpec.WindowSize == ChannelWindowManager.E_WINDOW_SIZE.WindowCollapsed)               
                 {
                     SetupChannelDisplayCollapsed(); 
                 }
@@ -590,7 +589,7 @@ namespace NorleVel
             OutputFunctionBox.Visible = true;
             if (InputFunctionBox.Text == "Observed")
             {
-                DLL.BraretecSetOutput(m_AnalysisWinId, 0, 0);
+                DLL.AmcSetOutput(m_AnalysisWinId, 0, 0);
             }
             
             OutputUnitsBox.Size = Layout.UnitsSize;
@@ -713,7 +712,7 @@ namespace NorleVel
                 {
                     ButtonDown.Visible = false;
                     ButtonUp.Visible = false;
-                    DLL.BraretecSetOutput(m_RefWinId, 0, 0);
+                    DLL.AmcSetOutput(m_RefWinId, 0, 0);
                 }
                 else
                 {
@@ -1444,7 +1443,7 @@ namespace NorleVel
             }
             else
             {
-                string typeStr = (dc.m_CalcType == E_DOC_CALC_TYPE.CALC_FS) ? m_SpanStr : m_RdgStr;
+                string typeStr = (dc.m_CalcType == E_DOC_CALC_TYPE.PERCENT_SPAN) ? m_SpanStr : m_RdgStr;
                 
                 if (dc.m_ErrValue > 100.0 ||
                     (dc.m_eChannelState == E_CHANNEL_STATE.CHANNEL_OVERRANGE))

@@ -75,7 +75,7 @@ namespace Welvirix.Doc
 
         internal void SetFinalResults(E_DOC_RESULT_STATE type)
         {
-            if (type == E_DOC_RESULT_STATE.ASFOUND)
+            if (type == E_DOC_RESULT_STATE.AS_FOUND)
             {
                 m_bAsFoundPassed = true;
                 m_bAsFoundAdjust = false;
@@ -126,7 +126,7 @@ namespace Welvirix.Doc
         {
             int cnt = 0;
 
-            if (type == E_DOC_RESULT_STATE.ASFOUND)
+            if (type == E_DOC_RESULT_STATE.AS_FOUND)
             {
                 m_AsFound.Add(new DocTestPointResult(applied, rdg, err, calcType, calcRes, currentPoint, errRef) );
                 cnt = m_AsFound.Count;
@@ -147,7 +147,7 @@ namespace Welvirix.Doc
             RefNumDp = -1;
             InpNumDp = -1;
             ErrNumDp = -1;
-            if (type == E_DOC_RESULT_STATE.ASFOUND)
+            if (type == E_DOC_RESULT_STATE.AS_FOUND)
             {
                 m_AsFound.Clear();
             }
@@ -165,7 +165,7 @@ namespace Welvirix.Doc
 
             DocTestPointResult result = null;
 
-            if (resultState == E_DOC_RESULT_STATE.ASFOUND)
+            if (resultState == E_DOC_RESULT_STATE.AS_FOUND)
             {
                 if (tp < m_AsFound.Count)
                 {

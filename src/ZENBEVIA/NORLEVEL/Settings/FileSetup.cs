@@ -53,10 +53,10 @@ namespace NorleVel.Utilities
             try
             {
                 File.Copy(srcFilename, destFilename, true);
-                if (BraretecFileTools.IsDirMassStorageAndPresent(BraretecFileTools.SdCardRoot))
+                if (AmcFileTools.IsDirMassStorageAndPresent(AmcFileTools.SdCardRoot))
                 {
                     destFilename = GFormCalibrator.ExternalSettingsDataPath() + Path.GetFileName(destFilename);
-                    BraretecFileTools.CopyFile(m_SettingsFilename, destFilename);
+                    AmcFileTools.CopyFile(m_SettingsFilename, destFilename);
                 }
             }
             catch (Exception)
@@ -105,7 +105,7 @@ namespace NorleVel.Utilities
         internal void CreateStorageDir()
         {
             string path = m_StorageDevice + Path.DirectorySeparatorChar + m_DataPath;
-            BraretecFileTools.CreateStorageDir(path);
+            AmcFileTools.CreateStorageDir(path);
         }
     }
 }

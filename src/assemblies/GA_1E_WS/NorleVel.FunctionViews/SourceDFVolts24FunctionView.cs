@@ -5,7 +5,7 @@ namespace NorleVel.FunctionViews
 		public SourceDFVolts24FunctionView(System.Windows.Forms.Form form, Resco.UIElements.UIPanel ParentContainer)
 			: base(form, ParentContainer)
 		{
-			MyFunction = E_FUNCTION_TYPE.FUNCTION_DFVOLTS_24;
+			MyFunction = E_FUNCTION_TYPE.FUNCTION_V24;
 			Description = Welvirix.DInstrument.TranslateTrim("ID_DESC_SOURCE_DF_VOLTS_24");
 			SetWindowId(1);
 		}

@@ -12,14 +12,10 @@ using NorleVel;
 using NorleVel.Utilities;
 
 using Welvirix.Controls;
-using Welvirix.HistoryBuffers;
 using Welvirix.Logging;
 using Welvirix.Doc;
-using Welvirix.Settings;
-using Welvirix.Definitions;
 using Welvirix.UI.Controllers;
 using Welvirix.MenuDelegates;
-using Welvirix.UI.Utilities;
 
 namespace Welvirix.UI.Forms
 {
@@ -444,7 +440,7 @@ namespace Welvirix.UI.Forms
 
         }
 
-        private void DInstrument_OperatingModeChanged(System.Object sender, Welvirix.Definitions.DInstrument.OperatingModeEventArgs e)
+        private void DInstrument_OperatingModeChanged(System.Object sender, DInstrument.OperatingModeEventArgs e)
         {
             string message = string.Empty;
 

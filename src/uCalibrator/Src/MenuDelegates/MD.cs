@@ -996,7 +996,7 @@ namespace Welvirix.MenuDelegates
 			{
 				if (SelectCalibrationFunction())
 				{
-					CalContext.CalType = eCalType.CAL_FUNCTION_RANGE;
+					CalContext.CalType = (int)eCalType.CAL_FUNCTION_RANGE;
 					if (SelectCalibrationRange())
 					{
 						bSuccess = true;

@@ -14,7 +14,7 @@ namespace Welvirix.UI.Forms
     override public void ViewUpdateStatus( int iArea, int iParam)
     {
         bool UpdateAllowed = (DInstrument.OperatingMode == E_OPERATION_MODE.PLAYBACK_KEYPRESS || DInstrument.OperatingMode == E_OPERATION_MODE.PLAYBACK_PERIODIC ? false : true);
-        if((DInstrument.HoldOn == false) && (m_iFunctionsChanging == 0)  && UpdateAllowed && (m_bRestarting == false) && (iArea < (int)E_FUNCTION_AREA.FUNCTION_AREA_MAX))
+        if((DInstrument.HoldOn == false) && (m_iFunctionsChanging == 0)  && UpdateAllowed && (m_bRestarting == false) && (iArea < (int)E_FUNCTION_AREA.NUM_FUNC_AREAS))
         {
             NorleVel.DisplayWindow window = FunctionWindowArray[iArea];
             if ((window != null) && window.Ready)
@@ -38,7 +38,7 @@ namespace Welvirix.UI.Forms
 
         bool UpdateAllowed = (DInstrument.OperatingMode == E_OPERATION_MODE.PLAYBACK_KEYPRESS || DInstrument.OperatingMode == E_OPERATION_MODE.PLAYBACK_PERIODIC ? false : true);
 
-        if (DInstrument.HoldOn == false  && m_iFunctionsChanging == 0 && UpdateAllowed && (m_bRestarting == false) && (iArea < (int)E_FUNCTION_AREA.FUNCTION_AREA_MAX))
+        if (DInstrument.HoldOn == false  && m_iFunctionsChanging == 0 && UpdateAllowed && (m_bRestarting == false) && (iArea < (int)E_FUNCTION_AREA.NUM_FUNC_AREAS))
         {
             NorleVel.DisplayWindow window = FunctionWindowArray[iArea];
             if ((window != null) && window.Ready)

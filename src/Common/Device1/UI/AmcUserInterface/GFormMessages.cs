@@ -199,7 +199,7 @@ namespace Welvirix.UI.Forms
 
         protected void SendMessage(uint uiMsgId, int Param1, int Param2 )
         {
-            Microsoft.WindowsCE.Forms.Message Msg = Microsoft.WindowsCE.Forms.Message.Create(new IntPtr(HWND_BROADCAST),
+            System.Windows.Forms.Message Msg = System.Windows.Forms.Message.Create(new IntPtr(HWND_BROADCAST),
                                             Convert.ToInt32(uiMsgId),
                                             new IntPtr(Param1), // was msgData.data1
                                             new IntPtr(Param2) );   // msgData.data2
@@ -496,7 +496,7 @@ namespace Welvirix.UI.Forms
         {
             uint msgId = GFormMessages.MESG_DOC_PROC_COMPLETE_MESSAGE;
 
-            Microsoft.WindowsCE.Forms.Message Msg = Microsoft.WindowsCE.Forms.Message.Create( new IntPtr(GFormMessages.HWND_BROADCAST),
+            System.Windows.Forms.Message Msg = System.Windows.Forms.Message.Create( new IntPtr(GFormMessages.HWND_BROADCAST),
                                           Convert.ToInt32(msgId),
                                           IntPtr.Zero, // was msgData.data1
                                           IntPtr.Zero);   // msgData.data2

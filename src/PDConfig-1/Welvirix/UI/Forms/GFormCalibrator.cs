@@ -13,7 +13,6 @@ using Welvirix.Doc;
 using System.Data;
 using Welvirix.MenuDelegates;
 using Microsoft.Win32;
-using CoreRTE.Classes;
 
 namespace Welvirix.UI.Forms
 {
@@ -21,7 +20,7 @@ namespace Welvirix.UI.Forms
     {
         #region DOC CONST/DELEGATES
 
-        public delegate void ViewUpdateEvent(bool bOkayToBeginTest);
+        public delegate void ViewUpdateEvent(double dReading, int iArea, int iChannelIndex, E_CHANNEL_STATE eChannelState);
         public delegate void AutomationDoneEvent();
         public delegate void FunctionChangeCompleteEvent();
         public delegate void VoidFunctionDelegate();
@@ -691,7 +690,7 @@ namespace Welvirix.UI.Forms
         {
             int returnflag = 0;
 
-            if (iArea == E_FILE_AREA.DATA_LOGGING)
+            if (iArea == E_FILE_AREA.DATALOGGING)
             {
                 dataPath = Program.Instrument.GetLoggingDataPath();
                 extList = new string[] { "LogFile" };

@@ -2,9 +2,9 @@ namespace Welvirix.UI.Panels
 {
     using System;
     using Resco.UIElements;
+    using Welvirix.UI.Forms;
 
     using System.Windows.Forms;
-    using NorleVel.Diagnostics;
 
     using System.Drawing;
 

@@ -1,8 +1,8 @@
 namespace Welvirix.UI.Panels
 {
     using Resco.UIElements;
+    using Welvirix.UI.Forms;
     using NorleVel.Utilities;
-    using Welvirix.CommonLib;
 
     // ===========================================================================
 

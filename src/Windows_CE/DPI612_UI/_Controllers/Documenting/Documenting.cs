@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
-using NorleVel.DataControllers;
 using NorleVel;
 using NorleVel.FunctionViews;
 using NorleVel.Main;
@@ -189,7 +188,7 @@ namespace Welvirix.Doc
                 {
                     int fnType = (int)w.Type;
                     int ioType = 0;
-                    if (w.Type != E_FUNCTION_TYPE.FUNCTION_NONE)
+                    if (w.Type != E_FUNCTION_TYPE.FUNCTION_NULL)
                     {
                         ioType = (int)w.Direction;
                     }
@@ -239,7 +238,7 @@ namespace Welvirix.Doc
 
                 dc.Clear();
                 dc.m_bInUse = false;
-                if ((dw != null) && (dw.Type != E_FUNCTION_TYPE.FUNCTION_NONE))
+                if ((dw != null) && (dw.Type != E_FUNCTION_TYPE.FUNCTION_NULL))
                 {
                     fv = dw.GetFunctionView();
                     if (fv != null)
@@ -319,7 +318,7 @@ namespace Welvirix.Doc
             foreach (DisplayWindow dw in wins)
             {
                 cc++;
-                if ((dw != null) && (dw.Type != E_FUNCTION_TYPE.FUNCTION_NONE) && (dw.Type != E_FUNCTION_TYPE.FUNCTION_INVALID))
+                if ((dw != null) && (dw.Type != E_FUNCTION_TYPE.FUNCTION_NULL) && (dw.Type != E_FUNCTION_TYPE.FUNCTION_INVALID))
                 {
                     if (idxP1 < 0)
                     {
@@ -540,7 +539,7 @@ namespace Welvirix.Doc
                 }
                 dc = m_ChanData[cc];
 
-                if ((dw != null) && (dw.Type != E_FUNCTION_TYPE.FUNCTION_NONE))
+                if ((dw != null) && (dw.Type != E_FUNCTION_TYPE.FUNCTION_NULL))
                 {
                     FunctionView fv = dw.GetFunctionView();
                     if (fv != null)
@@ -896,7 +895,7 @@ namespace Welvirix.Doc
                 case E_DOC_MODE_TYPE.ADJUST_PROC:
                     dc.m_LastRdg = dReading;
                     dc.SetChannelState(eChannelState);
-                    if (eChannelState == E_CHANNEL_STATE.IN_RANGE)
+                    if (eChannelState == E_CHANNEL_STATE.CHANNEL_INRANGE)
                     {
                         if (dc.m_bRefChan)
                         {
@@ -947,7 +946,7 @@ namespace Welvirix.Doc
                             DInstrument.DocFunction.CheckManualRamp();
                         }
                         dc.m_LastRdg = dReading;
-                        if ((eChannelState == E_CHANNEL_STATE.IN_RANGE) && (dc.m_bRefChan))
+                        if ((eChannelState == E_CHANNEL_STATE.CHANNEL_INRANGE) && (dc.m_bRefChan))
                         {
                             m_RefValue = dReading;
                         }
@@ -969,7 +968,7 @@ namespace Welvirix.Doc
         {
             m_CurrTestPt = m_TestProc.m_TestPoints[pt];
 
-            if (m_CurrTestPt.m_PointType == E_DOC_PROC_TEST_POINT_TYPE.SETPOINT)
+            if (m_CurrTestPt.m_PointType == E_DOC_TEST_POINT_TYPE.TEST_POINT)
             {
                 ApplyTestPoint(m_CurrTestPt.m_SetPoint, m_CurrTestPt.m_Tolerance, bSetCaption);
             }
@@ -993,7 +992,7 @@ namespace Welvirix.Doc
                 int iRes = DLL.AmcSetOutput(wid, 0, val);
                 E_CHANNEL_STATE eChStat = (E_CHANNEL_STATE)iRes;
 
-                if (eChStat != E_CHANNEL_STATE.IN_RANGE)
+                if (eChStat != E_CHANNEL_STATE.CHANNEL_INRANGE)
                 {
                     m_ChanData[m_RefChannel].CheckRef(m_RefValue, val);
                     m_DocWindow.UpdateView(ref m_ChanData[m_RefChannel], DocMode);
@@ -1178,7 +1177,7 @@ namespace Welvirix.Doc
             fn_change = false;
             updated = false;
             E_CH2_VOLTS source_ch = Program.Instrument.UserFunction.GetLoopSelection();
-            if(source_ch == E_CH2_VOLTS.INTERNAL)
+            if(source_ch == E_CH2_VOLTS.V0)
             {
                 if (wins[0].Type == E_FUNCTION_TYPE.FUNCTION_MA || wins[0].Type == E_FUNCTION_TYPE.FUNCTION_MA_24V)
                 {
@@ -2063,7 +2062,7 @@ namespace Welvirix.Doc
         {
             if (ch < m_ChanData.Length)
             {
-                if (m_ChanData[ch].m_eFunctionType != E_FUNCTION_TYPE.FUNCTION_NONE)
+                if (m_ChanData[ch].m_eFunctionType != E_FUNCTION_TYPE.FUNCTION_NULL)
                 {
                     if (m_ChanData[ch].m_bRefChan)
                     {
@@ -2082,7 +2081,7 @@ namespace Welvirix.Doc
         {
             if (ch < m_ChanData.Length)
             {
-                if (m_ChanData[ch].m_eFunctionType != E_FUNCTION_TYPE.FUNCTION_NONE)
+                if (m_ChanData[ch].m_eFunctionType != E_FUNCTION_TYPE.FUNCTION_NULL)
                     if (m_ChanData[ch].m_bRefChan)
                     {
                         return true;
@@ -2095,7 +2094,7 @@ namespace Welvirix.Doc
         {
             if (ch < m_ChanData.Length && ch >= 0)
             {
-                if (m_ChanData[ch].m_eFunctionType != E_FUNCTION_TYPE.FUNCTION_NONE)
+                if (m_ChanData[ch].m_eFunctionType != E_FUNCTION_TYPE.FUNCTION_NULL)
                 {
                     return true;
                 }
@@ -2827,7 +2826,7 @@ namespace Welvirix.Doc
                 ds.m_ExpectedPoints.Add(list[i].m_ExpectedIn);
             }
             ds.SetDataExtents(xMin, xMax, yMin, yMax);
-            ds.SetDataGridLines(true, false, true, false, xMin, xMax, yMin, yMax);
+            ds.SetDataGridLines(true, false, true, false, yMin, yMax, xMin, xMax);
             ds.SetEndPointTextPositions();
             ds.m_XFormatString = StringFormatter.CreateFormatString(refNumDp);
             ds.m_YFormatString = StringFormatter.CreateFormatString(appNumDp);
@@ -2839,7 +2838,7 @@ namespace Welvirix.Doc
                 ds.AddDataPoint(list[i].m_Applied, list[i].m_Error);
             }
             ds.SetDataExtents(xMin, xMax, yErrMin, yErrMax);
-            ds.SetDataGridLines(true, false, true, false, xMin, xMax, yErrMin, yErrMax);
+            ds.SetDataGridLines(true, false, true, false, yErrMin, yErrMax, xMin, xMax);
             ds.m_XFormatString = StringFormatter.CreateFormatString(refNumDp);
             ds.m_YFormatString = StringFormatter.CreateFormatString(errNumDp);
             ds.SetEndPointTextPositions();

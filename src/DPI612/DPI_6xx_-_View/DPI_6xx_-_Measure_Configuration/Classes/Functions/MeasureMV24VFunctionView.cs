@@ -1,7 +1,6 @@
 using NorleVel.Setup;
 using NorleVel.Utilities;
 using Welvirix;
-using Welvirix.GOBE;
 
 using System.Windows.Forms;
 using Resco.UI.WinCE;

@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using Resco.UI.WinCE;
 using Resco.UIElements;
 using Welvirix;
-using Welvirix.GOBE;
 using NorleVel.Setup;
 using NorleVel.Utilities;
 

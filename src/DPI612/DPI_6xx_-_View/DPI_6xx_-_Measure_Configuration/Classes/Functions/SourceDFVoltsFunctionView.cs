@@ -1,7 +1,6 @@
 using NorleVel.Setup;
 using NorleVel.Utilities;
 using Welvirix;
-using Welvirix.GOBE;
 using Resco.UIElements;
 
 using System.Windows.Forms;
@@ -16,7 +15,7 @@ namespace NorleVel.FunctionViews
         public SourceDFVoltsFunctionView(Form form, UIPanel ParentContainer)
             : base(form, ParentContainer)
         {
-            MyFunction = E_FUNCTION_TYPE.FUNCTION_DFVOLTS_10V;
+            MyFunction = E_FUNCTION_TYPE.FUNCTION_V;
             Description = DInstrument.TranslateTrim("ID_DESC_SOURCE_DF_VOLTS_10");
             SetWindowId(1);
         }

@@ -10,7 +10,6 @@ using NorleVel.Controls;
 using NorleVel.FunctionViews;
 using NorleVel.Main;
 using NorleVel.Utilities;
-using Framework;
 using Welvirix.MenuDelegates;
 using Welvirix.UI;
 using Welvirix.UI.Forms;
@@ -547,7 +546,7 @@ namespace Welvirix.UI.Forms
 		public void EraseDocumentingFiles(int iEraseMask)
 		{
 			string text = Program.Instrument.GetStorageDevice() + Program.Instrument.GetDocDataPath();
-			string duciString = this.AmcGetDuciString();
+			string duciString = AmcGetDuciString();
 			string text2;
 			using (StreamReader streamReader = new StreamReader(duciString, Encoding.UTF8))
 			{

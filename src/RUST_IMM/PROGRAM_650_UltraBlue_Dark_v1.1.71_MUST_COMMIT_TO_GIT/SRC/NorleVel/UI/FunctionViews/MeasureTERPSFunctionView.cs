@@ -2,18 +2,13 @@ using System;
 using System.Windows.Forms;
 using Resco.UIElements;
 using Resco.Drawing;
-using NorleVel.Calibrator;
-using Welvirix.FunctionData;
 using NorleVel.Setup;
-using Welvirix.VisualData;
 using NorleVel.Controls;
-using NorleVel.Messaging;
 using SettingsFileData;
 using Welvirix.UI;
 using Welvirix.UI.Controls;
 using Welvirix.UI.Forms;
 using Welvirix.Utilities;
-using Welvirix.UtilityData;
 using Welvirix;
 
 namespace NorleVel.FunctionViews
@@ -72,7 +67,7 @@ namespace NorleVel.FunctionViews
 				base.InitialiseView();
 				UInt16 type = 0;
 				DLL.AmcGetSensorType((int)MyFunction,ref type);    
-				MyChannelWindow.SetSensorType(FunctionData.GetSensorTypeString((SettingsFileData.E_PRESSURE_SENSOR_TYPE)type));
+				MyChannelWindow.SetSensorType(FunctionData.GetSensorTypeString((E_PRESSURE_SENSOR_TYPE)type));
 			}
 			else
 			{

@@ -5,13 +5,11 @@ using Resco.UIElements;
 using Resco.Drawing;
 using NorleVel.Controls;
 using NorleVel.Setup;
-using Welvirix.VisualData;
 using Welvirix.UI;
 using Welvirix.UI.Interfaces;
 using Welvirix.UI.Forms;
 using Welvirix.UI.Controls;
 using Welvirix;
-using Welvirix.UtilityData;
 
 namespace NorleVel.FunctionViews
 {

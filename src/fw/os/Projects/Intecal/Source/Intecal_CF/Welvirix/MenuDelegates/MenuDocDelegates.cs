@@ -4,11 +4,8 @@ using System.Linq;
 using NorleVel;
 using Resco.Controls.CommonControls;
 using Microsoft.WindowsCE.Forms;
-using NorleVel.DataCapture.Forms;
 using NorleVel.Utilities;
 using Welvirix.Doc;
-using NorleVel.Devices;
-using NorleVel.Devices.Base;
 using Welvirix.UI.Forms;
 
 namespace Welvirix.MenuDelegates
