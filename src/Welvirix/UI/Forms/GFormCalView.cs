@@ -4,6 +4,7 @@ using Resco.UIElements;
 using NorleVel;
 using Welvirix.Controls;
 using Welvirix.MenuDelegates;
+using Welvirix.UI.Controls;
 using Welvirix.UI.Panels;
 
 namespace Welvirix.UI.Forms
@@ -20,6 +21,7 @@ namespace Welvirix.UI.Forms
         private GUILabel labelPoint;
         private GUILabel labelValue;
         private GUILabel labelStatus;
+        private GUIButton buttonAction;
 
         private MD.CalContextStruct m_Context;
         private E_FUNCTION_TYPE m_eRunningType;
@@ -138,6 +140,18 @@ namespace Welvirix.UI.Forms
             ShowPoint();
         }
 
+        private void ActionButton()
+        {
+            if (m_iCalPoint < m_adCalPoints.Length)
+            {
+                TakeSample();
+            }
+            else
+            {
+                AcceptCal();
+            }
+        }
+
         private void AcceptCal()
         {
             if (DLL.AmcAcceptCal() != 0)
@@ -166,8 +180,8 @@ namespace Welvirix.UI.Forms
             labelPoint.Text = DInstrument.Translate("ID_CAL_POINT") + " " + Math.Min(m_iCalPoint + 1, iNumPoints) + " / " + iNumPoints;
             labelValue.Text = bDone ? "" : FormatValue(m_adCalPoints[m_iCalPoint]);
             labelStatus.Text = DInstrument.Translate(bDone ? "ID_CAL_COMPLETE_ACCEPT" : (m_bSampling ? "ID_CAL_SAMPLING" : "ID_CAL_APPLY_VALUE_TAKE_SAMPLE"));
-            gformPanelFooter.getButton3().Visible = !bDone && !m_bSampling;
-            gformPanelFooter.getButton4().Visible = bDone;
+            buttonAction.Text = DInstrument.Translate(bDone ? "ID_ACCEPT" : "ID_TAKE_SAMPLE");
+            buttonAction.Visible = !m_bSampling;
         }
 
         private string FormatValue(double dValue)
@@ -197,11 +211,17 @@ namespace Welvirix.UI.Forms
             base.InitializeComponent();
             caption = new GPanelCaption(this);
             caption.Layout = new ElementLayout(HAlignment.Left, VAlignment.Top, 3, 8, 0, 0, 266, 70);
-            labelFunction = NewLabel(90, 30, Fonts.getInstance().aaMenu);
-            labelRange = NewLabel(124, 30, Fonts.getInstance().aaMenu);
-            labelPoint = NewLabel(170, 30, Fonts.getInstance().aaMenu);
-            labelValue = NewLabel(206, 50, Fonts.getInstance().aa28Bold);
-            labelStatus = NewLabel(270, 120, Fonts.getInstance().aaMenu);
+            labelFunction = NewLabel(84, 40, Fonts.getInstance().aa20Bold);
+            labelRange = NewLabel(126, 40, Fonts.getInstance().aa20Bold);
+            labelPoint = NewLabel(168, 40, Fonts.getInstance().aa20Bold);
+            labelValue = NewLabel(210, 60, Fonts.getInstance().aa28Bold);
+            labelStatus = NewLabel(272, 80, Fonts.getInstance().aa20Bold);
+            labelStatus.WordWrap = true;
+            buttonAction = new GUIButton();
+            buttonAction.Layout = new ElementLayout(HAlignment.Left, VAlignment.Top, 3, 356, 0, 0, 266, 54);
+            buttonAction.Font = Fonts.getInstance().aa22Bold;
+            buttonAction.BorderThickness = 0;
+            buttonAction.TouchFunction = ActionButton;
             UIPanel body = new UIPanel();
             body.Children.Add(caption);
             body.Children.Add(labelFunction);
@@ -209,9 +229,8 @@ namespace Welvirix.UI.Forms
             body.Children.Add(labelPoint);
             body.Children.Add(labelValue);
             body.Children.Add(labelStatus);
+            body.Children.Add(buttonAction);
             gformPanelFooter.Location = new System.Drawing.Point(0, 414);
-            gformPanelFooter.getButton3().TouchFunction = TakeSample;
-            gformPanelFooter.getButton4().TouchFunction = AcceptCal;
             body.Children.Add(gformPanelFooter);
             gformGridPanel.Children.Add(body, 0, ROW_GFORM_BODY);
         }
@@ -219,7 +238,7 @@ namespace Welvirix.UI.Forms
         private static GUILabel NewLabel(int iTop, int iHeight, System.Drawing.Font font)
         {
             GUILabel label = new GUILabel();
-            label.Layout = new ElementLayout(HAlignment.Left, VAlignment.Top, 6, iTop, 0, 0, 260, iHeight);
+            label.Layout = new ElementLayout(HAlignment.Left, VAlignment.Top, 3, iTop, 0, 0, 266, iHeight);
             label.Font = font;
             label.TextAlignment = Resco.Drawing.Alignment.MiddleCenter;
             return label;
@@ -232,10 +251,12 @@ namespace Welvirix.UI.Forms
             {
                 foreach (GUILabel label in new GUILabel[] { labelFunction, labelRange, labelPoint, labelValue, labelStatus })
                 {
+                    label.BackColor = Colours.COLOR_BUTTON;
                     label.ForeColor = Colours.COLOR_CAPTION_TEXT;
                 }
-                gformPanelFooter.getButton3().Image = ButtonIcons.GetStart();
-                gformPanelFooter.getButton4().Image = ButtonIcons.GetTick();
+                buttonAction.BackColor = Colours.COLOR_HIGHLIGHT;
+                buttonAction.PressedBackground.BackColor = Colours.COLOR_BUTTON_PRESSED;
+                buttonAction.ForeColor = Colours.COLOR_CAPTION_TEXT;
             }
         }
     }

@@ -7,8 +7,8 @@ namespace Resco.UIElements.Controls
 {
     /// <summary>
     /// A double-buffered Control hosting a tree of UIElements: it lays them out, paints them and
-    /// routes the mouse to the topmost hit-testable element under the pointer (events bubble
-    /// up to the parents until one sets Handled).
+    /// routes the mouse to the topmost hit-testable element under the pointer. An event goes on
+    /// to the parents until an element handles it (has handlers, or is a button-like element).
     /// </summary>
     public class UIElementPanelControl : Control
     {
