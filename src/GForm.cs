@@ -194,6 +194,7 @@ namespace Welvirix.UI.Forms
         public virtual void refreshBackground()
         {
             this.SuspendLayout();
+            this.BackColor = NorleVel.Colours.FORM_FILL_SOLID_COLOR;
             if (gformPanelFooter != null)
             {
                 this.gformPanelFooter.refreshBackground();

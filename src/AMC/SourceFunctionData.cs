@@ -61,6 +61,11 @@ namespace NorleVel
             MyFileData = Program.Instrument.UserFunction.GetXmlFileData();
         }
 
+        protected override void SetFunctionType(E_FUNCTION_TYPE eFnType)
+        {
+            SetFunctionType(eFnType, ref Program.Instrument.UserFunction.SourceFunctionDataTable[MyDisplayWindow, (int)eFnType]);
+        }
+
         // Accessors and reloaders for NudgeValue functional data
 
         /// <summary>

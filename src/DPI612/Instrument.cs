@@ -1381,13 +1381,7 @@ namespace Welvirix
 
         public E_THEME ReadInstrumentTheme()
         {
-            var sCurrentTheme = NorleVel.Program.Instrument.ReadStringFromRegistry(Registry.CurrentUser, @"ControlPanel\Appearance", "Current");
-            var eTheme = E_THEME.Dark;
-            if (sCurrentTheme == "GE Light")
-            {
-                eTheme = E_THEME.Light;
-            }
-            return eTheme;
+            return (E_THEME)Setting.Get(ref Setting.SettingsTable, StrInstrumentTheme, (int)E_THEME.Dark);
         }
 
         public void WriteInstrumentTheme(E_THEME eTheme)

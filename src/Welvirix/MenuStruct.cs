@@ -50,10 +50,10 @@ namespace Welvirix
         { }
 
         /// <summary>
-        /// List menu without footer buttons.
+        /// List menu without apply buttons: Last/Next show only when the list is longer than a screen.
         /// </summary>
         public MenuStruct(E_MENU_ID eMenuId, string sCaption, Image icon, E_PIN ePinMode, ListOption[][] listOptions)
-            : this(eMenuId, sCaption, icon, ePinMode, E_MENU_BUTTONS.None, null, null, listOptions)
+            : this(eMenuId, sCaption, icon, ePinMode, E_MENU_BUTTONS.LastNext, null, null, listOptions)
         { }
 
         /// <summary>

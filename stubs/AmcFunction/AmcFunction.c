@@ -7,8 +7,13 @@
  *    pins it), filtered, then zero, offset, flow (square root), scaling and tare as their settings say;
  *  - sourced value: the output set by AmcSetOutput (channel 0 = IDX_VALUE), nudges, or the running
  *    process (span check, % step, defined step, ramp) advancing with time.
- * Every Amc*Set value comes back from its Amc*Get. Battery, sensor, version, cal and DUCI answers are
+ * Every Amc*Set value comes back from its Amc*Get. Battery, sensor, version, cal date and DUCI answers are
  * plain plausible values.
+ * Calibration: one cal range per function (its full scale); AmcSetCalMode(a, type, range) is for the function
+ * and direction running in area a and refuses a range the function doesn't have; each point is set
+ * (AmcSetCalpoint) and sampled (AmcStartCalSampling: the value applied at it plus a little noise); AmcAcceptCal
+ * (in cal mode, every point set sampled, at least 2) makes them area a's cal data, kept in
+ * /NANDFlash/AMC/CFiles/AmcData.Cal (text: one line per area, read at start); AmcEndCalMode alone leaves it.
  *
  * Notifications: like the real engine it gets the ids of GFormMessages' message names from coredll's
  * RegisterWindowMessageW and calls the window procedures installed with SetWindowLong(GWL_WNDPROC)
@@ -18,6 +23,7 @@
  *   AmcRun, and AmcRunFunction/AmcRestartFunction(a..) -> (CHANGING for these two, then ~300 ms later)
  *                              WM_MESG_FUNCTION_RANGE_UPDATE(a, decimal places) if a has a function,
  *                              WM_MESG_AMCFUNCTION_STATUS(a, ADS_FUNCTION_READY)
+ *   AmcRun                  -> also WM_MESG_SENSOR_CONNECTED(0, SENSOR_ID_P1): the P1 sensor built into the instrument
  *   every 500 ms, per area with a function and no hold: WM_MESG_NEW_READING(a, channel) for channel 0
  *                              (and 3 max, 4 min, 5 average while max/min is on)
  *   AmcZeroReading/AmcResetZero -> WM_MESG_SENSOR_STATUS / WM_MESG_SENSOR_RESET_STATUS(0 = successful, 0)
@@ -111,6 +117,7 @@ typedef struct {
 } AREA;
 
 typedef struct { int d, m, y; } DATE;
+typedef struct { int func, dir, range, n; DATE date; double applied[8], measured[8]; } CALDATA;   /* accepted cal */
 
 static pthread_mutex_t g_lock = PTHREAD_MUTEX_INITIALIZER;
 static pthread_once_t g_once = PTHREAD_ONCE_INIT;
@@ -118,8 +125,11 @@ static AREA g_area[NAREAS];
 static int g_run, g_hold, g_engine, g_quit, g_brand = 1, g_serial = 612001, g_assy, g_backlight = 80;
 static int g_opmode, g_ext_sensor, g_area_of_use, g_usb_mode, g_suppress, g_suppress_defcal;
 static int g_calmode, g_cal_area, g_cal_type, g_cal_range, g_batt = 85, g_acline, g_test_secs;
-static double g_calpoint[8], g_time_delta;
+static int g_nobatt;                          /* no battery fitted (BATTERY -1 1): on mains only */
+static int g_cal_pt, g_cal_set, g_cal_sampled;   /* point being sampled, points set / sampled (bit masks) */
+static double g_calpoint[8], g_calsample[8], g_time_delta;
 static DATE g_last_cal, g_cal_due;
+static CALDATA g_cal[NAREAS];
 static char g_duci[256], g_testmsg[256], g_appver[64] = "DK0455 V1.00.00", g_ri[64];
 static uint32_t g_ids[M_COUNT];
 static double g_ev_wait;
@@ -166,6 +176,8 @@ static void area_reset(AREA *A)               /* a new function was selected */
     A->proc_running = 0; A->n = 0; A->sw_state = 1; A->sw_open = A->sw_closed = 0; A->alarm = 0;
 }
 
+static void cal_load(void);
+
 static void init(void)
 {
     for (int a = 0; a < NAREAS; a++) {
@@ -178,6 +190,7 @@ static void init(void)
     time_t t = time(NULL) - 30 * 86400;
     g_last_cal = date_from(t);
     g_cal_due = date_from(t + 365 * 86400);
+    cal_load();
 }
 static void init_once(void) { pthread_once(&g_once, init); }
 
@@ -307,7 +320,7 @@ static void command(const char *line)         /* g_lock held */
     else if (!strcmp(name, "DUCI")) put(g_duci, text);
     else if (!strcmp(name, "TESTMSG")) { g_test_secs = (int)x; put(g_testmsg, after_word(text)); }
     else if (!strcmp(name, "CAPTION") && x >= 0 && x < NAREAS) snprintf(g_area[(int)x].caption, 64, "%s", after_word(text));
-    else if (!strcmp(name, "BATTERY")) { g_batt = (int)clampd(x, 0, 100); g_acline = y != 0; }
+    else if (!strcmp(name, "BATTERY")) { g_nobatt = x < 0; g_batt = (int)clampd(x, 0, 100); g_acline = y != 0; }
     else if (!strcmp(name, "READING") && x >= 0 && x < NAREAS) { g_area[(int)x].pin[0] = y; g_area[(int)x].pin_set[0] = 1; }
     else send_id(reg(name), (int)x, (int)y, 0);
 }
@@ -392,7 +405,8 @@ static void function_ready(int a)             /* g_lock held */
     send(M_STATUS, a, ADS_FUNCTION_READY, 300);
 }
 
-GLOBAL_FN(AmcRun(void), { start_engine(); g_run = 1; for (int a = 0; a < NAREAS; a++) if (g_area[a].func > 0) function_ready(a); })
+GLOBAL_FN(AmcRun(void), { start_engine(); g_run = 1; for (int a = 0; a < NAREAS; a++) if (g_area[a].func > 0) function_ready(a);
+    send_id(reg("WM_MESG_SENSOR_CONNECTED"), 0, 0, 0); })   /* the instrument's own P1 sensor (E_SENSOR_ID 0) is found */
 GLOBAL_FN(AmcExit(void), { g_quit = 1; g_run = 0; })
 GLOBAL_FN(AmcShutdown(void), {
     send(M_STATUS, 0, ADS_FUNCTION_SHUTTING, 0);
@@ -569,7 +583,7 @@ GLOBAL_FN(AmcSetApplicationVersion(const char *s), if (s) snprintf(g_appver, siz
 GLOBAL_FN(AmcSetDuciRiResponse(const char *s), if (s) snprintf(g_ri, sizeof g_ri, "%s", s))
 
 /* ---- power ---------------------------------------------------------------------------------- */
-static int batt_flag(void) { return (g_batt > 66 ? 1 : g_batt > 20 ? 0 : g_batt > 5 ? 2 : 4) | (g_acline && g_batt < 100 ? 8 : 0); }
+static int batt_flag(void) { return g_nobatt ? 0x80 : (g_batt > 66 ? 1 : g_batt > 20 ? 0 : g_batt > 5 ? 2 : 4) | (g_acline && g_batt < 100 ? 8 : 0); }
 static int batt_mv(void) { return 6000 + g_batt * 24; }   /* 2-cell Li-ion pack */
 
 EXPORT void AmcGetBatteryState(int *pct, int *rechargeable, int *acline, int *flag)
@@ -638,11 +652,17 @@ GLOBAL_FN(AmcSetSuppressDefCalCheckMessage(int s), g_suppress_defcal = s)
 
 typedef struct { uint16_t wYear, wMonth, wDayOfWeek, wDay, wHour, wMinute, wSecond, wMilliseconds; } SYSTEMTIME;
 
+/* the instrument's clock keeps running while the program is off: its offset from the system clock is kept
+ * in $HOME/.AmcClock (the sandbox's private HOME), read at the first GetTimeAndDate */
+static void clock_file(char *path, size_t n) { const char *h = getenv("HOME"); snprintf(path, n, "%s/.AmcClock", h ? h : "/tmp"); }
+
 EXPORT uint32_t GetTimeAndDate(SYSTEMTIME *st)
 {
+    static int loaded;
     struct timespec ts;
     struct tm tm;
     if (!st) return 0;
+    if (!loaded) { char p[512]; FILE *f; loaded = 1; clock_file(p, sizeof p); if ((f = fopen(p, "r"))) { if (fscanf(f, "%lf", &g_time_delta) != 1) g_time_delta = 0; fclose(f); } }
     clock_gettime(CLOCK_REALTIME, &ts);
     time_t t = ts.tv_sec + (time_t)g_time_delta;
     localtime_r(&t, &tm);
@@ -658,6 +678,7 @@ EXPORT uint32_t SetTimeAndDate(SYSTEMTIME *st)     /* kept as an offset from the
     time_t t = mktime(&tm);
     if (t == (time_t)-1) return 0;
     g_time_delta = (double)(t - time(NULL));
+    { char p[512]; FILE *f; clock_file(p, sizeof p); if ((f = fopen(p, "w"))) { fprintf(f, "%.0f\n", g_time_delta); fclose(f); } }
     return 1;
 }
 
@@ -669,16 +690,69 @@ GLOBAL_FN(AmcGetLastCalData(int *d, int *m, int *y), { *d = g_last_cal.d; *m = g
 GLOBAL_FN(AmcSetLastCalData(int d, int m, int y), g_last_cal = (DATE){ d, m, y })
 GLOBAL_FN(AmcGetSensorCalDate(int f, int dir, int calType, SYSTEMTIME *st), { if (st) date_st(g_last_cal, st); })
 AREA_FN(AmcGetFunctionCalDate(int a, SYSTEMTIME *st), if (st) date_st(g_last_cal, st))
-EXPORT int AmcGetNumCalRanges(int a, int f, int dir) { return 1; }
+#define CAL_FILE "/NANDFlash/AMC/CFiles/AmcData.Cal"   /* \NANDFlash\AMC\CFiles\AmcData.Cal, the engine's cal data */
+
+static void cal_load(void)                    /* one line per calibrated area, as cal_save writes it */
+{
+    char line[1024];
+    FILE *f = fopen(CAL_FILE, "r");
+    if (!f) return;
+    while (fgets(line, sizeof line, f)) {
+        CALDATA c = { 0 };
+        int a, n = 0, k = 0;
+        char *p = line;
+        if (sscanf(p, "%d %d %d %d %d %d %d %d%n", &a, &c.func, &c.dir, &c.range, &c.date.d, &c.date.m, &c.date.y, &c.n, &n) < 8 ||
+            (unsigned)a >= NAREAS || c.n < 0 || c.n > 8) continue;
+        for (p += n; k < c.n && sscanf(p, "%lf %lf%n", &c.applied[k], &c.measured[k], &n) == 2; k++) p += n;
+        if (k == c.n) g_cal[a] = c;
+    }
+    fclose(f);
+}
+
+static int cal_save(void)                     /* g_lock held */
+{
+    FILE *f = fopen(CAL_FILE, "w");
+    if (!f) return -1;
+    fprintf(f, "# area function direction range day month year points, then applied measured for each point\n");
+    for (int a = 0; a < NAREAS; a++) {
+        CALDATA *c = &g_cal[a];
+        if (!c->n) continue;
+        fprintf(f, "%d %d %d %d %d %d %d %d", a, c->func, c->dir, c->range, c->date.d, c->date.m, c->date.y, c->n);
+        for (int k = 0; k < c->n; k++) fprintf(f, " %.9g %.9g", c->applied[k], c->measured[k]);
+        fprintf(f, "\n");
+    }
+    return fclose(f);
+}
+
+static int cal_ranges(int f) { return f > 0 ? 1 : 0; }   /* one cal range (the full scale) per function */
+EXPORT int AmcGetNumCalRanges(int a, int f, int dir) { return (unsigned)a < NAREAS ? cal_ranges(f) : 0; }
 AREA_FN(AmcGetCalRange(int a, int f, int dir, int range, double *mn, double *mx), {
-    if (range != 0) { unlock(); return -1; }
-    *mn = A->lo; *mx = A->hi; })
-AREA_FN(AmcSetCalMode(int a, int calType, int range), { g_calmode = 1; g_cal_area = a; g_cal_type = calType; g_cal_range = range; })
+    if (range < 0 || range >= cal_ranges(f)) { unlock(); return -1; }
+    AmcGetChannelFullScale(f, dir, 0, mn, mx); })
+AREA_FN(AmcSetCalMode(int a, int calType, int range), {     /* for the function and direction running in a */
+    if (range < 0 || range >= cal_ranges(A->func)) { unlock(); return -1; }
+    g_calmode = 1; g_cal_area = a; g_cal_type = calType; g_cal_range = range; g_cal_set = g_cal_sampled = 0; })
 EXPORT int AmcGetCalMode(void) { return g_calmode; }
-GLOBAL_FN(AmcEndCalMode(void), g_calmode = 0)
-GLOBAL_FN(AmcSetCalpoint(int pt, double v), if (pt >= 0 && pt < 8) g_calpoint[pt] = v)
-GLOBAL_FN(AmcStartCalSampling(void), send(M_CAL_DONE, g_cal_area, 0, 1000))
-GLOBAL_FN(AmcAcceptCal(void), { time_t t = time(NULL); g_last_cal = date_from(t); g_cal_due = date_from(t + 365 * 86400); })
+GLOBAL_FN(AmcEndCalMode(void), { g_calmode = 0; g_cal_set = g_cal_sampled = 0; })   /* not accepted: cal data stays */
+GLOBAL_FN(AmcSetCalpoint(int pt, double v), if (pt >= 0 && pt < 8) { g_calpoint[pt] = v; g_cal_pt = pt; g_cal_set |= 1 << pt; g_cal_sampled &= ~(1 << pt); })
+GLOBAL_FN(AmcStartCalSampling(void), {    /* measures the value applied at the point: it plus a little noise */
+    if (!g_calmode || !(g_cal_set & 1 << g_cal_pt)) { unlock(); return -1; }
+    AREA *A = &g_area[g_cal_area];
+    g_rand = g_rand * 1103515245u + 12345u;
+    g_calsample[g_cal_pt] = g_calpoint[g_cal_pt] + (A->hi - A->lo) * 2e-4 * ((g_rand >> 16 & 0x7FFF) / 16383.5 - 1);
+    g_cal_sampled |= 1 << g_cal_pt;
+    send(M_CAL_DONE, g_cal_area, 0, 1000); })
+GLOBAL_FN(AmcAcceptCal(void), {           /* the sampled points become the area's cal data, kept in CAL_FILE */
+    AREA *A = &g_area[g_cal_area];
+    CALDATA c = { A->func, A->dir, g_cal_range, 0 }, old = g_cal[g_cal_area];
+    if (!g_calmode || __builtin_popcount(g_cal_set) < 2 || g_cal_sampled != g_cal_set) { unlock(); return -1; }
+    for (int pt = 0; pt < 8; pt++)
+        if (g_cal_set & 1 << pt) { c.applied[c.n] = g_calpoint[pt]; c.measured[c.n++] = g_calsample[pt]; }
+    time_t t = time(NULL);
+    c.date = g_last_cal = date_from(t);
+    g_cal_due = date_from(t + 365 * 86400);
+    g_cal[g_cal_area] = c;
+    if (cal_save()) { g_cal[g_cal_area] = old; unlock(); return -1; } })
 GLOBAL_FN(AmcQueryNumCalPoints(int *mn, int *mx), { *mn = 2; *mx = g_cal_area >= 2 && g_cal_area <= 4 ? 5 : 2; })
 GLOBAL_FN(AmcTranslateCalData(void), {})
 GLOBAL_FN(AmcGetEraseTagFilename(char *s), put(s, "\\NANDFlash\\AMC\\Data\\EraseTag.txt"))
@@ -690,6 +764,39 @@ GLOBAL_FN(AmcClearTestMessage(void), { g_testmsg[0] = 0; g_test_secs = 0; })
 AREA_FN(AmcGetCaption(int a, char *s), put(s, A->caption))
 EXPORT int ExecuteCommand(const char *cmd) { return 0; }
 EXPORT int QueryReadyForCommand(void) { return 1; }
-EXPORT int TransmitResponse(const char *s) { return 0; }   /* byte[] without a terminator: not read */
+/* DUCI responses go out on the serial port: here they are kept (the last 64 KiB) for AmcStubTransmitted and
+ * echoed to stderr. DFuncs passes a byte[] with no length and no terminator; Mono passes a byte[] as the
+ * address of its first element, with the element count in the 32-bit word 8 bytes before it (MonoArray's
+ * max_length, after a NULL bounds pointer): read there, else up to a NUL. */
+static char g_tx[65536];
+static size_t g_txlen;
+EXPORT int TransmitResponse(const char *s)
+{
+    if (!s) return -1;
+    const void *bounds;
+    uint32_t n;
+    memcpy(&bounds, s - 16, sizeof bounds);
+    memcpy(&n, s - 8, sizeof n);
+    size_t len = (!bounds && n <= 1 << 20) ? n : strnlen(s, 4096);
+    lock();
+    if (len > sizeof g_tx - 1) len = sizeof g_tx - 1;
+    if (g_txlen + len > sizeof g_tx - 1) g_txlen = 0;
+    memcpy(g_tx + g_txlen, s, len);
+    g_txlen += len;
+    g_tx[g_txlen] = 0;
+    unlock();
+    fprintf(stderr, "AmcFunction TransmitResponse: %.*s\n", (int)len, s);
+    return 0;
+}
+/* What TransmitResponse sent since the last call (NUL-terminated, cut to size); returns its length. */
+EXPORT int AmcStubTransmitted(char *dst, int size)
+{
+    lock();
+    int n = (int)g_txlen;
+    if (dst && size > 0) { if (n > size - 1) n = size - 1; memcpy(dst, g_tx, n); dst[n] = 0; }
+    g_txlen = 0;
+    unlock();
+    return n;
+}
 EXPORT int AmcLockTransmission(void) { return 0; }
 EXPORT int AmcUnlockTransmission(void) { return 0; }

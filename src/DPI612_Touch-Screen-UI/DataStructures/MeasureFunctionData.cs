@@ -43,6 +43,10 @@ namespace NorleVel
             MyFileData = MyXmlFileData;
         }
 
+        protected override void SetFunctionType(E_FUNCTION_TYPE eFnType) {
+            SetFunctionType(eFnType, ref Program.Instrument.UserFunction.MeasureFunctionDataTable[MyDisplayWindow, (int)eFnType]);
+        }
+
         public bool GetTareState() {
             return TareState;
         }

@@ -180,6 +180,8 @@ namespace Welvirix
                                                     new ListOptionView("ID_LANGUAGE",   MD.chooseLanguage,    null,             MD.GetLanguage,MD.GetLanguageArray ,                        E_MENU_ID.NO_MENU_NEXT),
                                                     new ListOptionView("ID_INTENSITY",  MD.chooseIntenTheme,  null,              MD.GetIntenTheme,MD.GetIntenThemeArray,                                    E_MENU_ID.NO_MENU_NEXT),
                                                     new ListOptionView("ID_THEME",      MD.chooseTheme,            null,              MD.GetTheme,MD.GetThemeArray,                                    E_MENU_ID.NO_MENU_NEXT),
+                                                    new ListOption("ID_BACKLIGHT",      null,    null,                                                              E_MENU_ID.BACKLIGHT),
+                                                    new ListOption("ID_AUTO_SHUTDOWN",  null,    null,                                                              E_MENU_ID.AUTOPOWERDOWN),
 
                                                     new ListOption("ID_TOUCH_SCREEN",   null,    null,                                                              E_MENU_ID.TOUCH_SCREEN),
                                                     new ListOption("ID_STATUS",         null,    null,                                                              E_MENU_ID.STATUS,
@@ -455,7 +457,7 @@ namespace Welvirix
                                                 new ListOption[]
                                                 {                                                    
                                                     new ListOptionCheckbox("ID_STATUS",null,null,null,null,null,E_MENU_ID.NO_MENU_NEXT),
-                                                    new ListOption("ID_TIMEOUT",null,null,null,E_MENU_ID.NO_MENU_NEXT),
+                                                    new ListOption("ID_TIMEOUT",MD.SetBacklightTimeout,MD.GetBacklightTimeout,E_MENU_ID.NO_MENU_NEXT),
                                                 }
                                              }
                                         ));

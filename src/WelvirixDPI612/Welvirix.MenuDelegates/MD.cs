@@ -1049,7 +1049,7 @@ namespace Welvirix.MenuDelegates
                 
                 if (totalseconds != currentTimeout)
                 {
-                    Program.Instrument.SetBacklightTimeout(totalseconds);
+                    SetBacklightTimeout(totalseconds);
                 }
             }
         }
@@ -1115,9 +1115,9 @@ namespace Welvirix.MenuDelegates
                                  ref sTime,
                                  eTemp == E_AREA_OF_USE.AREA_NORTH_AMERICA);
 
-            if (GFormCalibrator.SetTextField(sFieldDescription, ref sTime, 8, false))
+            if (GFormCalibrator.SetTextField(sFieldDescription, ref sDateTime, 8, false))
             {
-                DoDateCheck(sTime);
+                DoDateCheck(sDateTime);
             }
         }
     }

@@ -84,8 +84,8 @@ public enum E_FUNCTION_CARD
     CARD_MAIN = 0,
     CARD_DUAL = 1,
     CARD_EXT1 = 2,
-    CARD_EXT2 = 3,
-    CARD_UNUSED3 = 4,
+    CARD_UNUSED3 = 3,
+    CARD_EXT2 = 4,
     CARD_UNUSED4 = 5,
     CARD_GENERIC = 6
 }
@@ -440,11 +440,12 @@ public enum E_MENU_BUTTONS
     Ok,
     Cancel,
     OkCancel,
-    Back,
     Save,
     Start,
     StartStop,
     LastNext,
+    /// <summary>Back only: the list still pages with Last/Next when longer than a screen (Settings).</summary>
+    Back = LastNext,
     LastNextSort,
     LastNextStart,
     ExitStart,

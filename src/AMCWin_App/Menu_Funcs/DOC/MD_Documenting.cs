@@ -479,7 +479,7 @@ namespace Welvirix.MenuDelegates
 			string[] FilesShortPath;
 			string[] SearchPatterns = new string[1];
 			string[] result = new string[4];
-			SearchPatterns[0] = sShortFilename + ".itp";
+			SearchPatterns[0] = sShortFilename + m_FileExtTestProc[0];
 			int numberOfFiles = AmcFileTools.FindFiles("DocData", SearchPatterns, out FilesShortPath);
 			if (FilesShortPath[0] != null)
 			{

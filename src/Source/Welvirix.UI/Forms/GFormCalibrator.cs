@@ -585,7 +585,7 @@ namespace Welvirix.UI.Forms
                 this.gformPanelFooter.getButton4().Click -= new UIMouseEventHandler(this.LeftPage_Touch);
                 this.setButton4();
                 this.gformPanelFooter.getButton3().Click -= new UIMouseEventHandler(this.SaveTaskEventhandler);
-                this.gformPanelFooter.getButton3().Click -= new UIMouseEventHandler(this.AddToFavourites);
+                this.gformPanelFooter.getButton4().Click -= new UIMouseEventHandler(this.AddToFavourites);
                 this.setButton3();
                 this.gformPanelFooter.imgDivider3.Visible = true;
                 return;
@@ -653,7 +653,7 @@ namespace Welvirix.UI.Forms
 
         private void ShowTaskButton4(TaskButtton4Function btnFunc)
         {
-            this.gformPanelFooter.getButton3().Size = new System.Drawing.Size(65, 42);
+            this.gformPanelFooter.getButton4().Size = new System.Drawing.Size(65, 42);
             this.gformPanelFooter.imgDivider3.Visible = true;
             this.gformPanelFooter.getButton4().UnscribeDefaultHandler();
             this.gformPanelFooter.getButton4().Click -= new UIMouseEventHandler(this.LeftPage_Touch);

@@ -212,11 +212,10 @@ namespace Welvirix.UI.Forms
             caption = new GPanelCaption(this);
             caption.Layout = new ElementLayout(HAlignment.Left, VAlignment.Top, 3, 8, 0, 0, 266, 70);
             labelFunction = NewLabel(84, 40, Fonts.getInstance().aa20Bold);
-            labelRange = NewLabel(126, 40, Fonts.getInstance().aa20Bold);
+            labelRange = NewLabel(126, 40, Fonts.getInstance().aaDateEntry);
             labelPoint = NewLabel(168, 40, Fonts.getInstance().aa20Bold);
             labelValue = NewLabel(210, 60, Fonts.getInstance().aa28Bold);
             labelStatus = NewLabel(272, 80, Fonts.getInstance().aa20Bold);
-            labelStatus.WordWrap = true;
             buttonAction = new GUIButton();
             buttonAction.Layout = new ElementLayout(HAlignment.Left, VAlignment.Top, 3, 356, 0, 0, 266, 54);
             buttonAction.Font = Fonts.getInstance().aa22Bold;
@@ -241,6 +240,7 @@ namespace Welvirix.UI.Forms
             label.Layout = new ElementLayout(HAlignment.Left, VAlignment.Top, 3, iTop, 0, 0, 266, iHeight);
             label.Font = font;
             label.TextAlignment = Resco.Drawing.Alignment.MiddleCenter;
+            label.WordWrap = true;
             return label;
         }
 

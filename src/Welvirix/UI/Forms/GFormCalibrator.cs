@@ -296,7 +296,14 @@ namespace Welvirix.UI.Forms
                         fd.GetUnitsType(), (E_UTILITY_TYPE)fd.GetUtility());
                 }
             }
-            NorleVel.Program.formCalibratorTasks.ShowDialogForm();
+            if (NorleVel.Program.formCalibratorTasks.ShowDialogForm() == DialogResult.OK)
+            {
+                for (int i = 0; i < DInstrument.MAX_VISIBLE_VIEWS; i++)
+                {
+                    NorleVel.Setup.ChannelSettingsData cs = NorleVel.Program.formCalibratorTasks.ChannelSettingsWindowArray[i].ChannelSettings;
+                    SetFunctionWindow(i, cs.GetFunctionType(), cs.GetIoType(), cs.GetUtilityType(), cs.GetCaptionText(), cs.GetUnits());
+                }
+            }
         }
 
         #endregion

@@ -907,7 +907,7 @@ namespace Welvirix.MenuDelegates
 			if (result == System.Windows.Forms.DialogResult.Yes)
 			{
 				result = GMessageBox.ShowDialog("ID_CH1_FPGA", "ID_PLEASE_ENSURE_USB_", GMessageBoxButtons.OKCancel, GMessageBoxIcon.Hand, true);
-				if (result == System.Windows.Forms.DialogResult.Yes)
+				if (result == System.Windows.Forms.DialogResult.OK)
 				{
 					System.IO.StreamWriter myfile = System.IO.File.CreateText("\\NANDFlash\\AMC\\FpgaUpgrade");
 					myfile.Close();

@@ -93,7 +93,7 @@ namespace Welvirix.UI.Panels
                     Color color = Colours.COLOR_TIME;
                     label = Parameter[c];
 
-                    if (txt.Length > c)
+                    if (txt.Length > i && !txt[i].ToUpper().StartsWith("H="))
                     {
                         temp = txt[i++];
                         if (temp.Contains("CH1"))

@@ -18,7 +18,7 @@ namespace Welvirix.MenuDelegates
         public static void LoadProcOverview(string sShortFilename)
         {
             string[] sFiles;
-            string[] sPartialFiles = { sShortFilename + ".itp" };
+            string[] sPartialFiles = { sShortFilename + m_FileExtTestProc[0] };
             string sPath = string.Empty;
             AmcFileTools.FindFiles ("DocData", sPartialFiles, out sFiles);
             if (sFiles[0] != null)
