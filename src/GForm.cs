@@ -70,7 +70,7 @@ namespace Welvirix.UI.Forms
             this.gformGridPanel = new UIGridPanel();
             this.gformPanelFooter = new GPanelFooter(this);
             this.gformPanelFooter.Size = new System.Drawing.Size(272, 46);
-            this.gformPanelFooter.Location = new System.Drawing.Point(0, 0x1ae);
+            this.gformPanelFooter.Location = new System.Drawing.Point(0, 414);
             this.gformPanelFooter.EnableScroll = false;
             this.gformGridPanel.EnableScroll = false;
             this.gformGridPanel.Layout = new ElementLayout(HAlignment.Left, VAlignment.Top, 0, 0, 0, 0, 0x110, 0x1e0);

@@ -238,7 +238,7 @@ namespace Welvirix.Logging
             {
                 this.AutoTransferLoggingData();
             }
-            DInstrument.OperatingMode = flag ? E_OPERATION_MODE.ERROR_STOPPED : E_OPERATION_MODE.ANALYSIS;
+            DInstrument.OperatingMode = flag ? E_OPERATION_MODE.ERROR_STOPPED : E_OPERATION_MODE.NORMAL;
             NorleVel.Program.Instrument.SuppressPowerDown(E_POWER_SUPPRESS_TYPE.DATALOGGING, 0, false);
             NorleVel.Program.formCalibrator.AllowFunctionChange(GFormCalibrator.E_PREVENT_FUNCTION_CHANGE.DataLogging, true);
         }
@@ -305,7 +305,7 @@ namespace Welvirix.Logging
                     StringBuilder builder = new StringBuilder();
                     string str4 = m_FileDelimiter;
                     writer.WriteLine("FILENAME" + m_FileDelimiter + m_Session);
-                    writer.WriteLine("COLUMNS" + m_FileDelimiter + 3.ToString() + m_FileDelimiter + 14.ToString());
+                    writer.WriteLine("COLUMNS" + m_FileDelimiter + LogSnapshot.NumFileCols.ToString() + m_FileDelimiter + LogChannelRdg.NumFileCols.ToString());
                     writer.WriteLine("START" + m_FileDelimiter + DateTime.Now.ToString(m_DateTimeFmt));
                     writer.WriteLine("VERSION" + m_FileDelimiter + 3.ToString());
                     builder.Append(this.m_LastSnapshot.GetFileColumnTitles());
@@ -360,7 +360,7 @@ namespace Welvirix.Logging
                 if (window != null)
                 {
                     E_FUNCTION_TYPE type = window.Type;
-                    if (type != E_FUNCTION_TYPE.Spacer)
+                    if (type != E_FUNCTION_TYPE.FUNCTION_NULL)
                     {
                         NorleVel.FunctionViews.FunctionView functionView = window.GetFunctionView();
                         if (functionView != null)
@@ -662,7 +662,7 @@ namespace Welvirix.Logging
                     if (window != null)
                     {
                         E_FUNCTION_TYPE type = window.Type;
-                        if (type != E_FUNCTION_TYPE.Spacer)
+                        if (type != E_FUNCTION_TYPE.FUNCTION_NULL)
                         {
                             NorleVel.FunctionViews.FunctionView functionView = window.GetFunctionView();
                             if (functionView != null)
@@ -765,7 +765,7 @@ namespace Welvirix.Logging
                     if (window != null)
                     {
                         E_FUNCTION_TYPE type = window.Type;
-                        if (type != E_FUNCTION_TYPE.Spacer)
+                        if (type != E_FUNCTION_TYPE.FUNCTION_NULL)
                         {
                             NorleVel.FunctionViews.FunctionView functionView = window.GetFunctionView();
                             if (functionView == null)

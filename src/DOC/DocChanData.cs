@@ -111,6 +111,8 @@ namespace Welvirix.Doc
             m_Description = String.Empty;
             m_WindowId = 0;
             m_bInUse = false;
+            m_ToleranceAdjust = 0;
+            m_bRefChan = false;
             m_rTestResults = null;
             m_FuncView = null;
             m_SwitchTestData.Clear();

@@ -107,7 +107,13 @@ namespace NorleVel
                 navigationCancelNextMenu(false);
                 return;
             }
-            navigationAddToTop(new GFormMenu(eMenuId));
+            GFormMenu menu = new GFormMenu(eMenuId);
+            if (!menu.isPinOK())
+            {
+                menu.removeFromStack();
+                return;
+            }
+            navigationAddToTop(menu);
         }
 
         /// <summary>

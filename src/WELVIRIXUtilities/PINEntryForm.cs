@@ -183,9 +183,9 @@ namespace Welvirix.Utilities.Keypads
             {
                 //PINs not the same
                 GMessageBox.ShowDialog("ID_PINS_ARE_DIFFERENT", "ID_NOT_SET", GMessageBoxButtons.OK, GMessageBoxIcon.Error);
+                this.DialogResult = DialogResult.Cancel;
+                NorleVel.Program.navigationRemoveFromTop(false);
             }
-            this.DialogResult = DialogResult.Cancel;
-            NorleVel.Program.navigationRemoveFromTop(false);
 
         }
 

@@ -132,7 +132,7 @@ namespace Welvirix.UI.Forms
                     DisplayWindow displayWindow = this.FunctionWindowArray[4];
                     if (displayWindow != null)
                     {
-                        if (displayWindow.Type == E_FUNCTION_TYPE.FUNCTION_IDOS)
+                        if (displayWindow.Type == E_FUNCTION_TYPE.FUNCTION_TERPS)
                         {
                             FunctionView functionView = displayWindow.GetFunctionView();
                             if (functionView != null)
@@ -409,6 +409,7 @@ namespace Welvirix.UI.Forms
                     break;
                 case E_SENSOR_ID.SENSOR_ID_TERPS:
                     {
+                        DLL.AmcGetSensorSerialNumber(34, ref m_uiIDOSSerialNumber);
                         this.SetTerpsAvailable(true);
                     }
                     break;

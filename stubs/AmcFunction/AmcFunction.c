@@ -7,8 +7,8 @@
  *    pins it), filtered, then zero, offset, flow (square root), scaling and tare as their settings say;
  *  - sourced value: the output set by AmcSetOutput (channel 0 = IDX_VALUE), nudges, or the running
  *    process (span check, % step, defined step, ramp) advancing with time.
- * Every Amc*Set value comes back from its Amc*Get. Battery, sensor, version, cal date and DUCI answers are
- * plain plausible values.
+ * Every Amc*Set value comes back from its Amc*Get; AmcSetScalingData refuses (-1) a pair with X1 == X2.
+ * Battery, sensor, version, cal date and DUCI answers are plain plausible values.
  * Calibration: one cal range per function (its full scale); AmcSetCalMode(a, type, range) is for the function
  * and direction running in area a and refuses a range the function doesn't have; each point is set
  * (AmcSetCalpoint) and sampled (AmcStartCalSampling: the value applied at it plus a little noise); AmcAcceptCal
@@ -29,21 +29,26 @@
  *   AmcZeroReading/AmcResetZero -> WM_MESG_SENSOR_STATUS / WM_MESG_SENSOR_RESET_STATUS(0 = successful, 0)
  *   AmcStartCalSampling     -> ~1 s later WM_MESG_CAL_SAMPLE_DONE(area, 0)
  *   process start/stop/end  -> WM_MESG_FUNCTION_PROCESS_UPDATE(a, 1/0)
- *   switch test toggles     -> WM_MESG_FUNCTION_SWITCH_TEST_UPDATE(a, 0 open / 1 closed)
+ *   switch test toggles     -> WM_MESG_FUNCTION_SWITCH_TEST_UPDATE(a, 0x10 | 1 open / 0 closed), while the switch
+ *                              test is on or documenting; AmcSetOperatingMode(1) -> (a, state) for each area
  *   AmcShutdown             -> STATUS(0, ADS_FUNCTION_SHUTTING), (0, ADS_FUNCTION_SHUT), (0, ADS_READY_TO_SHUTDOWN)
  *   AmcRefreshFunction(a)   -> WM_MESG_FUNCTION_VIEW_UPDATE(a, 0)
+ *   AmcCheckCalStatus(a)    -> WM_MESG_CAL_STATUS(a, 1): the area is calibrated
  *
  * Device events for tests and manual tries (sensor connect/disconnect, faults, remote requests,
  * battery critical, ...): one command per line, sent once, in order, by the engine thread:
- *   <MESSAGE_NAME> [w] [l]   e.g. "WM_MESG_SENSOR_DISCONNECTED 2 0" (any registered name)
+ *   <MESSAGE_NAME> [w] [l]   e.g. "WM_MESG_SENSOR_DISCONNECTED 0 2" (TERPS; any registered name)
  *   sleep <ms>               wait before the next line
  *   DUCI <text>              text that AmcGetDuciString returns (e.g. before WM_MESG_MEMORY_CMD)
  *   TESTMSG <secs> <text>    text for AmcGetTestMessage;   CAPTION <area> <text>  for AmcGetCaption
- *   BATTERY <percent> <acline 0|1>;   READING <area> <value>  pins the measured value (AmcSetReading)
+ *   BATTERY <percent> <acline 0|1>   (percent -1: no battery fitted, on mains)
+ *   READING <area> <value>  pins the measured value (AmcSetReading); READING <area> lets it go
  *   # comment
  * Inputs: AmcStubCommand(const char *line); AmcStubSendEvent(const char *name, int w, int l);
  * the file named by the environment variable AMC_STUB_EVENTS, read like `tail -f` (lines appended later
  * are sent too).
+ * DUCI responses: TransmitResponse keeps what the program sends (and echoes it to stderr);
+ * AmcStubTransmitted(char *buf, int size) returns it and clears it.
  *
  * Numbers as the C# side defines them (genie_missing_enums.cs, DViewData, BatteryStatusEx.cs):
  * E_FUNCTION_TYPE picks the full scale (mA, V, mV, pressure, other); E_IO_TYPE 0 measure, 1 source;
@@ -298,9 +303,9 @@ static void tick_area(AREA *A, int a, double dt)   /* every 500 ms, g_lock held 
         A->sum += v; A->n++;
     }
     if (A->alarm_on) A->alarm = v < A->alarm_lo ? 1 : v > A->alarm_hi ? 2 : 0;
-    if (A->switchtest) {                     /* switch opens above 60 % of span, closes below 50 % */
-        if (A->sw_state == 1 && v > A->lo + 0.6 * span) { A->sw_state = 0; A->sw_open = v; send(M_SWITCH, a, 0, 0); }
-        else if (A->sw_state == 0 && v < A->lo + 0.5 * span) { A->sw_state = 1; A->sw_closed = v; send(M_SWITCH, a, 1, 0); }
+    if (A->switchtest || g_opmode == 1) {    /* switch opens above 60 % of span, closes below 50 % (0x10: an event) */
+        if (A->sw_state == 1 && v > A->lo + 0.6 * span) { A->sw_state = 0; A->sw_open = v; send(M_SWITCH, a, 0x11, 0); }
+        else if (A->sw_state == 0 && v < A->lo + 0.5 * span) { A->sw_state = 1; A->sw_closed = v; send(M_SWITCH, a, 0x10, 0); }
     }
 }
 
@@ -315,13 +320,13 @@ static void command(const char *line)         /* g_lock held */
     if (sscanf(line, " %127s %n", name, &n) < 1 || name[0] == '#') return;
     snprintf(text, sizeof text, "%s", line + n);
     text[strcspn(text, "\r\n")] = 0;
-    sscanf(text, "%lf %lf", &x, &y);
+    int got = sscanf(text, "%lf %lf", &x, &y);
     if (!strcmp(name, "sleep")) g_ev_wait = now_s() + x / 1000;
     else if (!strcmp(name, "DUCI")) put(g_duci, text);
     else if (!strcmp(name, "TESTMSG")) { g_test_secs = (int)x; put(g_testmsg, after_word(text)); }
     else if (!strcmp(name, "CAPTION") && x >= 0 && x < NAREAS) snprintf(g_area[(int)x].caption, 64, "%s", after_word(text));
     else if (!strcmp(name, "BATTERY")) { g_nobatt = x < 0; g_batt = (int)clampd(x, 0, 100); g_acline = y != 0; }
-    else if (!strcmp(name, "READING") && x >= 0 && x < NAREAS) { g_area[(int)x].pin[0] = y; g_area[(int)x].pin_set[0] = 1; }
+    else if (!strcmp(name, "READING") && x >= 0 && x < NAREAS) { g_area[(int)x].pin[0] = y; g_area[(int)x].pin_set[0] = got > 1; }
     else send_id(reg(name), (int)x, (int)y, 0);
 }
 
@@ -428,7 +433,8 @@ AREA_FN(AmcRestartFunction(int a), { select_function(a, A->func, A->dir); functi
 AREA_FN(AmcRefreshFunction(int a), { send(M_VIEW_UPDATE, a, CH_MAIN, 0); })
 AREA_FN(AmcClearFault(int a), {})
 AREA_FN(AmcIgnoreFault(int a), {})
-GLOBAL_FN(AmcSetOperatingMode(int mode), g_opmode = mode)
+GLOBAL_FN(AmcSetOperatingMode(int mode), { g_opmode = mode;          /* documenting (1): the switch states are reported */
+    for (int a = 0; a < NAREAS; a++) if (mode == 1 && g_area[a].func) send(M_SWITCH, a, !g_area[a].sw_state, 0); })
 GLOBAL_FN(AmcSetExtSensorType(int type), g_ext_sensor = type)
 
 EXPORT int AmcGetReading(int a, int ch, double *v)
@@ -461,9 +467,14 @@ AREA_FN(AmcSetAlarmOn(int a, int s), { A->alarm_on = s; if (!s) A->alarm = 0; })
 AREA_FN(AmcSetAlarmData(int a, double lo, double hi), { A->alarm_lo = lo; A->alarm_hi = hi; })
 AREA_FN(AmcResetAlarm(int a), A->alarm = 0)
 AREA_FN(AmcSetScalingOn(int a, int s), A->scaling_on = s)
-AREA_FN(AmcSetScalingData(int a, double x1, double y1, double x2, double y2), { A->sx1 = x1; A->sy1 = y1; A->sx2 = x2; A->sy2 = y2; })
+EXPORT int AmcSetScalingData(int a, double x1, double y1, double x2, double y2)   /* a pair with x1 == x2 is refused */
+{
+    if ((unsigned)a >= NAREAS || x1 == x2) return -1;
+    init_once(); lock(); AREA *A = &g_area[a]; A->sx1 = x1; A->sy1 = y1; A->sx2 = x2; A->sy2 = y2; unlock();
+    return 0;
+}
 AREA_FN(AmcResetTolerance(int a), {})
-AREA_FN(AmcCheckCalStatus(int a), {})
+AREA_FN(AmcCheckCalStatus(int a), send_id(reg("WM_MESG_CAL_STATUS"), a, 1, 0))   /* 1: the area is calibrated */
 AREA_FN(AmcResendProcessValues(int a), {})
 AREA_FN(AmcSetDisplayResolution(int a, int digits), A->disp_res = digits)
 AREA_FN(AmcSetSensorBreakDetection(int a, int s), A->sbd = s)

@@ -148,6 +148,10 @@ namespace Resco.Controls.OutlookControls
                 TextRenderer.DrawText(g, Text, Font, rect, fore, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
             }
             Color border = m_bPressed ? PressedBorderColor : BorderColor;
+            if (img != null && string.IsNullOrEmpty(Text) && border.A == 0)
+            {
+                border = ForeColor; // an image-only button shows a frame (the art is a blank placeholder)
+            }
             if (border.A != 0)
             {
                 using (Pen pen = new Pen(border))

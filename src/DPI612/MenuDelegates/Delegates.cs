@@ -95,13 +95,13 @@ namespace Welvirix.MenuDelegates
         static int nextArea = 0;
 
 
-        public static string[] RegionStringArray = {
+        public static string[] RegionStringArray { get { return new string[] {
             DInstrument.Translate("ID_EUROPE"),
             DInstrument.Translate("ID_NORTH_AMERICA"),
             DInstrument.Translate("ID_JAPAN"),
             DInstrument.Translate("ID_ASIA"),
             DInstrument.Translate("ID_OTHER")
-        };
+        }; } }
 
         static string NorleVelApplication = "DK455 V 3.02.02";
         public static bool m_bNewerBooterAvailable = false;

@@ -537,8 +537,6 @@ namespace NorleVel.FunctionViews
             dMainPointA = MySourceFunctionData.GetNudgeValue();
                
                 
-            GFormCalibrator.AmcSetNudgeData(MyFunctionData, this.WindowId, MySourceFunctionData.GetNudgeValue());
-
 
             // Check the setpoint values are within FS
             double dMin = 0;
@@ -547,6 +545,7 @@ namespace NorleVel.FunctionViews
 
             if (dMainPointA <= dMax && dMainPointA >= dMin)
             {
+                GFormCalibrator.AmcSetNudgeData(MyFunctionData, this.WindowId, MySourceFunctionData.GetNudgeValue());
                 bSettingsValid = true;
             }
 

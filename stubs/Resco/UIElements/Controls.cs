@@ -88,6 +88,10 @@ namespace Resco.UIElements
             set
             {
                 m_sText = value ?? string.Empty;
+                if (AutoSize)
+                {
+                    Size = MeasureString(m_sText);
+                }
                 Invalidate();
             }
         }
@@ -234,6 +238,19 @@ namespace Resco.UIElements
         internal override void CancelPress()
         {
             SetPressed(false);
+        }
+
+        /// <summary>Draws the button; one with an image and no text gets a thin frame in its text colour (the art is a blank placeholder).</summary>
+        internal override void Draw(Graphics g, Rectangle rect)
+        {
+            base.Draw(g, rect);
+            if (Image != null && Text.Length == 0)
+            {
+                using (Pen pen = new Pen(CurrentForeColor))
+                {
+                    g.DrawRectangle(pen, rect.X + 2, rect.Y + 2, rect.Width - 5, rect.Height - 5);
+                }
+            }
         }
 
         private void SetPressed(bool bPressed)

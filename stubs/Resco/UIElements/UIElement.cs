@@ -106,12 +106,14 @@ namespace Resco.UIElements
             set
             {
                 ElementLayout l = m_Layout;
+                // a stretched element not laid out yet keeps the size its parent gives it
+                Size size = (m_Parent != null) ? m_Layout.Place(m_Parent.ClientRectangle).Size : m_Bounds.Size;
                 l.HorizontalAlignment = HAlignment.Left;
                 l.VerticalAlignment = VAlignment.Top;
                 l.LeftMargin = value.X;
                 l.TopMargin = value.Y;
-                l.Width = m_Bounds.Width;
-                l.Height = m_Bounds.Height;
+                l.Width = (m_Layout.HorizontalAlignment == HAlignment.Stretch) ? size.Width : m_Bounds.Width;
+                l.Height = (m_Layout.VerticalAlignment == VAlignment.Stretch) ? size.Height : m_Bounds.Height;
                 Layout = l;
             }
         }
@@ -727,7 +729,7 @@ namespace Resco.UIElements
             }
         }
 
-        /// <summary>Whether the element sizes itself to its content (kept, not used).</summary>
+        /// <summary>Whether the element sizes itself to its content (a label: to its text, when the text is set).</summary>
         public bool AutoSize { get; set; }
 
         internal Rectangle ContentRectangle

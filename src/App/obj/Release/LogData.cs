@@ -57,7 +57,7 @@ namespace Welvirix.Logging
     //***************************************************************
     public class LogChannelRdg
     {
-        public const int NumFileCols = 14;
+        public const int NumFileCols = 17;
         internal double m_MainRdg;
         internal string m_MainRdgStr;
         internal string m_SecRdgStr;

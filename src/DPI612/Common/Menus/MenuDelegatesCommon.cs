@@ -171,11 +171,11 @@ namespace Welvirix.MenuDelegates
                 DialogResult result = GMessageBox.ShowDialog("ID_INVALID_TIME", "ID_PLEASE_REENTER_TIME_OR_CANCEL", GMessageBoxButtons.OK, GMessageBoxIcon.Question);
                 if (result == DialogResult.OK)
                 {
-                    SetDataLogPeriod();
+                    if (setTime) SetClockTime(); else SetDataLogPeriod();
                 }
                 else
                 {
-                    SetDataLogPeriod();
+                    if (setTime) SetClockTime(); else SetDataLogPeriod();
                 }
             }
             else

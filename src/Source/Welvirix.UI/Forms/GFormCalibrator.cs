@@ -606,7 +606,7 @@ namespace Welvirix.UI.Forms
 
                 if (ChannelSelectPanel.TaskStack.Count > 1)
                 {
-                    if (ChannelSelectPanel.TaskStack.Peek().ToUpper().EndsWith(@"\USER"))
+                    if (System.IO.Path.GetFileName(ChannelSelectPanel.TaskStack.Peek()).ToUpper() == "USER")
                     {
                         ShowTaskButton4(TaskButtton4Function.Delete);
                     }

@@ -101,6 +101,7 @@ namespace Welvirix.UI.Forms
             ShowPoint();
 
             ActiveView = this;
+            TopMost = true;
             DialogResult eResult = base.ShowDialog();
             ActiveView = null;
             EndCalMode();

@@ -218,6 +218,18 @@ namespace Welvirix.UI.Forms
         }
 
         /// <summary>
+        /// The switch input of a function area (iParam1) changed (iParam2: bit 0 closed, 0x10 a switch test event): its view shows it.
+        /// </summary>
+        public override void FunctionSwitchTestUpdate(int iArea, int iSwitchState)
+        {
+            FunctionView fv = GetFunctionView((E_FUNCTION_AREA)iArea);
+            if (fv != null)
+            {
+                fv.SwitchTestUpdate(iSwitchState);
+            }
+        }
+
+        /// <summary>
         /// The engine has taken a calibration sample: the open calibration screen goes on.
         /// </summary>
         public override void CalSampleDone()
@@ -303,6 +315,7 @@ namespace Welvirix.UI.Forms
                     NorleVel.Setup.ChannelSettingsData cs = NorleVel.Program.formCalibratorTasks.ChannelSettingsWindowArray[i].ChannelSettings;
                     SetFunctionWindow(i, cs.GetFunctionType(), cs.GetIoType(), cs.GetUtilityType(), cs.GetCaptionText(), cs.GetUnits());
                 }
+                CreateViews(GetNumWindows());
             }
         }
 

@@ -227,7 +227,7 @@ namespace Welvirix.UI.Forms
             }
             else
             {
-                if (e.FullName.ToUpper().EndsWith("\\USER") == true)
+                if (Path.GetFileName(e.FullName).ToUpper() == "USER")
                 {
                     isUser = true;
                 }
@@ -459,6 +459,8 @@ namespace Welvirix.UI.Forms
                 gformPanelFooter.getButton4().Click -= this.StartPeriodicDatalog;
                 gformPanelFooter.getButton4().Click -= this.LogPlayBackNext;
                 gformPanelFooter.getButton4().Click -= this.DeleteTaskEventhandler;
+                gformPanelFooter.getButton4().Click -= this.StopDatalog;
+                gformPanelFooter.getButton4().Click -= this.LogKeypress;
                 switch (e.NewMode)
                 {
                     case E_OPERATION_MODE.NORMAL:

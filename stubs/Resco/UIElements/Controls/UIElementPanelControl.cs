@@ -254,6 +254,7 @@ namespace Resco.UIElements.Controls
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
+            Capture = false; // the press is over: a form opened by the click (a keypad) gets the next touches
             UIElement target = m_Capture;
             m_Capture = null;
             if (target == null || e.Button != MouseButtons.Left)

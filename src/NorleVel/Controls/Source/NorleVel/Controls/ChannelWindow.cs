@@ -332,7 +332,7 @@ namespace NorleVel.Controls
             Button2.Click += new UIMouseEventHandler(Button_Touch);
 
             Button1.HoldFunction = null;
-            Button2.TouchFunction = null;
+            Button1.TouchFunction = null;
             Button1.Visible = false;
             Button1.Click += new UIMouseEventHandler(Button_Touch);
 

@@ -557,7 +557,7 @@ namespace Welvirix.UI.Forms
 			bool flag = (iEraseMask & 1) != 0;
 			if (flag)
 			{
-				list.Add(Path.Combine(text, text2 + ".itp"));
+				list.Add(Path.Combine(text, text2 + Welvirix.Doc.Documenting.m_FileExtTestProc[0]));
 			}
 			bool flag2 = (iEraseMask & 2) != 0;
 			if (flag2)
