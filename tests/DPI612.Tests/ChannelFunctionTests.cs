@@ -335,6 +335,7 @@ namespace DPI612.Tests
         public void HoldFreezesEveryWindowAndLocksFunctionChangesUntilReleased()
         {
             ChannelWindow cw = Window(P1);
+            bool bHoldEnabled = DInstrument.HoldEnabled;
             p.Run(() => DInstrument.HoldEnabled = false);
             Resco.UIElements.UIElement hold = p.Run(() => ((Welvirix.UI.Panels.GPanelFooter)typeof(GForm).GetField("gformPanelFooter", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cal)).getButton3());
             p.Post(() => hold.PerformClick());
@@ -349,6 +350,7 @@ namespace DPI612.Tests
             Assert.False(DInstrument.HoldOn);
             Assert.True(p.Run(() => cal.IsFunctionChangeAllowed()));
             Assert.True(p.WaitFor(() => cw.GetMainReading() != dHeld, 5000), "the readings are live again");
+            DInstrument.HoldEnabled = bHoldEnabled;
         }
     }
 }
