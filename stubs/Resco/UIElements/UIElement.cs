@@ -769,6 +769,10 @@ namespace Resco.UIElements
             }
             using (StringFormat sf = DrawHelper.Format(align, bWordWrap, bEllipsis))
             {
+                if (!bWordWrap && sf.Alignment != StringAlignment.Near && g.MeasureString(sText, font, PointF.Empty, sf).Width > rect.Width)
+                {
+                    sf.Alignment = StringAlignment.Near; // a line too wide for its box keeps its start in view
+                }
                 using (SolidBrush brush = new SolidBrush(color))
                 {
                     g.DrawString(sText, font, brush, rect, sf);

@@ -223,6 +223,7 @@ namespace Welvirix.UI.Forms.Table
       if( appTheme == NorleVel.E_THEME.Dark )
       {
           panelScrollData.BackColor = System.Drawing.Color.Black;
+          panelScrollData.ForeColor = System.Drawing.Color.White;
       }
       else
       {
@@ -341,6 +342,7 @@ namespace Welvirix.UI.Forms.Table
       if( appTheme == NorleVel.E_THEME.Dark )
       {
           panelScrollData.BackColor = System.Drawing.Color.Black;
+          panelScrollData.ForeColor = System.Drawing.Color.White;
       }
       else
       {
