@@ -11,6 +11,7 @@ using NorleVel.Setup;
 using Welvirix;
 using Welvirix.UI.Forms;
 using Xunit;
+using static DPI612.Tests.ProgramFixture;
 
 namespace DPI612.Tests
 {
@@ -21,13 +22,12 @@ namespace DPI612.Tests
     [Collection("Program")]
     public class ChannelFunctionTests : IDisposable
     {
-        [DllImport("AmcFunction")] private static extern int AmcStubSendEvent(string name, int w, int l);
-
         private const int ELEC = 0;
         private const int P1 = 2;
         private const int IDOS = 4;
         private readonly ProgramFixture p;
         private readonly GFormCalibrator cal = Program.formCalibrator;
+        private readonly bool bHoldEnabled = DInstrument.HoldEnabled;
 
         public ChannelFunctionTests(ProgramFixture fixture)
         {
@@ -40,6 +40,7 @@ namespace DPI612.Tests
         {
             p.Run(() =>
             {
+                DInstrument.HoldEnabled = bHoldEnabled;
                 if (DInstrument.HoldOn)
                 {
                     typeof(GFormCalibrator).GetMethod("SetHold", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(cal, new object[] { false });
@@ -85,19 +86,6 @@ namespace DPI612.Tests
                 p.Run(() => Tap(kp, 46 + col * 90, 167 + row * 54));
             }
             TapLater(kp, 200, 455);
-        }
-
-        /// <summary>Answers the message box that the UI thread shows and returns its text.</summary>
-        private string Answer(DialogResult eAnswer)
-        {
-            Assert.True(p.WaitFor(() => Application.OpenForms.OfType<GMessageBox>().Any(f => f.Visible), 5000), "a message box opens");
-            return p.Run(() =>
-            {
-                GMessageBox box = Application.OpenForms.OfType<GMessageBox>().First(f => f.Visible);
-                string sText = ((Resco.UIElements.UILabel)typeof(GMessageBox).GetField("body", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box)).Text;
-                box.DialogResult = eAnswer;
-                return sText;
-            });
         }
 
         private FunctionView View(int iArea)
@@ -218,7 +206,7 @@ namespace DPI612.Tests
             p.Run(() => DLL.AmcSetOutput(ELEC, (int)E_AMC_INDEX.IDX_VALUE, 4));
             p.Post(() => cw.MainReadingTouchFunction());
             TypeOnKeypad("30");
-            Assert.Contains(DInstrument.Translate("ID_RANGE"), Answer(DialogResult.Cancel));
+            Assert.Contains(DInstrument.Translate("ID_RANGE"), p.Answer(DialogResult.Cancel));
             Assert.True(p.WaitFor(() => !Program.NumericKeypadNew.Visible, 5000));
             p.Pump(1200);
             Assert.Equal(4, p.Run(() => cw.GetMainReading()));
@@ -260,7 +248,7 @@ namespace DPI612.Tests
             });
             ChannelWindow cw = Window(ELEC);
             p.Post(() => cw.Button3.PerformClick());
-            Assert.Contains(DInstrument.Translate("ID_ONE_OR_MORE_AUTOMATION_PARAMETER_INVALID"), Answer(DialogResult.OK));
+            Assert.Contains(DInstrument.Translate("ID_ONE_OR_MORE_AUTOMATION_PARAMETER_INVALID"), p.Answer(DialogResult.OK));
             Assert.False(p.Run(() => View(ELEC).ProcessActive));
         }
 
@@ -308,7 +296,7 @@ namespace DPI612.Tests
             Assert.True(p.WaitFor(() => Math.Abs(cw.GetMainReading() - 25) < 1, 5000), "2.5 mbar of 10 mbar is 25 %");
 
             p.Post(() => cal.SetScalingX2(P1, 0));
-            Assert.Contains(DInstrument.Translate("ID_INVALID_PARAMETERS_PROCESS_TURNED_OFF"), Answer(DialogResult.OK));
+            Assert.Contains(DInstrument.Translate("ID_INVALID_PARAMETERS_PROCESS_TURNED_OFF"), p.Answer(DialogResult.OK));
             Assert.False(p.Run(() => cal.GetScalingState(P1)));
             DataTable saved = new DSettingsFunction().MeasureFunctionDataTable[P1, (int)E_FUNCTION_TYPE.FUNCTION_P1];
             Assert.Equal("False", saved.Select("Key = 'ScalingState'")[0]["Value"]);
@@ -335,11 +323,10 @@ namespace DPI612.Tests
         public void HoldFreezesEveryWindowAndLocksFunctionChangesUntilReleased()
         {
             ChannelWindow cw = Window(P1);
-            bool bHoldEnabled = DInstrument.HoldEnabled;
             p.Run(() => DInstrument.HoldEnabled = false);
             Resco.UIElements.UIElement hold = p.Run(() => ((Welvirix.UI.Panels.GPanelFooter)typeof(GForm).GetField("gformPanelFooter", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cal)).getButton3());
             p.Post(() => hold.PerformClick());
-            Answer(DialogResult.Yes);
+            p.Answer(DialogResult.Yes);
             Assert.True(p.WaitFor(() => DInstrument.HoldOn, 5000));
             Assert.False(p.Run(() => cal.IsFunctionChangeAllowed()));
             double dHeld = p.Run(() => cw.GetMainReading());
@@ -350,7 +337,6 @@ namespace DPI612.Tests
             Assert.False(DInstrument.HoldOn);
             Assert.True(p.Run(() => cal.IsFunctionChangeAllowed()));
             Assert.True(p.WaitFor(() => cw.GetMainReading() != dHeld, 5000), "the readings are live again");
-            DInstrument.HoldEnabled = bHoldEnabled;
         }
     }
 }

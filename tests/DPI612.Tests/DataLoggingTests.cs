@@ -17,6 +17,7 @@ using Welvirix.UI.Forms;
 using Welvirix.UI.Panels;
 using Welvirix.Utilities.Keypads;
 using Xunit;
+using static DPI612.Tests.ProgramFixture;
 
 namespace DPI612.Tests
 {
@@ -27,8 +28,6 @@ namespace DPI612.Tests
     [Collection("Program")]
     public class DataLoggingTests : IDisposable
     {
-        [DllImport("AmcFunction")] private static extern int AmcStubTransmitted(StringBuilder sText, int iSize);
-
         private readonly ProgramFixture p;
         private readonly List<string> messages = new List<string>();
 
@@ -65,27 +64,6 @@ namespace DPI612.Tests
         }
 
         #region Driving the screens
-        private static IEnumerable<UIElement> Tree(UIElement e)
-        {
-            UIScrollView view = e as UIScrollView;
-            return new[] { e }.Concat(view == null ? new UIElement[0] : view.Children.Cast<UIElement>().ToList().SelectMany(Tree));
-        }
-
-        private static IEnumerable<UIElement> Elements(Form form)
-        {
-            return form.Controls.OfType<UIElementPanelControl>().SelectMany(c => c.Children.Cast<UIElement>()).SelectMany(Tree);
-        }
-
-        private static object Field(object obj, string sName)
-        {
-            for (Type t = obj.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(sName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-                if (f != null) return f.GetValue(obj);
-            }
-            return null;
-        }
-
         private static string T(string sId)
         {
             return DInstrument.Translate(sId);
@@ -296,9 +274,7 @@ namespace DPI612.Tests
 
             AmcStubTransmitted(null, 0);
             Tap(T("ID_SERIAL_PORT"), Path.GetFileName(dir));           // the same session line by line on the serial port
-            StringBuilder sent = new StringBuilder(65536);
-            AmcStubTransmitted(sent, sent.Capacity);
-            Assert.Equal(string.Join("\r", File.ReadAllLines(Path.Combine(dir, "DPI612.DataLog"))) + "\r\r\n", sent.ToString().TrimStart('\uFEFF'));
+            Assert.Equal(string.Join("\r", File.ReadAllLines(Path.Combine(dir, "DPI612.DataLog"))) + "\r\r\n", Transmitted().TrimStart('\uFEFF'));
         }
 
         [Fact]

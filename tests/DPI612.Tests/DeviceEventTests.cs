@@ -16,6 +16,7 @@ using Welvirix.UI.Forms;
 using Welvirix.UI.Forms.Utils;
 using Welvirix.UI.Panels;
 using Xunit;
+using static DPI612.Tests.ProgramFixture;
 
 namespace DPI612.Tests
 {
@@ -26,10 +27,6 @@ namespace DPI612.Tests
     [Collection("Program")]
     public class DeviceEventTests
     {
-        [DllImport("AmcFunction")] private static extern int AmcStubSendEvent(string sName, int w, int l);
-        [DllImport("AmcFunction")] private static extern int AmcStubCommand(string sLine);
-        [DllImport("AmcFunction")] private static extern int AmcStubTransmitted(StringBuilder sText, int iSize);
-
         private const int ELEC = (int)E_FUNCTION_AREA.ELEC_FUNC_AREA;
         private const int P1 = (int)E_FUNCTION_AREA.P1_FUNC_AREA;
         private const string DOC_DATA = "/NANDFlash/AMC/Data/DocData/";
@@ -44,8 +41,9 @@ namespace DPI612.Tests
                 Cal.SetFunction(ELEC, E_FUNCTION_TYPE.FUNCTION_MA, E_IO_TYPE.IO_MEASURE, true);
                 Cal.SetFunction(P1, E_FUNCTION_TYPE.FUNCTION_P1, E_IO_TYPE.IO_MEASURE, true);
             });
-            Assert.True(p.WaitFor(() => Cal.GetFunctionView((E_FUNCTION_AREA)ELEC).GetChannelWindow().GetMainReadingString() != string.Empty, 5000));
+            Assert.True(p.WaitFor(() => Settled() && Cal.GetFunctionView((E_FUNCTION_AREA)ELEC).GetChannelWindow().GetMainReadingString() != string.Empty, 5000));
             AmcStubTransmitted(null, 0);
+            Directory.CreateDirectory(DOC_DATA);     // the engine's request files and the procedures go there
         }
 
         private static GFormCalibrator Cal
@@ -58,40 +56,9 @@ namespace DPI612.Tests
             return p.Run(() => Cal.GetFunctionView((E_FUNCTION_AREA)iArea).GetChannelWindow());
         }
 
-        private static object Field(object obj, string sName)
-        {
-            for (Type t = obj.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(sName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-                if (f != null)
-                {
-                    return f.GetValue(obj);
-                }
-            }
-            return null;
-        }
-
-        /// <summary>Waits for the message box a handler opened, answers it and returns "title | text".</summary>
-        private string Answer(DialogResult eAnswer)
-        {
-            GMessageBox box = null;
-            Assert.True(p.WaitFor(() => (box = Application.OpenForms.OfType<GMessageBox>().FirstOrDefault(f => f.Visible)) != null, 5000), "a message box opens");
-            string sText = p.Run(() => ((UILabel)Field(box, "title")).Text + " | " + ((UILabel)Field(box, "body")).Text);
-            p.Run(() => box.DialogResult = eAnswer);
-            p.WaitFor(() => box.IsDisposed || !box.Visible, 5000);
-            return sText;
-        }
-
         private GFormBanner Banner()
         {
             return p.Run(() => Application.OpenForms.OfType<GFormBanner>().First());
-        }
-
-        private static string Transmitted()
-        {
-            StringBuilder sb = new StringBuilder(65536);
-            AmcStubTransmitted(sb, sb.Capacity);
-            return sb.ToString();
         }
 
         [Fact]
@@ -142,18 +109,19 @@ namespace DPI612.Tests
         public void SensorConnectDuringHoldIsTakenWhenHoldEnds()
         {
             GPanelFooter footer = (GPanelFooter)Field(Cal, "gformPanelFooter");
-            DInstrument.HoldEnabled = true;
+            bool bHoldEnabled = DInstrument.HoldEnabled;
+            p.Run(() => DInstrument.HoldEnabled = true);
             p.Run(() => footer.getButton3().PerformClick());
-            Assert.True(DInstrument.HoldOn);
             try
             {
+                Assert.True(DInstrument.HoldOn);
                 AmcStubSendEvent("WM_MESG_SENSOR_CONNECTED", 0, (int)E_SENSOR_ID.SENSOR_ID_IDOS);
                 p.Pump(1500);
                 Assert.False(p.Run(() => Cal.GetIdosConnected()), "held back during Hold");
             }
             finally
             {
-                p.Run(() => footer.getButton3().PerformClick());
+                p.Run(() => { if (DInstrument.HoldOn) footer.getButton3().PerformClick(); DInstrument.HoldEnabled = bHoldEnabled; });
             }
             Assert.False(DInstrument.HoldOn);
             Assert.True(p.WaitFor(() => Cal.GetIdosConnected() && Program.Instrument.GetIdosAvailable(), 5000), "taken when Hold ends");
@@ -194,7 +162,7 @@ namespace DPI612.Tests
             }
 
             AmcStubSendEvent("WM_MESG_SENSOR_STATUS", (int)E_SENSOR_STATUS.ZERO_FAILED, 0);
-            Assert.Equal("Sensor error | Zero failed", Answer(DialogResult.OK));
+            Assert.Equal("Sensor error | Zero failed", p.Answer(DialogResult.OK));
         }
 
         [Fact]
@@ -204,7 +172,7 @@ namespace DPI612.Tests
             AmcStubSendEvent("WM_MESG_FUNCTION_RANGE_UPDATE", ELEC, 1);
             Assert.True(p.WaitFor(() => cw.DecimalPlaces == 1, 3000));
             AmcStubSendEvent("WM_MESG_FAULT_CONDITION", ELEC, (int)E_FAULT_TYPE.DFCurrent);
-            Assert.StartsWith("Current error | ", Answer(DialogResult.Retry));
+            Assert.StartsWith("Current error | ", p.Answer(DialogResult.Retry));
             Assert.True(p.WaitFor(() => cw.DecimalPlaces == 3, 3000), "the restarted function reports its range again");
         }
 
@@ -291,7 +259,6 @@ namespace DPI612.Tests
         [Fact]
         public void DuciMemoryCommandsAnswerThroughTheEngine()
         {
-            Directory.CreateDirectory(DOC_DATA);
             File.WriteAllLines(DOC_DATA + "EVT1.ITP", new[] { "EVT1", "TA0=4,20,mA,0,10,bar,0,0,1.0,0.5", "TP=0,1,1", "TF" });
             AmcStubCommand(@"DUCI \NANDFlash\AMC\Data\DuciRequest.txt");
 
@@ -325,7 +292,6 @@ namespace DPI612.Tests
         [Fact]
         public void RemoteProcedureRunOpensTheProcedure()
         {
-            Directory.CreateDirectory(DOC_DATA);
             File.WriteAllLines(DOC_DATA + "REMOTE1.ITP", new[] { "REMOTE1", "SF0=1,0", "TI2", "TN=ID_USER_ID:J Smith",
                 "TA0=4,20,mA,0,10,bar,0,0,1.0,0.5", "TP=0,1,1", "TP=10,1,1", "TF" });
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Torverio\AMC"))
@@ -353,7 +319,7 @@ namespace DPI612.Tests
             AmcStubSendEvent("WM_MESG_SENSOR_FIRMWARE_UPGRADE", 2, 40);
             Assert.True(p.WaitFor(() => Application.OpenForms.OfType<NorleVel.Utilities.ProgressForm>().Single().PercentDone.Text == "40%", 3000));
             AmcStubSendEvent("WM_MESG_SENSOR_FIRMWARE_UPGRADE", 3, 3);   // FirmwareState.ERR_SENSOR_TIMEOUT
-            Assert.Equal("Upgrade | Failed.\r\nSensor not responding", Answer(DialogResult.OK));
+            Assert.Equal("Upgrade | Failed.\r\nSensor not responding", p.Answer(DialogResult.OK));
             Assert.False(p.Run(() => Application.OpenForms.OfType<NorleVel.Utilities.ProgressForm>().Any()));
         }
 
@@ -366,7 +332,7 @@ namespace DPI612.Tests
             try
             {
                 AmcStubSendEvent("WM_MESG_BATTERY_CRITICAL", 0, 0);
-                Assert.Equal("Battery | Battery critical switching off", Answer(DialogResult.OK));
+                Assert.Equal("Battery | Battery critical switching off", p.Answer(DialogResult.OK));
                 Assert.True(p.WaitFor(() => iClosing > 0, 3000), "the program closes");
             }
             finally

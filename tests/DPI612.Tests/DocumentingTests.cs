@@ -15,6 +15,7 @@ using Welvirix.UI.Forms.Table;
 using Welvirix.UI.Panels;
 using Welvirix.Utilities.Keypads;
 using Xunit;
+using static DPI612.Tests.ProgramFixture;
 
 namespace DPI612.Tests
 {
@@ -31,9 +32,6 @@ namespace DPI612.Tests
         private const int ELEC = 0;     // window and area of the mA channel
         private const int P1 = 2;       // window and area of the P1 pressure channel
         private readonly ProgramFixture p;
-
-        [DllImport("AmcFunction")]
-        private static extern void AmcStubCommand(string sLine);
 
         public DocumentingTests(ProgramFixture fixture)
         {
@@ -54,40 +52,13 @@ namespace DPI612.Tests
                 {
                     DInstrument.DocFunction.ExitDocView();
                 }
-                Program.navigationRemoveAll();
             });
+            p.Home();
             AmcStubCommand("READING " + ELEC);
             AmcStubCommand("READING " + P1);
         }
 
         #region Driving the screens
-        private static IEnumerable<UIElement> Tree(UIElement e)
-        {
-            yield return e;
-            UIScrollView view = e as UIScrollView;
-            if (view != null)
-            {
-                foreach (UIElement child in view.Children.Cast<UIElement>().ToList())
-                {
-                    foreach (UIElement d in Tree(child))
-                    {
-                        yield return d;
-                    }
-                }
-            }
-        }
-
-        private static IEnumerable<UIElement> Elements(Form form)
-        {
-            return form.Controls.OfType<UIElementPanelControl>().SelectMany(c => c.Children.Cast<UIElement>()).SelectMany(Tree);
-        }
-
-        private static GPanelMenuItem[] MenuItems()
-        {
-            return ((GFormMenu)Program.navigationGetTop()).panelPageOne.Children.OfType<GPanelMenuItem>()
-                .OrderBy(i => i.Location.Y).ToArray();
-        }
-
         private E_MENU_ID TopMenu
         {
             get { return p.Run(() => ((GFormMenu)Program.navigationGetTop()).theMenuID); }
@@ -98,56 +69,6 @@ namespace DPI612.Tests
         {
             return p.Run(() => string.Join("|", Elements(form ?? Program.navigationGetTop()).Where(e => e.Visible).OfType<UILabel>()
                 .Select(l => l.Text).Where(t => !string.IsNullOrEmpty(t))));
-        }
-
-        /// <summary>Touches the first menu item that passes the test (after the touch debounce).</summary>
-        private void Tap(Func<GPanelMenuItem, bool> which)
-        {
-            p.Post(() =>
-            {
-                GPanelMenuItem item = MenuItems().First(which);
-                item.GPanelMenuItem_Click(item, null);
-            });
-            p.Pump(500);
-        }
-
-        private void Tap(string sCaption)
-        {
-            Tap(i => i.Caption != null && i.Caption.Text == sCaption);
-        }
-
-        /// <summary>Presses footer button n (1 Back, 3 and 4 the menu's own) of the top form.</summary>
-        private void Footer(int n, Form form = null)
-        {
-            p.Post(() =>
-            {
-                GPanelFooter footer = Elements(form ?? Program.navigationGetTop()).OfType<GPanelFooter>().First();
-                (n == 1 ? footer.getButton1() : n == 3 ? footer.getButton3() : footer.getButton4()).PerformClick();
-            });
-            p.Pump(600);
-        }
-
-        /// <summary>Types keys on the open keypad and presses its tick.</summary>
-        private void Keypad<T>(params string[] keys) where T : EntryFormBase
-        {
-            Assert.True(p.WaitFor(() => Application.OpenForms.OfType<T>().Any(f => f.Visible), 5000), typeof(T).Name + " shown");
-            foreach (string key in keys)
-            {
-                p.Run(() => Elements(Application.OpenForms.OfType<T>().First(f => f.Visible)).OfType<UIButton>()
-                    .First(b => b.Visible && b.Text == key && !(b is GUIButton)).PerformClick());
-            }
-            Footer(3, p.Run(() => (Form)Application.OpenForms.OfType<T>().First(f => f.Visible)));
-        }
-
-        /// <summary>Answers the open message box with the button of this text id; returns its texts.</summary>
-        private string Answer(string sButtonId)
-        {
-            Assert.True(p.WaitFor(() => Application.OpenForms.OfType<GMessageBox>().Any(f => f.Visible), 5000), "message box shown");
-            Form box = p.Run(() => (Form)Application.OpenForms.OfType<GMessageBox>().Last(f => f.Visible));
-            string sTexts = Texts(box);
-            p.Run(() => Elements(box).OfType<UIButton>().First(b => b.Text == DInstrument.Translate(sButtonId)).PerformClick());
-            p.Pump(300);
-            return sTexts;
         }
 
         private DocChannelWindow DocWindow
@@ -195,18 +116,18 @@ namespace DPI612.Tests
         /// <summary>Dashboard, Documenting, Run procedure, the procedure: its overview.</summary>
         private void OpenProcedure(string sName)
         {
-            Tap("DOCUMENTING");
-            Tap("RUN PROCEDURE");
-            Tap(sName);
+            p.Tap("DOCUMENTING");
+            p.Tap("RUN PROCEDURE");
+            p.Tap(sName);
             Assert.Equal(E_MENU_ID.DOC_PROC_OVERVIEW, TopMenu);
         }
 
         /// <summary>From the overview: Next to the notes page, Start; the calibrator shows the procedure running.</summary>
         private void StartFromOverview()
         {
-            Footer(4);
+            p.Footer(4);
             Assert.Equal(E_MENU_ID.DOC_PROC_OVERVIEW2, TopMenu);
-            Footer(4);
+            p.Footer(4);
             Assert.True(p.WaitFor(() => DInstrument.DocFunction.DocMode == E_DOC_MODE_TYPE.RUNNING_PROC
                 && Program.navigationGetTop() == Program.formCalibrator, 8000), "procedure running");
         }
@@ -217,12 +138,12 @@ namespace DPI612.Tests
         {
             WriteProcedure("ZETA");
             WriteProcedure("ALPHA");
-            Tap("DOCUMENTING");
-            Tap("RUN PROCEDURE");
+            p.Tap("DOCUMENTING");
+            p.Tap("RUN PROCEDURE");
             Assert.Equal(E_MENU_ID.DOC_PROC_SUMMARY, TopMenu);
             Assert.Equal(new[] { "ALPHA", "ZETA" }, p.Run(() => MenuItems().Select(i => i.Caption.Text).ToArray()));
 
-            Tap("ZETA");
+            p.Tap("ZETA");
             Assert.Equal(E_MENU_ID.DOC_PROC_OVERVIEW, TopMenu);
             string sOverview = Texts();
             Assert.Contains("ZETA|LOCATION|Plant 1", sOverview);
@@ -251,7 +172,7 @@ namespace DPI612.Tests
             Assert.Equal(DInstrument.Translate("ID_DOC_RESULT_ADJUST"), p.Run(() => DocWindow.Caption));
             TakeReading();
             Assert.Equal(E_MENU_ID.DOC_PROC_OVERVIEW5, TopMenu);
-            Footer(4);
+            p.Footer(4);
             Assert.Equal(E_MENU_ID.DOC_SUMMARY, TopMenu);
             string[] asFound = File.ReadAllLines(DOCDATA + "PT100.asfound");
             Assert.Contains("CHANNEL 000\tINPUT,mA,bar,4,20,mA,0,10,bar,0,0,1.0,0.5", asFound);
@@ -259,14 +180,14 @@ namespace DPI612.Tests
             Assert.Contains("TP=1\t10.000000000000,20.120000000000,0.750000000000,ADJUST,10,0", asFound);
 
             // adjusted: as left passes
-            Footer(4);
+            p.Footer(4);
             Assert.True(p.WaitFor(() => DInstrument.DocFunction.DocMode == E_DOC_MODE_TYPE.RUNNING_PROC, 8000));
             Apply(0.0, 4.0);
             TakeReading();
             Apply(10.0, 20.0);
             TakeReading();
             TakeReading();
-            Footer(4);
+            p.Footer(4);
             Assert.Contains("TP=1\t10.000000000000,20.000000000000,0.000000000000,PASS,10,0", File.ReadAllLines(DOCDATA + "PT100.asleft"));
             Assert.EndsWith(DInstrument.Translate("ID_DOC_RESULT_ADJUST") + "|DOC AS LEFT|" + DInstrument.Translate("ID_DOC_RESULT_PASS"), Texts());
 
@@ -303,10 +224,10 @@ namespace DPI612.Tests
             File.WriteAllLines(DOCDATA + "PS100.ITP", new[] { "PS100", "SF2=15,0", "TN=ID_USER_ID:J Smith", "TN=ID_SERIAL_NUMBER:PS-7",
                 "TR2=0,15,bar", "TT2=11.5,0.5,9.5,0.5,1,1,0,0,0", "TF" });
             OpenProcedure("PS100");
-            Footer(3);
+            p.Footer(3);
             Assert.Contains(DInstrument.Translate("ID_DOC_ACTUATE") + "|11.500 bar|" + DInstrument.Translate("ID_DOC_DEACTUATE") + "|9.500 bar|", Texts());
-            Footer(4);
-            Footer(4);
+            p.Footer(4);
+            p.Footer(4);
             Assert.True(p.WaitFor(() => DInstrument.DocFunction.DocMode == E_DOC_MODE_TYPE.STARTING_SWITCH_PROC
                 && Program.navigationGetTop() == Program.formCalibrator, 8000), "switch test ready");
             AmcStubCommand("READING " + P1 + " 2.0");
@@ -322,7 +243,7 @@ namespace DPI612.Tests
             Assert.Equal(DInstrument.Translate("ID_PASSED"), p.Run(() => DocWindow.Caption));
             TakeReading();
             Assert.Equal(E_MENU_ID.DOC_PROC_OVERVIEW5, TopMenu);
-            Footer(4);
+            p.Footer(4);
             // one cycle, units (bar, as its HART code when the language names it so), initial state, actuate, de-actuate
             Assert.Matches(@"^TP=0\t1,(bar|7),PASS,11\.7000,0\.2000,PASS,9\.4000,-0\.1000,PASS", File.ReadAllLines(DOCDATA + "PS100.asfound").First(l => l.StartsWith("TP=")));
         }
@@ -356,10 +277,10 @@ namespace DPI612.Tests
             Apply(10.0, 20.32);
             Assert.Equal("+2.00% " + System.Drawing.Color.FromArgb(255, 0, 0).Name, InputError());
             TakeReading();
-            Assert.Contains(DInstrument.Translate("ID_DOC_ACCEPT_RDG"), Answer("ID_NO"));
+            Assert.Contains(DInstrument.Translate("ID_DOC_ACCEPT_RDG"), p.Answer("ID_NO"));
             Assert.Equal(E_DOC_MODE_TYPE.RUNNING_PROC, p.Run(() => DInstrument.DocFunction.DocMode));
             TakeReading();
-            Answer("ID_YES");
+            p.Answer("ID_YES");
             Assert.Equal(E_DOC_MODE_TYPE.FINISHED_PROC, p.Run(() => DInstrument.DocFunction.DocMode));
             Assert.Equal(DInstrument.Translate("ID_FAILED"), p.Run(() => DocWindow.Caption));
             Assert.Equal("ID_DOC_RESULT_FAIL", p.Run(() => DInstrument.DocFunction.GetAsFoundResultStr()));
@@ -380,10 +301,10 @@ namespace DPI612.Tests
         public void MissingProcedureFileIsNotOpened()
         {
             WriteProcedure("PT600");
-            Tap("DOCUMENTING");
-            Tap("RUN PROCEDURE");
+            p.Tap("DOCUMENTING");
+            p.Tap("RUN PROCEDURE");
             File.Delete(DOCDATA + "PT600.ITP");
-            Tap("PT600");
+            p.Tap("PT600");
             Assert.Equal(E_MENU_ID.DOC_PROC_SUMMARY, TopMenu);
         }
 
@@ -398,17 +319,17 @@ namespace DPI612.Tests
             File.WriteAllLines(DOCDATA + "PT200.asleft", head.Concat(new[] {
                 "TP=0\t0.000000000000,4.010000000000,0.062500000000,PASS,0,0", "TP=1\t10.000000000000,20.000000000000,0.000000000000,PASS,10,0" }).ToArray());
             OpenProcedure("PT200");
-            Footer(3);
-            Tap(i => i.NextMenu == E_MENU_ID.DOC_SUMMARY_SHORT);
+            p.Footer(3);
+            p.Tap(i => i.NextMenu == E_MENU_ID.DOC_SUMMARY_SHORT);
             Assert.Equal(E_MENU_ID.DOC_SUMMARY_SHORT, TopMenu);
             Assert.EndsWith(DInstrument.Translate("ID_DOC_RESULT_FAIL") + "|DOC AS LEFT|" + DInstrument.Translate("ID_DOC_RESULT_PASS"), Texts());
 
-            Tap("DOC AS LEFT");
+            p.Tap("DOC AS LEFT");
             Assert.True(p.WaitFor(() => Application.OpenForms.OfType<GFormTable>().Any(f => f.Visible), 5000), "table shown");
             Form table = p.Run(() => (Form)Application.OpenForms.OfType<GFormTable>().First(f => f.Visible));
             Assert.Contains("DOC AS LEFT|" + DInstrument.Translate("ID_DOC_RESULT_PASS").ToUpper() + "|", Texts(table));
             Assert.EndsWith("|0.00|0.00|4.0100|0.06|10.00|10.00|20.0000|0.00", Texts(table));
-            Footer(1, table);
+            p.Footer(1, table);
             Assert.False(p.Run(() => table.Visible));
         }
 
@@ -421,21 +342,21 @@ namespace DPI612.Tests
                 Program.formCalibrator.SetFunction(P1, E_FUNCTION_TYPE.FUNCTION_P1, E_IO_TYPE.IO_MEASURE, true);
             });
             p.Pump(1500);
-            Tap("DOCUMENTING");
-            Tap("ANALYSIS");
+            p.Tap("DOCUMENTING");
+            p.Tap("ANALYSIS");
             Assert.Equal(E_MENU_ID.DOC_CHAN_SETUP, TopMenu);
-            Tap(i => i == MenuItems()[0]);
+            p.Tap(i => i == MenuItems()[0]);
             Assert.Equal(E_MENU_ID.DOC_CHANNEL, TopMenu);
-            Tap(i => i.NextMenu == E_MENU_ID.DOC_SCALING);
-            Tap(i => i == MenuItems()[1]);
-            Keypad<NumericEntryForm>("0");
+            p.Tap(i => i.NextMenu == E_MENU_ID.DOC_SCALING);
+            p.Tap(i => i == MenuItems()[1]);
+            p.Keypad<NumericEntryForm>("0");
             Assert.Contains("|DOC REF LOW|0.0000", Texts());
-            Footer(1);
-            Footer(4);
-            Tap(i => i == MenuItems()[0]);
-            Keypad<NumericEntryForm>("2");
-            Footer(1);
-            Footer(3);
+            p.Footer(1);
+            p.Footer(4);
+            p.Tap(i => i == MenuItems()[0]);
+            p.Keypad<NumericEntryForm>("2");
+            p.Footer(1);
+            p.Footer(3);
             Assert.True(p.WaitFor(() => DInstrument.DocFunction.DocMode == E_DOC_MODE_TYPE.ANALYSIS
                 && Program.navigationGetTop() == Program.formCalibrator, 5000), "analysis running");
 
@@ -452,35 +373,35 @@ namespace DPI612.Tests
                 "TN=ID_USER_ID:", "TN=ID_SERIAL_NUMBER:", "TN=ID_AMB_TEMP:20,°C", "TN=ID_AMB_PRESS:1013,mbar", "TN=ID_AMB_HUMID:45",
                 "TN=ID_LOCATION:Plant 1", "TA0=4,20,mA,0,10,bar,0,0,1.0,0.5", "TP=0,1,1", "TF" });
             OpenProcedure("PT300");
-            Footer(3);
-            Tap(i => i.NextMenu == E_MENU_ID.DOC_TEXT_ENTRY_1);
+            p.Footer(3);
+            p.Tap(i => i.NextMenu == E_MENU_ID.DOC_TEXT_ENTRY_1);
             Assert.Equal(E_MENU_ID.DOC_TEXT_ENTRY_1, TopMenu);
-            Tap(i => i == MenuItems()[0]);
-            Keypad<QwertyEntryForm>("a", "b");
-            Tap(i => i == MenuItems()[1]);
-            Keypad<QwertyEntryForm>("c", "d");
-            Footer(1);
-            Tap(i => i.NextMenu == E_MENU_ID.DOC_TEXT_ENTRY_2);
-            Tap(i => i == MenuItems()[0]);
-            Keypad<QwertyEntryForm>("?123", "2", "5", "ABC");
-            Footer(1);
+            p.Tap(i => i == MenuItems()[0]);
+            p.Keypad<QwertyEntryForm>("a", "b");
+            p.Tap(i => i == MenuItems()[1]);
+            p.Keypad<QwertyEntryForm>("c", "d");
+            p.Footer(1);
+            p.Tap(i => i.NextMenu == E_MENU_ID.DOC_TEXT_ENTRY_2);
+            p.Tap(i => i == MenuItems()[0]);
+            p.Keypad<QwertyEntryForm>("?123", "2", "5", "ABC");
+            p.Footer(1);
             Assert.Contains("|ab|", Texts());
             Assert.Contains("|cd|", Texts());
             Assert.Contains("|25 °C|", Texts());
 
-            Footer(4);
-            Footer(4);
-            Assert.Contains(DInstrument.Translate("ID_CHECK_TEST_DETAILS"), Answer("ID_OK"));
+            p.Footer(4);
+            p.Footer(4);
+            Assert.Contains(DInstrument.Translate("ID_CHECK_TEST_DETAILS"), p.Answer("ID_OK"));
             Assert.Equal(E_MENU_ID.DOC_PROC_OVERVIEW2, TopMenu);
-            Footer(4);
+            p.Footer(4);
             Assert.True(p.WaitFor(() => DInstrument.DocFunction.DocMode == E_DOC_MODE_TYPE.RUNNING_PROC, 8000), "procedure running");
             Apply(0.0, 4.0);
             TakeReading();
             TakeReading();
             Assert.Equal(E_MENU_ID.DOC_PROC_OVERVIEW5, TopMenu);
-            Tap(i => i is GPanelMenuItemDocRemarks);
-            Keypad<QwertyEntryForm>("o", "k");
-            Footer(4);
+            p.Tap(i => i is GPanelMenuItemDocRemarks);
+            p.Keypad<QwertyEntryForm>("o", "k");
+            p.Footer(4);
             string[] saved = File.ReadAllLines(DOCDATA + "PT300.asfound");
             Assert.Contains("TN=0\tID_USER_ID:,ab", saved);
             Assert.Contains("TN=1\tID_SERIAL_NUMBER:,cd", saved);

@@ -10,6 +10,7 @@ using Welvirix.Controls;
 using Welvirix.UI.Forms;
 using Welvirix.UI.Panels;
 using Xunit;
+using static DPI612.Tests.ProgramFixture;
 
 namespace DPI612.Tests
 {
@@ -21,8 +22,6 @@ namespace DPI612.Tests
     [Collection("Program")]
     public class TaskTests : IDisposable
     {
-        [DllImport("AmcFunction")] private static extern int AmcStubSendEvent(string sName, int w, int l);
-
         private const string TASKS = "/NANDFlash/AMC/Tasks/";
         private const string USER = TASKS + "USER/";
         private const string FACTORY_TASK = TASKS + "INTERNAL/M=ID_P,S=CH1 mA,h=0.xml";
@@ -48,19 +47,14 @@ namespace DPI612.Tests
 
         #region Helpers
 
-        private static object Field(object o, Type t, string sName)
-        {
-            return t.GetField(sName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        }
-
         private GUIMenu Menu
         {
-            get { return (GUIMenu)Field(cal, typeof(GFormCalibrator), "ChannelSelectPanel"); }
+            get { return (GUIMenu)Field(cal, "ChannelSelectPanel"); }
         }
 
         private Resco.UIElements.UIPagePanel Pages
         {
-            get { return (Resco.UIElements.UIPagePanel)Field(cal, typeof(GFormPages), "MainPagePanel"); }
+            get { return (Resco.UIElements.UIPagePanel)Field(cal, "MainPagePanel"); }
         }
 
         /// <summary>A touch: press, hold past the debounce time, lift (the lift runs on without waiting).</summary>
@@ -78,7 +72,7 @@ namespace DPI612.Tests
         /// <summary>The rows shown: each row's lines, joined with '|'.</summary>
         private string[] Rows()
         {
-            return p.Run(() => ((Resco.UIElements.UIPanel)Field(Menu, typeof(GUIMenu), "MenuList")).Children
+            return p.Run(() => ((Resco.UIElements.UIPanel)Field(Menu, "MenuList")).Children
                 .OfType<GPanelTaskMenuItemList>()
                 .Select(r => string.Join("|", r.Parameter.Select(l => l.Text).Where(s => s != string.Empty)))
                 .ToArray());
@@ -110,29 +104,13 @@ namespace DPI612.Tests
             Assert.True(p.WaitFor(() => Menu.TaskStack.Count == 2, 3000));
         }
 
-        private GMessageBox WaitForMessage()
-        {
-            Assert.True(p.WaitFor(() => Application.OpenForms.OfType<GMessageBox>().Any(), 5000), "a message is shown");
-            return p.Run(() => Application.OpenForms.OfType<GMessageBox>().First());
-        }
-
-        /// <summary>Answers the message shown and returns its title.</summary>
-        private string Answer(DialogResult eResult)
-        {
-            GMessageBox box = WaitForMessage();
-            string sTitle = p.Run(() => ((GUILabel)Field(box, typeof(GMessageBox), "title")).Text);
-            p.Run(() => box.DialogResult = eResult);
-            Assert.True(p.WaitFor(() => !Application.OpenForms.OfType<GMessageBox>().Contains(box), 5000));
-            return sTitle;
-        }
-
         /// <summary>Save on the task list, the name typed on the QWERTY keypad, OK.</summary>
         private void SaveAs(string sName)
         {
             OpenTaskPage();
             Tap(cal, SAVE, FOOTER);
             Assert.True(p.WaitFor(() => Program.QwertyKeypad.Visible, 5000), "the keypad opens");
-            p.Run(() => ((Resco.UIElements.UITextBox)Field(Program.QwertyKeypad, typeof(Welvirix.Utilities.Keypads.EntryFormBase), "NumberEntryBox")).Text = sName);
+            p.Run(() => ((Resco.UIElements.UITextBox)Field(Program.QwertyKeypad, "NumberEntryBox")).Text = sName);
             Tap(Program.QwertyKeypad, SAVE, FOOTER);
         }
 
@@ -245,7 +223,7 @@ namespace DPI612.Tests
             try
             {
                 SaveAs("tt saved");
-                Answer(DialogResult.OK);
+                p.Answer(DialogResult.OK);
                 Assert.Equal(File.ReadAllText(SettingsFile), File.ReadAllText(USER + "tt saved.xml"));
 
                 TapRow("USER");
@@ -268,7 +246,7 @@ namespace DPI612.Tests
                 int i = Array.IndexOf(Rows(), "P|mA");
                 Tap(cal, CHECKBOX, 120 + 82 * i);
                 Tap(cal, BUTTON4, FOOTER);
-                Answer(DialogResult.Yes);
+                p.Answer(DialogResult.Yes);
                 Assert.True(p.WaitFor(() => File.Exists(sCopy), 3000));
                 Assert.Equal(File.ReadAllText(FACTORY_TASK), File.ReadAllText(sCopy));
             }
@@ -289,11 +267,11 @@ namespace DPI612.Tests
                 Tap(cal, CHECKBOX, 120 + 82 * i);
 
                 Tap(cal, BUTTON4, FOOTER);
-                Answer(DialogResult.No);
+                p.Answer(DialogResult.No);
                 Assert.True(File.Exists(USER + "tt delete.xml"));
 
                 Tap(cal, BUTTON4, FOOTER);
-                Answer(DialogResult.Yes);
+                p.Answer(DialogResult.Yes);
                 Assert.True(p.WaitFor(() => !File.Exists(USER + "tt delete.xml"), 3000));
                 Assert.True(p.WaitFor(() => !Rows().Contains("tt delete"), 3000), "the list is refreshed");
             }
@@ -345,7 +323,7 @@ namespace DPI612.Tests
             try
             {
                 SaveAs("tt same");
-                Answer(DialogResult.OK);
+                p.Answer(DialogResult.OK);
                 Assert.Equal(File.ReadAllText(SettingsFile), File.ReadAllText(USER + "tt same.xml"));
             }
             finally
@@ -359,8 +337,8 @@ namespace DPI612.Tests
         {
             string[] before = Directory.GetFiles(USER);
             SaveAs(string.Empty);
-            Assert.Equal(DInstrument.Translate("ID_ERROR"), Answer(DialogResult.OK));
-            Assert.Equal(DInstrument.Translate("ID_SAVE"), Answer(DialogResult.OK));
+            Assert.StartsWith(DInstrument.Translate("ID_ERROR") + " | ", p.Answer(DialogResult.OK));
+            Assert.StartsWith(DInstrument.Translate("ID_SAVE") + " | ", p.Answer(DialogResult.OK));
             Assert.Equal(before, Directory.GetFiles(USER));
         }
 
