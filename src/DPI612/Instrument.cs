@@ -1381,7 +1381,13 @@ namespace Welvirix
 
         public E_THEME ReadInstrumentTheme()
         {
-            return (E_THEME)Setting.Get(ref Setting.SettingsTable, StrInstrumentTheme, (int)E_THEME.Dark);
+            var sCurrentTheme = NorleVel.Program.Instrument.ReadStringFromRegistry(Registry.CurrentUser, @"ControlPanel\Appearance", "Current");
+            var eTheme = E_THEME.Dark;
+            if (sCurrentTheme == "GE Light")
+            {
+                eTheme = E_THEME.Light;
+            }
+            return eTheme;
         }
 
         public void WriteInstrumentTheme(E_THEME eTheme)

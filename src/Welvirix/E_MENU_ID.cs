@@ -57,15 +57,11 @@ namespace Welvirix
         DOC_TEXT_ENTRY_3,
         ENGINEERING,
         FILE_DETAILS,
-        FUNCTI_MEASURE_0,
-        FUNCTI_MEASURE_0_LOCK,
         HELP,
         LEAK_TEST,
         LOG_ANALYSIS,
         MEASURE_PROCESS,
         MEASURE_PROCESS_NO_UNITS,
-        MEASURE_SIGNAL_RV,
-        MEASURE_SIGNAL_RV_LOCK,
         MEMORY_STATUS,
         MENU_HIDDEN,
         OBSERVED_SETTINGS,
@@ -107,6 +103,12 @@ namespace Welvirix
         STATUS_WITH_SENSORS_WITH_ALARM,
         TOUCH_SCREEN,
         UPGRADE,
-        ZERO
+        ZERO,
+
+        // The names the electrical measure views ask for, for the menus that CreateMeasureChannelMenus builds.
+        FUNCTI_MEASURE_0 = MEASURE_PROCESS,
+        FUNCTI_MEASURE_0_LOCK = MEASURE_PROCESS_NO_UNITS,
+        MEASURE_SIGNAL_RV = PRV_FUNCTION_OPTIONS,
+        MEASURE_SIGNAL_RV_LOCK = PRV_FUNCTION_OPTIONS_NO_UNITS
     }
 }

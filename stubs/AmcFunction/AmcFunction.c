@@ -486,9 +486,9 @@ AREA_FN(AmcGetParameter(int a, int idx, double *v, int copy), {  /* E_FFB_PARAME
     if (v) *v = idx == 0 ? A->hi : idx == 1 ? A->lo : idx == 2 ? 4 + 16 * pc : idx == 3 ? pv : idx == 4 ? 100 * pc : 0; })
 
 /* utilities */
-AREA_FN(AmcSetMaxMin(int a, int s), { if (s && !A->maxmin) A->n = 0; A->maxmin = s; })
+AREA_FN(AmcSetMaxMin(int a, int s), { if (s && !A->maxmin) A->n = 0, A->sum = 0; A->maxmin = s; })
 AREA_FN(AmcGetMaxMin(int a, int *s), { if (s) *s = A->maxmin; })
-AREA_FN(AmcResetMaxMin(int a), A->n = 0)
+AREA_FN(AmcResetMaxMin(int a), { A->n = 0; A->sum = 0; })
 AREA_FN(AmcSetMaxMinMode(int a, int m), A->maxmin_mode = m)
 AREA_FN(AmcSetSwitchTest(int a, int s), { if (s && !A->switchtest) { A->sw_state = 1; A->sw_open = A->sw_closed = 0; } A->switchtest = s; })
 AREA_FN(AmcGetSwitchTest(int a, int *s), { if (s) *s = A->switchtest; })

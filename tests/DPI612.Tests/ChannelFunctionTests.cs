@@ -237,6 +237,55 @@ namespace DPI612.Tests
         }
 
         [Fact]
+        public void ARampThatEndsByItselfShowsGoAgainAndReportsTheAutomationDone()
+        {
+            SetFunction(ELEC, E_FUNCTION_TYPE.FUNCTION_MA, E_IO_TYPE.IO_SOURCE);
+            p.Run(() =>
+            {
+                cal.SetSourceProcessType(ELEC, E_SOURCE_PROCESS_TYPE.SOURCE_PROC_RAMP);
+                cal.SetRampLo(ELEC, 4);
+                cal.SetRampHi(ELEC, 6);
+                cal.SetRampTravel(ELEC, 1);
+                cal.SetRampDwell(ELEC, 0);
+                cal.SetRampAutoRepeat(ELEC, false);
+            });
+            ChannelWindow cw = Window(ELEC);
+            FunctionView fv = View(ELEC);
+            int iDone = 0;
+            GFormCalibrator.AutomationDoneEvent done = () => iDone++;
+            p.Run(() => cal.AutomationDoneEv += done);
+            try
+            {
+                p.Run(() => cw.Button1.PerformClick());
+                Assert.True(p.WaitFor(() => !fv.ProcessActive, 8000), "the ramp ends by itself");
+                Assert.True(p.Run(() => cw.Button1.Image == ButtonIcons.GetGo()), "Go is shown again");
+                Assert.Equal(1, iDone);
+                Assert.True(p.WaitFor(() => cw.GetMainReading() == 6, 3000), "the output stays at the ramp's end");
+            }
+            finally
+            {
+                p.Run(() => cal.AutomationDoneEv -= done);
+            }
+        }
+
+        [Fact]
+        public void TheSettingsOfAnElectricalMeasureWindowOpenItsProcessMenu()
+        {
+            FunctionView fv = View(ELEC);
+            p.Post(() => fv.FunctionSettings());
+            Assert.True(p.WaitFor(() => Program.navigationGetTop() is GFormMenu, 5000), "a menu opens");
+            try
+            {
+                Assert.Equal(E_MENU_ID.MEASURE_PROCESS_NO_UNITS, p.Run(() => ((GFormMenu)Program.navigationGetTop()).theMenuID));
+                Assert.Equal(new[] { "TARE", "ALARM", "FILTER", "SCALING" }, p.Items());
+            }
+            finally
+            {
+                p.Home();
+            }
+        }
+
+        [Fact]
         public void AProcessWithInvalidSettingsDoesNotStart()
         {
             SetFunction(ELEC, E_FUNCTION_TYPE.FUNCTION_MA, E_IO_TYPE.IO_SOURCE);

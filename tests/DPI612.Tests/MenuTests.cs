@@ -163,6 +163,8 @@ namespace DPI612.Tests
                 Assert.Equal(((int)E_LANGUAGE.LANGUAGE_FRENCH).ToString(), Saved("UserSettings.xml", "UserSettings", "SelectedLanguage"));
                 Assert.Equal("Language french", Value("LANGUAGE"));
                 Assert.EndsWith("(fr)", p.Run(() => MD.GetAreaOfUse()));
+                p.Footer(4);
+                Assert.Equal("THEME", p.Items()[0]);
                 p.Footer(1);
                 Assert.Contains("REGLAGES", p.Items());
             }
@@ -183,6 +185,7 @@ namespace DPI612.Tests
             Choose("Light");
             Assert.Equal(((int)E_THEME.Light).ToString(), Saved("UserSettings.xml", "UserSettings", "InstrumentTheme"));
             Assert.Equal(E_THEME.Light, p.Run(() => Program.Instrument.ReadInstrumentTheme()));
+            p.Footer(4);
             Assert.Equal("Light", Value("THEME"));
             p.Tap("THEME");
             Choose("Dark");

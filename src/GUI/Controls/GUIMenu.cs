@@ -373,7 +373,7 @@ namespace Welvirix.Controls
             List<Task> customTasks = new List<Task>();
             if (Directory.Exists(path))
             {
-                string[] fileDirectories = System.IO.Directory.GetFiles(path, "*.xml");
+                string[] fileDirectories = System.IO.Directory.GetFiles(path, "*xml");
                 string displayName = string.Empty;
                 for (Int32 i = 0; i < fileDirectories.Length; i++)
                 {

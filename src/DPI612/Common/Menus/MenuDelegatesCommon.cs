@@ -553,7 +553,7 @@ namespace Welvirix.MenuDelegates
                 Program.navigationResetLanguage();
                 Program.formCalibrator.refreshLanguageOnViews();
             }
-            Program.navigationGetTop().showFirstPage();
+            Program.navigationGetTop().GoBack(null, null);
         }
 
         static public void chooseLanguage()
@@ -611,7 +611,7 @@ namespace Welvirix.MenuDelegates
                 Menus.Reload();
                 Program.formCalibrator.refreshLanguageOnViews();
             }
-            Program.navigationGetTop().showFirstPage();
+            Program.navigationGetTop().GoBack(null, null);
         }
         static public string[] GetThemeArray()
         {

@@ -63,13 +63,13 @@ namespace NorleVel.FunctionViews
         public override void UploadFunctionSettings()
         {
             base.UploadFunctionSettings();
-            DLL.AmcSetOutput(0, (int)E_AMC_INDEX.IDX_AMC_ON, 1);
-            DLL.AmcSetOutput(0, (int)E_AMC_INDEX.IDX_SETPOINT, 24);
+            DLL.AmcSetOutput(0, (int)E_IO_TYPE.IO_MEASURE, 1);
+            DLL.AmcSetOutput(0, (int)E_IO_TYPE.IO_SOURCE, 24);
         }
         public override void ResumeInstantOn()
         {
-            DLL.AmcSetOutput(0, (int)E_AMC_INDEX.IDX_AMC_ON, 1);
-            DLL.AmcSetOutput(0, (int)E_AMC_INDEX.IDX_SETPOINT, 24);
+            DLL.AmcSetOutput(0, (int)E_IO_TYPE.IO_MEASURE, 1);
+            DLL.AmcSetOutput(0, (int)E_IO_TYPE.IO_SOURCE, 24);
         }
     }
 }

@@ -230,6 +230,23 @@ namespace Welvirix.UI.Forms
         }
 
         /// <summary>
+        /// The process of a function area (iParam1) started (iParam2 1) or ended (0): a process that ended
+        /// by itself is stopped in its view, as its Stop button does, and the automation is reported done.
+        /// </summary>
+        public override void FunctionProcessUpdate(int iArea, int iState)
+        {
+            SourceFunctionView sv = GetFunctionView((E_FUNCTION_AREA)iArea) as SourceFunctionView;
+            if ((iState == 0) && (sv != null) && sv.ProcessActive)
+            {
+                sv.StopActiveProcess();
+                if (ae != null)
+                {
+                    ae();
+                }
+            }
+        }
+
+        /// <summary>
         /// The engine has taken a calibration sample: the open calibration screen goes on.
         /// </summary>
         public override void CalSampleDone()

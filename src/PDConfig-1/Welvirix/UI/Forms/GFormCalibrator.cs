@@ -160,9 +160,9 @@ namespace Welvirix.UI.Forms
                     source.GetRampTravel(),
                     source.GetRampDwell(),
                     (source.GetRampAutoRepeat()) ? 1 : 0);
-
-                DLL.AmcSetOutput(iArea, 0, source.GetRampLo());
             }
+
+            DLL.AmcSetOutput(iArea, 0, source.GetRampLo());
         }
 
 

@@ -2826,7 +2826,7 @@ namespace Welvirix.Doc
                 ds.m_ExpectedPoints.Add(list[i].m_ExpectedIn);
             }
             ds.SetDataExtents(xMin, xMax, yMin, yMax);
-            ds.SetDataGridLines(true, false, true, false, yMin, yMax, xMin, xMax);
+            ds.SetDataGridLines(true, false, true, false, xMin, xMax, yMin, yMax);
             ds.SetEndPointTextPositions();
             ds.m_XFormatString = StringFormatter.CreateFormatString(refNumDp);
             ds.m_YFormatString = StringFormatter.CreateFormatString(appNumDp);
@@ -2838,7 +2838,7 @@ namespace Welvirix.Doc
                 ds.AddDataPoint(list[i].m_Applied, list[i].m_Error);
             }
             ds.SetDataExtents(xMin, xMax, yErrMin, yErrMax);
-            ds.SetDataGridLines(true, false, true, false, yErrMin, yErrMax, xMin, xMax);
+            ds.SetDataGridLines(true, false, true, false, xMin, xMax, yErrMin, yErrMax);
             ds.m_XFormatString = StringFormatter.CreateFormatString(refNumDp);
             ds.m_YFormatString = StringFormatter.CreateFormatString(errNumDp);
             ds.SetEndPointTextPositions();
