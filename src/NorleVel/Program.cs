@@ -123,8 +123,7 @@ namespace NorleVel
         {
             navigationStack.Remove(form);
             navigationStack.Add(form);
-            form.Show();
-            form.BringToFront();
+            navigationRaise(form);
         }
 
         /// <summary>
@@ -143,8 +142,23 @@ namespace NorleVel
             {
                 form.refreshLanguage();
             }
+            navigationRaise(form);
+        }
+
+        /// <summary>
+        /// Shows a form over the others, keeping the TopMost forms that are shown above it, as CE does.
+        /// </summary>
+        private static void navigationRaise(GForm form)
+        {
             form.Show();
             form.BringToFront();
+            foreach (Form topMost in Application.OpenForms)
+            {
+                if (topMost.TopMost && topMost.Visible)
+                {
+                    topMost.BringToFront();
+                }
+            }
         }
 
         /// <summary>

@@ -31,7 +31,7 @@
  *   process start/stop/end  -> WM_MESG_FUNCTION_PROCESS_UPDATE(a, 1/0)
  *   switch test toggles     -> WM_MESG_FUNCTION_SWITCH_TEST_UPDATE(a, 0x10 | 1 open / 0 closed), while the switch
  *                              test is on or documenting; AmcSetOperatingMode(1) -> (a, state) for each area
- *   AmcShutdown             -> STATUS(0, ADS_FUNCTION_SHUTTING), (0, ADS_FUNCTION_SHUT), (0, ADS_READY_TO_SHUTDOWN)
+ *   AmcShutdown, AmcExit    -> nothing more: the engine thread stops and what was pending is dropped
  *   AmcRefreshFunction(a)   -> WM_MESG_FUNCTION_VIEW_UPDATE(a, 0)
  *   AmcCheckCalStatus(a)    -> WM_MESG_CAL_STATUS(a, 1): the area is calibrated
  *
@@ -412,13 +412,10 @@ static void function_ready(int a)             /* g_lock held */
 
 GLOBAL_FN(AmcRun(void), { start_engine(); g_run = 1; for (int a = 0; a < NAREAS; a++) if (g_area[a].func > 0) function_ready(a);
     send_id(reg("WM_MESG_SENSOR_CONNECTED"), 0, 0, 0); })   /* the instrument's own P1 sensor (E_SENSOR_ID 0) is found */
-GLOBAL_FN(AmcExit(void), { g_quit = 1; g_run = 0; })
+GLOBAL_FN(AmcExit(void), { g_quit = 1; g_run = 0; g_qcount = 0; })
 GLOBAL_FN(AmcShutdown(void), {
-    send(M_STATUS, 0, ADS_FUNCTION_SHUTTING, 0);
     for (int a = 0; a < NAREAS; a++) g_area[a].running = 0;
-    g_run = 0;
-    send(M_STATUS, 0, ADS_FUNCTION_SHUT, 100);
-    send(M_STATUS, 0, ADS_READY_TO_SHUTDOWN, 100); })
+    g_quit = 1; g_run = 0; g_qcount = 0; })
 
 static void select_function(int a, int f, int dir)   /* g_lock held */
 {

@@ -218,8 +218,12 @@ namespace Welvirix.UI.Forms
         {
             if (InvokeRequired)
             {
-                // the engine posts from its own thread: handle the message on the UI thread, as CE's message loop does
-                BeginInvoke(new WndProcDelegate(WndProc), hWnd, msg, wParam, lParam);
+                // the engine posts from its own thread: handle the message on the UI thread, as CE's message loop does,
+                // unless the form is gone
+                if (IsHandleCreated)
+                {
+                    BeginInvoke(new WndProcDelegate(WndProc), hWnd, msg, wParam, lParam);
+                }
                 return IntPtr.Zero;
             }
             IntPtr iRet = IntPtr.Zero;

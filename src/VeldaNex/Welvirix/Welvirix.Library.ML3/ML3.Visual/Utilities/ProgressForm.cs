@@ -76,6 +76,7 @@ this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.Controls.Add(this.ProgressBarStatus);
             this.Controls.Add(this.PercentDone);
             this.Controls.Add(this.Caption);
+            this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
             this.Location = new System.Drawing.Point(16, 196);
             this.Name = "ProgressForm";
             this.Text = "Progress";
