@@ -1530,6 +1530,7 @@ namespace Welvirix.UI.Forms
                 {
                     showFirstPage();
                     nextItemInList = 0;
+                    thisPage = 1;
                     pagingForward = true;
                     SetUpMenu(theMenuID, 0);
                 }
