@@ -194,7 +194,6 @@ namespace Welvirix.UI.Forms
         public virtual void refreshBackground()
         {
             this.SuspendLayout();
-            this.BackColor = NorleVel.Colours.FORM_FILL_SOLID_COLOR;
             if (gformPanelFooter != null)
             {
                 this.gformPanelFooter.refreshBackground();

@@ -3,8 +3,8 @@
  * built to libAmcFunction.so. Entry points: those of src/DPI612/Welvirix/Engine/DFuncs.cs.
  * A plain stand-in, not a rebuilt instrument: it keeps per-area state (E_FUNCTION_AREA, 7 areas) and
  * makes readings from it, in base units (UserToBaseUnits/BaseToUserUnits are the identity):
- *  - measured value: a steady value inside the area's full scale plus a little noise (AmcSetReading
- *    pins it), filtered, then zero, offset, flow (square root), scaling and tare as their settings say;
+ *  - measured value: a steady value inside the area's full scale plus a little noise (a READING
+ *    command pins it), filtered, then zero, offset, flow (square root), scaling and tare as their settings say;
  *  - sourced value: the output set by AmcSetOutput (channel 0 = IDX_VALUE), nudges, or the running
  *    process (span check, % step, defined step, ramp) advancing with time.
  * Every Amc*Set value comes back from its Amc*Get; AmcSetScalingData refuses (-1) a pair with X1 == X2.
@@ -32,7 +32,6 @@
  *   switch test toggles     -> WM_MESG_FUNCTION_SWITCH_TEST_UPDATE(a, 0x10 | 1 open / 0 closed), while the switch
  *                              test is on or documenting; AmcSetOperatingMode(1) -> (a, state) for each area
  *   AmcShutdown             -> STATUS(0, ADS_FUNCTION_SHUTTING), (0, ADS_FUNCTION_SHUT), (0, ADS_READY_TO_SHUTDOWN)
- *   AmcRefreshFunction(a)   -> WM_MESG_FUNCTION_VIEW_UPDATE(a, 0)
  *   AmcCheckCalStatus(a)    -> WM_MESG_CAL_STATUS(a, 1): the area is calibrated
  *
  * Device events for tests and manual tries (sensor connect/disconnect, faults, remote requests,
@@ -42,7 +41,7 @@
  *   DUCI <text>              text that AmcGetDuciString returns (e.g. before WM_MESG_MEMORY_CMD)
  *   TESTMSG <secs> <text>    text for AmcGetTestMessage;   CAPTION <area> <text>  for AmcGetCaption
  *   BATTERY <percent> <acline 0|1>   (percent -1: no battery fitted, on mains)
- *   READING <area> <value>  pins the measured value (AmcSetReading); READING <area> lets it go
+ *   READING <area> <value>  pins the measured value; READING <area> lets it go
  *   # comment
  * Inputs: AmcStubCommand(const char *line); AmcStubSendEvent(const char *name, int w, int l);
  * the file named by the environment variable AMC_STUB_EVENTS, read like `tail -f` (lines appended later
@@ -81,9 +80,9 @@ enum { ADS_READY_TO_RUN, ADS_FUNCTION_CHANGING, ADS_FUNCTION_READY, ADS_FULLSCAL
        ADS_FUNCTION_SHUTTING, ADS_FUNCTION_SHUT, ADS_FAILED_TO_OPEN_PERSISTENT_DATA_FILE, ADS_READY_TO_SHUTDOWN };
 enum { P_NULL, P_NUDGE, P_SPANCHECK, P_PC_STEP, P_DEFINED_STEP, P_RAMP };
 enum { CH_MAIN, CH_SECONDARY, CH_RANGE, CH_MAX, CH_MIN, CH_AVERAGE, CH_SW_OPEN, CH_SW_CLOSED, CH_SW_HYST };
-enum { M_NEW_READING, M_VIEW_UPDATE, M_STATUS, M_RANGE, M_CAL_DONE, M_PROCESS, M_SWITCH, M_ZERO, M_ZERO_RESET, M_COUNT };
+enum { M_NEW_READING, M_STATUS, M_RANGE, M_CAL_DONE, M_PROCESS, M_SWITCH, M_ZERO, M_ZERO_RESET, M_COUNT };
 static const char *g_msg_names[M_COUNT] = {
-    "WM_MESG_NEW_READING", "WM_MESG_FUNCTION_VIEW_UPDATE", "WM_MESG_AMCFUNCTION_STATUS",
+    "WM_MESG_NEW_READING", "WM_MESG_AMCFUNCTION_STATUS",
     "WM_MESG_FUNCTION_RANGE_UPDATE", "WM_MESG_CAL_SAMPLE_DONE", "WM_MESG_FUNCTION_PROCESS_UPDATE",
     "WM_MESG_FUNCTION_SWITCH_TEST_UPDATE", "WM_MESG_SENSOR_STATUS", "WM_MESG_SENSOR_RESET_STATUS" };
 
@@ -107,7 +106,7 @@ typedef struct { double lo, hi, size; int64_t dwell, travel; int repeat, set; } 
 
 typedef struct {
     int func, dir, running, units, disp_res, utility, maxmin, maxmin_mode, switchtest, sw_state;
-    int tare_on, offset_on, filter_on, flow_on, alarm_on, scaling_on, sealed, sbd, overshoot, alarm, tc;
+    int tare_on, offset_on, filter_on, flow_on, alarm_on, scaling_on, sealed, overshoot, alarm, tc;
     double lo, hi, steady, tare, offset, zero, band, alarm_lo, alarm_hi, sx1, sy1, sx2, sy2;
     double out[NCH], pin[NCH], held[NCH];
     int out_set[NCH], pin_set[NCH], dp;
@@ -127,8 +126,8 @@ typedef struct { int func, dir, range, n; DATE date; double applied[8], measured
 static pthread_mutex_t g_lock = PTHREAD_MUTEX_INITIALIZER;
 static pthread_once_t g_once = PTHREAD_ONCE_INIT;
 static AREA g_area[NAREAS];
-static int g_run, g_hold, g_engine, g_quit, g_brand = 1, g_serial = 612001, g_assy, g_backlight = 80;
-static int g_opmode, g_ext_sensor, g_area_of_use, g_usb_mode, g_suppress, g_suppress_defcal;
+static int g_run, g_hold, g_engine, g_quit, g_serial = 612001, g_assy, g_backlight = 80;
+static int g_opmode, g_ext_sensor, g_area_of_use, g_usb_mode, g_suppress;
 static int g_calmode, g_cal_area, g_cal_type, g_cal_range, g_batt = 85, g_acline, g_test_secs;
 static int g_nobatt;                          /* no battery fitted (BATTERY -1 1): on mains only */
 static int g_cal_pt, g_cal_set, g_cal_sampled;   /* point being sampled, points set / sampled (bit masks) */
@@ -262,7 +261,6 @@ static double channel_value(AREA *A, int ch)
 {
     double v = main_value(A);
     if (ch <= 0 || ch >= NCH) return v;
-    if (A->pin_set[ch]) return A->pin[ch];
     if (A->dir && A->out_set[ch]) return A->out[ch];
     switch (ch) {
     case CH_RANGE: return A->hi;
@@ -430,8 +428,6 @@ static void select_function(int a, int f, int dir)   /* g_lock held */
 AREA_FN(AmcSelectFunction(int a, int iFunc, int iDir), { select_function(a, iFunc, iDir); if (g_run) function_ready(a); })
 AREA_FN(AmcRunFunction(int a, int iFunction, int iSourcing), { start_engine(); select_function(a, iFunction, iSourcing); function_ready(a); })
 AREA_FN(AmcRestartFunction(int a), { select_function(a, A->func, A->dir); function_ready(a); })
-AREA_FN(AmcRefreshFunction(int a), { send(M_VIEW_UPDATE, a, CH_MAIN, 0); })
-AREA_FN(AmcClearFault(int a), {})
 AREA_FN(AmcIgnoreFault(int a), {})
 GLOBAL_FN(AmcSetOperatingMode(int mode), { g_opmode = mode;          /* documenting (1): the switch states are reported */
     for (int a = 0; a < NAREAS; a++) if (mode == 1 && g_area[a].func) send(M_SWITCH, a, !g_area[a].sw_state, 0); })
@@ -447,9 +443,6 @@ EXPORT int AmcGetReading(int a, int ch, double *v)
     unlock();
     return st;
 }
-AREA_FN(AmcSetReading(int a, int ch, double v), { if (ch >= 0 && ch < NCH) { A->pin[ch] = v; A->pin_set[ch] = 1; } })
-AREA_FN(AmcGetProcessValue(int a, int type, double *v), {  /* 0 tare, 1 alarm state, 2 offset, else reading */
-    if (v) *v = type == 0 ? A->tare : type == 1 ? A->alarm : type == 2 ? A->offset : main_value(A); })
 AREA_FN(AmcGetSwitchTestReading(int a, int ch, double *v), { if (v) *v = ch == 0 ? A->sw_open : A->sw_closed; })
 AREA_FN(AmcSetUnits(int a, int u), A->units = u)
 AREA_FN(AmcZeroReading(int a), { A->zero = raw_value(A); send(M_ZERO, 0, 0, 500); })    /* ZERO_SUCCESSFUL */
@@ -477,8 +470,6 @@ AREA_FN(AmcResetTolerance(int a), {})
 AREA_FN(AmcCheckCalStatus(int a), send_id(reg("WM_MESG_CAL_STATUS"), a, 1, 0))   /* 1: the area is calibrated */
 AREA_FN(AmcResendProcessValues(int a), {})
 AREA_FN(AmcSetDisplayResolution(int a, int digits), A->disp_res = digits)
-AREA_FN(AmcSetSensorBreakDetection(int a, int s), A->sbd = s)
-EXPORT int AmcGetSensorBreakDetection(int a) { return (unsigned)a < NAREAS ? g_area[a].sbd : 0; }
 AREA_FN(AmcSetOvershootSuppression(int a, int s), A->overshoot = s)
 AREA_FN(AmcSetSealedGauge(int a, int s), A->sealed = s)
 AREA_FN(AmcGetParameter(int a, int idx, double *v, int copy), {  /* E_FFB_PARAMETER_INDEX: URV, LRV, mA, PV, %range */
@@ -487,12 +478,9 @@ AREA_FN(AmcGetParameter(int a, int idx, double *v, int copy), {  /* E_FFB_PARAME
 
 /* utilities */
 AREA_FN(AmcSetMaxMin(int a, int s), { if (s && !A->maxmin) A->n = 0; A->maxmin = s; })
-AREA_FN(AmcGetMaxMin(int a, int *s), { if (s) *s = A->maxmin; })
 AREA_FN(AmcResetMaxMin(int a), A->n = 0)
 AREA_FN(AmcSetMaxMinMode(int a, int m), A->maxmin_mode = m)
 AREA_FN(AmcSetSwitchTest(int a, int s), { if (s && !A->switchtest) { A->sw_state = 1; A->sw_open = A->sw_closed = 0; } A->switchtest = s; })
-AREA_FN(AmcGetSwitchTest(int a, int *s), { if (s) *s = A->switchtest; })
-AREA_FN(AmcSetUtility(int a, int s), A->utility = s)
 AREA_FN(AmcGetUtility(int a, int *s), { if (s) *s = A->utility; })
 
 EXPORT int AmcSetHold(int s)
@@ -568,10 +556,7 @@ EXPORT int UserToBaseUnits(int type, int units, double user, double *base) { if 
 EXPORT int BaseToUserUnits(int type, int units, double base, double *user) { if (user) *user = base; return 0; }
 
 /* ---- sensor information (the same plausible sensor for every function type) ----------------- */
-EXPORT int AmcGetSensorBrandName(int f, char *s) { return put(s, "PM620"); }
 EXPORT int AmcGetSensorBrandPositiveFullScale(int f, char *s) { return put(s, "20"); }
-EXPORT int AmcGetSensorBrandNegativeFullScale(int f, char *s) { return put(s, "-1"); }
-EXPORT int AmcGetSensorBrandModel(int f, char *s) { return put(s, "PM620-20BARG"); }
 EXPORT int AmcGetSensorBrandType(int f, char *s) { return put(s, "G"); }
 EXPORT int AmcGetSensorBrandUnits(int f, char *s) { return put(s, "bar"); }
 EXPORT int AmcGetSensorSerialNumber(int f, uint32_t *v) { if (v) *v = 1041000 + (uint32_t)(f & 0xFF); return 0; }
@@ -647,19 +632,14 @@ EXPORT int AmcGetExtendedBatteryStatus(int *io, void *status)
 EXPORT int AmcGetBatteryVolts(int *mv, int *rechargeable) { init_once(); if (mv) *mv = batt_mv(); if (rechargeable) *rechargeable = 1; return 0; }
 EXPORT void AmcTestBatterySha1(int *result) { if (result) *result = 1; }
 GLOBAL_FN(AmcSuppressPowerDown(int s), g_suppress = s)
-GLOBAL_FN(AmcSwitchOff(void), {})
-GLOBAL_FN(AmcGoToStandby(void), {})
-GLOBAL_FN(AmcCancelPowerdown(void), {})
 GLOBAL_FN(AmcSetUSBMode(int mode, int makeDefault, int forced), { g_usb_mode = mode; })
 
 /* ---- instrument identity, backlight, time --------------------------------------------------- */
-EXPORT void AmcGetBrand(int *brand) { if (brand) *brand = g_brand; }
 GLOBAL_FN(AmcSetSerialNumber(int v), g_serial = v)
 GLOBAL_FN(AmcSetAssemblyId(int v), g_assy = v)
 GLOBAL_FN(AmcSetAreaOfUse(int v), g_area_of_use = v)
 GLOBAL_FN(AmcGetBacklight(int *pct), if (pct) *pct = g_backlight)
 GLOBAL_FN(AmcSetBacklight(int pct), g_backlight = (int)clampd(pct, 0, 100))
-GLOBAL_FN(AmcSetSuppressDefCalCheckMessage(int s), g_suppress_defcal = s)
 
 typedef struct { uint16_t wYear, wMonth, wDayOfWeek, wDay, wHour, wMinute, wSecond, wMilliseconds; } SYSTEMTIME;
 
@@ -700,7 +680,6 @@ GLOBAL_FN(AmcSetCalDueData(int d, int m, int y), g_cal_due = (DATE){ d, m, y })
 GLOBAL_FN(AmcGetLastCalData(int *d, int *m, int *y), { *d = g_last_cal.d; *m = g_last_cal.m; *y = g_last_cal.y; })
 GLOBAL_FN(AmcSetLastCalData(int d, int m, int y), g_last_cal = (DATE){ d, m, y })
 GLOBAL_FN(AmcGetSensorCalDate(int f, int dir, int calType, SYSTEMTIME *st), { if (st) date_st(g_last_cal, st); })
-AREA_FN(AmcGetFunctionCalDate(int a, SYSTEMTIME *st), if (st) date_st(g_last_cal, st))
 #define CAL_FILE "/NANDFlash/AMC/CFiles/AmcData.Cal"   /* \NANDFlash\AMC\CFiles\AmcData.Cal, the engine's cal data */
 
 static void cal_load(void)                    /* one line per calibrated area, as cal_save writes it */
@@ -766,12 +745,10 @@ GLOBAL_FN(AmcAcceptCal(void), {           /* the sampled points become the area'
     if (cal_save()) { g_cal[g_cal_area] = old; unlock(); return -1; } })
 GLOBAL_FN(AmcQueryNumCalPoints(int *mn, int *mx), { *mn = 2; *mx = g_cal_area >= 2 && g_cal_area <= 4 ? 5 : 2; })
 GLOBAL_FN(AmcTranslateCalData(void), {})
-GLOBAL_FN(AmcGetEraseTagFilename(char *s), put(s, "\\NANDFlash\\AMC\\Data\\EraseTag.txt"))
 
 /* ---- DUCI / remote -------------------------------------------------------------------------- */
 GLOBAL_FN(AmcGetDuciString(char *s), put(s, g_duci))
 GLOBAL_FN(AmcGetTestMessage(int *secs, char *s), { if (secs) *secs = g_test_secs; put(s, g_testmsg); })
-GLOBAL_FN(AmcClearTestMessage(void), { g_testmsg[0] = 0; g_test_secs = 0; })
 AREA_FN(AmcGetCaption(int a, char *s), put(s, A->caption))
 EXPORT int ExecuteCommand(const char *cmd) { return 0; }
 EXPORT int QueryReadyForCommand(void) { return 1; }

@@ -15,22 +15,14 @@ namespace Resco.Controls.OutlookControls
     }
 
     /// <summary>
-    /// A gradient (drawn from the start to the end colour; the middle colours are kept).
+    /// A gradient (drawn from the start to the end colour; the middle colours and offsets are not drawn).
     /// </summary>
     public class GradientColor
     {
         /// <summary>First colour.</summary>
         public Color StartColor { get; set; }
-        /// <summary>Colour where the first part ends.</summary>
-        public Color MiddleColor1 { get; set; }
-        /// <summary>Colour where the second part starts.</summary>
-        public Color MiddleColor2 { get; set; }
         /// <summary>Last colour.</summary>
         public Color EndColor { get; set; }
-        /// <summary>Percent where the first part ends.</summary>
-        public int StartOffset { get; set; }
-        /// <summary>Percent where the second part starts.</summary>
-        public int EndOffset { get; set; }
         /// <summary>Fill direction.</summary>
         public FillDirection FillDirection { get; set; }
 
@@ -38,11 +30,7 @@ namespace Resco.Controls.OutlookControls
         public GradientColor(Color start, Color middle1, Color middle2, Color end, int iStartOffset, int iEndOffset, FillDirection eDirection)
         {
             StartColor = start;
-            MiddleColor1 = middle1;
-            MiddleColor2 = middle2;
             EndColor = end;
-            StartOffset = iStartOffset;
-            EndOffset = iEndOffset;
             FillDirection = eDirection;
         }
 

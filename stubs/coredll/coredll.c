@@ -4,27 +4,23 @@
  * Mono resolves DllImport("coredll.dll") / ("coredll") to this library in the exe's folder.
  * Only the entry points that the project imports (or that its own coredll wrappers are expected to
  * import) are here, each doing the plainest thing that lets the caller go on:
- *  - RegisterWindowMessage[A|W]: one id per name (case-insensitive) from 0xC000 up, the same id for the
+ *  - RegisterWindowMessage[W]: one id per name (case-insensitive) from 0xC000 up, the same id for the
  *    same name to every caller in the process (the AmcFunction stand-in asks too).
  *  - Set/GetWindowLong keep per-window values; GWL_WNDPROC (-4) holds the window procedure
  *    (intptr_t proc(void *hwnd, uint32_t msg, intptr_t wParam, intptr_t lParam)) that a form installs.
- *    SendMessage calls it on the caller's thread; PostMessage queues the message for a delivery thread;
- *    HWND_BROADCAST (0xFFFF) reaches every window that has a procedure. CallWindowProc/DefWindowProc
- *    answer 0. Other windowing calls answer "no such window" / success.
+ *    PostMessage queues the message for a delivery thread; HWND_BROADCAST (0xFFFF) reaches every window
+ *    that has a procedure. CallWindowProc answers 0. Other windowing calls answer "no such window" / success.
  *  - Events, message queues and power-notification handles are real waitable handles (pthread cond);
- *    a message queue stays empty until WriteMsgQueue puts something in it.
- *  - QueryPerformanceCounter: CLOCK_MONOTONIC in ns; GetDiskFreeSpaceEx: statvfs with '\' -> '/';
- *    GetFileVersionInfo*: the VS_FIXEDFILEINFO found in the file (1.0.0.0 if none);
- *    DrawText(DT_CALCRECT): wrapped-text rectangle estimated from the selected font's size.
+ *    a message queue stays empty (nothing changes power state here).
+ *  - GetDiskFreeSpaceEx: statvfs with '\' -> '/'.
  * Strings: Mono passes UTF-8 unless the declaration says CharSet.Unicode, so the string parameters are
- * UTF-8 as the project's declarations give them (also FindWindowW's and NKDbgPrintfW's); UTF-16 are
- * DrawText, GetWindowText and RegisterWindowMessageW (which the engine stand-in calls).
- * Helpers for the engine stand-in: coredll_post(msg, w, l) calls every installed window procedure
- * (one message at a time, serialized with the PostMessage deliveries); coredll_get_wndproc(hwnd).
+ * UTF-8 as the project's declarations give them (also FindWindowW's); UTF-16 is RegisterWindowMessageW's
+ * (which the engine stand-in calls).
+ * Helper for the engine stand-in: coredll_post(msg, w, l) calls every installed window procedure
+ * (one message at a time, serialized with the PostMessage deliveries).
  */
 #define _GNU_SOURCE
 #pragma GCC diagnostic ignored "-Wunused-parameter"
-#include <dlfcn.h>
 #include <errno.h>
 #include <pthread.h>
 #include <stdint.h>
@@ -32,12 +28,10 @@
 #include <stdlib.h>
 #include <string.h>
 #include <strings.h>
-#include <sys/stat.h>
 #include <sys/statvfs.h>
 #include <time.h>
 
 #define EXPORT __attribute__((visibility("default")))
-#define ALIAS(f) __attribute__((visibility("default"), alias(#f)))
 #define GWL_WNDPROC (-4)
 #define HWND_BROADCAST ((void *)(intptr_t)0xFFFF)
 #define WAIT_OBJECT_0 0u
@@ -47,14 +41,13 @@
 
 typedef intptr_t (*WNDPROC)(void *, uint32_t, intptr_t, intptr_t);
 
-/* ---- strings: UTF-8 (wide 0) or UTF-16LE (wide 1; -1: a NUL second byte says UTF-16) in, UTF-8 out */
+/* ---- strings: UTF-8 (wide 0) or UTF-16LE (wide 1) in, UTF-8 out */
 static void str_in(const void *s, char *out, size_t n, int wide)
 {
-    const unsigned char *b = s;
     size_t o = 0;
     out[0] = 0;
     if (!s || n < 2) return;
-    if (wide > 0 || (wide < 0 && b[0] && !b[1])) {
+    if (wide) {
         const uint16_t *w = s;
         for (; *w && o + 4 < n; w++) {
             uint32_t c = *w;
@@ -113,7 +106,6 @@ static uint32_t register_message(const void *lpString, int wide)
     return id;
 }
 EXPORT uint32_t RegisterWindowMessage(const char *lpString) { return register_message(lpString, 0); }
-uint32_t RegisterWindowMessageA(const char *) ALIAS(RegisterWindowMessage);
 EXPORT uint32_t RegisterWindowMessageW(const uint16_t *lpString) { return register_message(lpString, 1); }
 
 /* ---- per-window values and window procedures ------------------------------------------------ */
@@ -145,7 +137,6 @@ EXPORT intptr_t SetWindowLong(void *hWnd, int nIndex, intptr_t dwNewLong)
     errno = 0;
     return old;
 }
-intptr_t SetWindowLongW(void *, int, intptr_t) ALIAS(SetWindowLong);
 
 EXPORT intptr_t GetWindowLong(void *hWnd, int nIndex)
 {
@@ -156,9 +147,6 @@ EXPORT intptr_t GetWindowLong(void *hWnd, int nIndex)
     errno = 0;
     return v;
 }
-intptr_t GetWindowLongW(void *, int) ALIAS(GetWindowLong);
-
-EXPORT WNDPROC coredll_get_wndproc(void *hWnd) { return (WNDPROC)GetWindowLong(hWnd, GWL_WNDPROC); }
 
 /* Procedures of hWnd, or of every window for HWND_BROADCAST. */
 static int procs_of(void *hWnd, void **hwnds, WNDPROC *procs, int max)
@@ -204,14 +192,6 @@ EXPORT int coredll_post(uint32_t msg, intptr_t wParam, intptr_t lParam)
     return deliver(HWND_BROADCAST, msg, wParam, lParam, NULL, 1);
 }
 
-EXPORT intptr_t SendMessage(void *hWnd, uint32_t Msg, intptr_t wParam, intptr_t lParam)
-{
-    intptr_t r = 0;
-    deliver(hWnd, Msg, wParam, lParam, &r, 0);
-    return hWnd == HWND_BROADCAST ? 0 : r;
-}
-intptr_t SendMessageW(void *, uint32_t, intptr_t, intptr_t) ALIAS(SendMessage);
-
 /* PostMessage: queued, delivered later by one delivery thread. */
 #define POSTQ 256
 static pthread_mutex_t g_post_lock = PTHREAD_MUTEX_INITIALIZER;
@@ -253,49 +233,18 @@ EXPORT int PostMessage(void *hWnd, uint32_t Msg, intptr_t wParam, intptr_t lPara
     pthread_mutex_unlock(&g_post_lock);
     return ok;
 }
-int PostMessageW(void *, uint32_t, intptr_t, intptr_t) ALIAS(PostMessage);
 
 EXPORT intptr_t CallWindowProc(void *lpPrevWndFunc, void *hWnd, uint32_t Msg, intptr_t w, intptr_t l)
 { return 0; }
-intptr_t CallWindowProcW(void *, void *, uint32_t, intptr_t, intptr_t) ALIAS(CallWindowProc);
-EXPORT intptr_t DefWindowProc(void *hWnd, uint32_t Msg, intptr_t w, intptr_t l)
-{ return 0; }
-intptr_t DefWindowProcW(void *, uint32_t, intptr_t, intptr_t) ALIAS(DefWindowProc);
 
 /* No other top-level windows exist (no task bar, no explorer). */
-EXPORT void *FindWindow(const void *lpClassName, const void *lpWindowName) { return NULL; }
-void *FindWindowW(const void *, const void *) ALIAS(FindWindow);
+EXPORT void *FindWindowW(const void *lpClassName, const void *lpWindowName) { return NULL; }
 EXPORT int ShowWindow(void *hWnd, int nCmdShow) { return 0; }
-EXPORT int SetForegroundWindow(void *hWnd) { return hWnd != NULL; }
-EXPORT int BringWindowToTop(void *hWnd) { return hWnd != NULL; }
-EXPORT void *GetActiveWindow(void) { return NULL; }
-EXPORT void *GetWindow(void *hWnd, uint32_t uCmd) { return NULL; }
-EXPORT void *GetParent(void *hWnd) { return NULL; }
-EXPORT int GetWindowTextLength(void *hWnd) { return 0; }
-int GetWindowTextLengthW(void *) ALIAS(GetWindowTextLength);
-EXPORT int GetWindowText(void *hWnd, void *lpString, int nMaxCount)
-{
-    if (lpString && nMaxCount > 0) memset(lpString, 0, 2);   /* empty in UTF-8 and UTF-16 */
-    return 0;
-}
-int GetWindowTextW(void *, void *, int) ALIAS(GetWindowText);
-EXPORT int IsWindowVisible(void *hWnd) { return hWnd != NULL; }
-EXPORT int IsWindow(void *hWnd) { return hWnd != NULL; }
 EXPORT void *LoadCursor(void *hInstance, intptr_t lpCursorName) { return (void *)(uintptr_t)((uint16_t)lpCursorName | 0x10000); }
-void *LoadCursorW(void *, intptr_t) ALIAS(LoadCursor);
 static void *g_cursor;
 EXPORT void *SetCursor(void *hCursor) { void *old = g_cursor; g_cursor = hCursor; return old; }
 
 /* ---- time, disk ----------------------------------------------------------------------------- */
-EXPORT int QueryPerformanceCounter(int64_t *lpPerformanceCount)
-{
-    struct timespec t;
-    clock_gettime(CLOCK_MONOTONIC, &t);
-    if (lpPerformanceCount) *lpPerformanceCount = (int64_t)t.tv_sec * 1000000000LL + t.tv_nsec;
-    return 1;
-}
-EXPORT int QueryPerformanceFrequency(int64_t *lpFrequency) { if (lpFrequency) *lpFrequency = 1000000000LL; return 1; }
-
 EXPORT int GetDiskFreeSpaceEx(const void *lpDirectoryName, uint64_t *lpFreeBytesAvailableToCaller,
                               uint64_t *lpTotalNumberOfBytes, uint64_t *lpTotalNumberOfFreeBytes)
 {
@@ -469,25 +418,6 @@ EXPORT int ReadMsgQueue(void *hMsgQ, void *lpBuffer, uint32_t cbBufferSize, uint
     return ok;
 }
 
-EXPORT int WriteMsgQueue(void *hMsgQ, const void *lpBuffer, uint32_t cbDataSize, int dwTimeout, uint32_t dwFlags)
-{
-    int ok = 0;
-    pthread_mutex_lock(&g_h_lock);
-    HOBJ *o = h_get(hMsgQ);
-    if (!o || o->kind != H_QUEUE || cbDataSize > o->msgsize) errno = 6;
-    else if (o->count >= o->maxmsgs) errno = ERROR_TIMEOUT;
-    else {
-        unsigned char *slot = o->q + (size_t)((o->head + o->count) % o->maxmsgs) * (4 + o->msgsize);
-        memcpy(slot, &cbDataSize, 4);
-        if (lpBuffer) memcpy(slot + 4, lpBuffer, cbDataSize);
-        o->count++;
-        pthread_cond_broadcast(&o->cv);
-        ok = 1;
-    }
-    pthread_mutex_unlock(&g_h_lock);
-    return ok;
-}
-
 /* Nothing changes power state here, so the queue gets no notifications. */
 EXPORT void *RequestPowerNotifications(void *hMsgQ, uint32_t Flags)
 {
@@ -497,163 +427,8 @@ EXPORT void *RequestPowerNotifications(void *hMsgQ, uint32_t Flags)
     if (!h) errno = 6;
     return h;
 }
-EXPORT int StopPowerNotifications(void *h) { return CloseHandle(h); }
 
 /* ---- misc system ---------------------------------------------------------------------------- */
-EXPORT void SystemIdleTimerReset(void) {}
 EXPORT int RegFlushKey(void *hKey) { return 0; }
-EXPORT void NKDbgPrintfW(const void *str)
-{
-    char s[2048];
-    str_in(str, s, sizeof s, -1);
-    size_t n = strlen(s);
-    fprintf(stderr, "%s%s", s, n && s[n - 1] == '\n' ? "" : "\n");
-}
 EXPORT void TouchCalibrate(void) { fprintf(stderr, "coredll: TouchCalibrate (nothing to calibrate)\n"); }
-EXPORT int ChangeDisplaySettingsEx(const void *lpszDeviceName, void *lpDevMode, void *hwnd, uint32_t dwflags, void *lParam)
-{ return 0; }  /* DISP_CHANGE_SUCCESSFUL */
 
-/* ---- version info ----------------------------------------------------------------------------
- * Block layout: VS_VERSIONINFO header (40 bytes), VS_FIXEDFILEINFO at 40 (52 bytes), the
- * translation {0x0409, 0x04B0} at 92, the file version as a UTF-16 string at 96. */
-#define VI_SIZE 160
-#define VI_FIXED 40
-#define VI_TRANS 92
-#define VI_STR 96
-
-EXPORT uint32_t GetFileVersionInfoSize(const void *lptstrFilename, uint32_t *lpdwHandle)
-{
-    char path[1024];
-    struct stat st;
-    str_in(lptstrFilename, path, sizeof path, 0);
-    for (char *p = path; *p; p++) if (*p == '\\') *p = '/';
-    if (lpdwHandle) *lpdwHandle = 0;
-    if (stat(path, &st) || !S_ISREG(st.st_mode)) { errno = 2; return 0; }   /* ERROR_FILE_NOT_FOUND */
-    return VI_SIZE;
-}
-
-EXPORT int GetFileVersionInfo(const void *lptstrFilename, uint32_t dwHandle, uint32_t dwLen, void *lpData)
-{
-    char path[1024];
-    uint32_t fixed[13] = { 0xFEEF04BD, 0x00010000, 0x00010000, 0, 0x00010000, 0, 0x3F, 0, 0x4, 0x1, 0, 0, 0 };
-    unsigned char *b = lpData, *data;
-    struct stat st;
-    if (!lpData || dwLen < VI_SIZE || !GetFileVersionInfoSize(lptstrFilename, NULL)) { errno = 2; return 0; }
-    str_in(lptstrFilename, path, sizeof path, 0);
-    for (char *p = path; *p; p++) if (*p == '\\') *p = '/';
-    FILE *f = fopen(path, "rb");             /* look for the VS_FIXEDFILEINFO signature (DWORD aligned) */
-    if (f && !fstat(fileno(f), &st) && st.st_size < (1 << 28) && (data = malloc(st.st_size + 1))) {
-        size_t n = fread(data, 1, st.st_size, f);
-        for (size_t i = 0; i + 52 <= n; i += 4)
-            if (data[i] == 0xBD && data[i + 1] == 0x04 && data[i + 2] == 0xEF && data[i + 3] == 0xFE) { memcpy(fixed, data + i, 52); break; }
-        free(data);
-    }
-    if (f) fclose(f);
-    memset(b, 0, VI_SIZE);
-    uint16_t hdr[3] = { VI_SIZE, 52, 0 };
-    memcpy(b, hdr, 6);
-    const char *key = "VS_VERSION_INFO";
-    for (int i = 0; key[i]; i++) b[6 + 2 * i] = key[i];
-    memcpy(b + VI_FIXED, fixed, 52);
-    uint16_t trans[2] = { 0x0409, 0x04B0 };
-    memcpy(b + VI_TRANS, trans, 4);
-    char ver[32];
-    snprintf(ver, sizeof ver, "%u.%u.%u.%u", fixed[2] >> 16, fixed[2] & 0xFFFF, fixed[3] >> 16, fixed[3] & 0xFFFF);
-    for (int i = 0; ver[i]; i++) b[VI_STR + 2 * i] = ver[i];
-    return 1;
-}
-
-EXPORT int VerQueryValue(const void *pBlock, const void *lpSubBlock, void **lplpBuffer, uint32_t *puLen)
-{
-    char sub[256];
-    unsigned char *b = (unsigned char *)pBlock;
-    size_t n;
-    str_in(lpSubBlock, sub, sizeof sub, 0);
-    n = strlen(sub);
-    if (!b) return 0;
-    if (!strcmp(sub, "\\") || !sub[0]) { *lplpBuffer = b + VI_FIXED; *puLen = 52; return 1; }
-    if (!strcasecmp(sub, "\\VarFileInfo\\Translation")) { *lplpBuffer = b + VI_TRANS; *puLen = 4; return 1; }
-    if (!strncasecmp(sub, "\\StringFileInfo\\", 16) &&
-        ((n > 11 && !strcasecmp(sub + n - 11, "FileVersion")) || (n > 14 && !strcasecmp(sub + n - 14, "ProductVersion")))) {
-        uint32_t len = 0;
-        while (b[VI_STR + 2 * len]) len++;
-        *lplpBuffer = b + VI_STR;
-        *puLen = len + 1;
-        return 1;
-    }
-    return 0;
-}
-
-/* ---- text extents --------------------------------------------------------------------------
- * SelectObject remembers the object per DC. Under Mono, Font.ToHfont() gives the libgdiplus GpFont,
- * so its size is asked from libgdiplus when that is loaded; otherwise a 13 px font is assumed. */
-#define MAX_DCS 64
-static pthread_mutex_t g_dc_lock = PTHREAD_MUTEX_INITIALIZER;
-static struct { void *hdc, *obj; } g_dc[MAX_DCS];
-
-EXPORT void *SelectObject(void *hdc, void *hgdiobj)
-{
-    void *old = NULL;
-    int i, freei = -1;
-    pthread_mutex_lock(&g_dc_lock);
-    for (i = 0; i < MAX_DCS && g_dc[i].hdc != hdc; i++) if (!g_dc[i].hdc && freei < 0) freei = i;
-    if (i == MAX_DCS) i = freei >= 0 ? freei : 0;
-    if (g_dc[i].hdc == hdc) old = g_dc[i].obj;
-    g_dc[i].hdc = hgdiobj ? hdc : NULL;
-    g_dc[i].obj = hgdiobj;
-    pthread_mutex_unlock(&g_dc_lock);
-    return old;
-}
-
-static double font_px(void *hdc)
-{
-    void *font = NULL;
-    float size = 0;
-    int unit = 3;
-    pthread_mutex_lock(&g_dc_lock);
-    for (int i = 0; i < MAX_DCS; i++) if (g_dc[i].hdc == hdc && hdc) font = g_dc[i].obj;
-    pthread_mutex_unlock(&g_dc_lock);
-    void *lib = dlopen("libgdiplus.so", RTLD_LAZY | RTLD_NOLOAD);
-    if (!lib) lib = dlopen("libgdiplus.so.0", RTLD_LAZY | RTLD_NOLOAD);
-    if (font && lib) {
-        int (*get_size)(void *, float *) = (int (*)(void *, float *))dlsym(lib, "GdipGetFontSize");
-        int (*get_unit)(void *, int *) = (int (*)(void *, int *))dlsym(lib, "GdipGetFontUnit");
-        if (!get_size || get_size(font, &size) || (get_unit && get_unit(font, &unit))) size = 0;
-    }
-    if (lib) dlclose(lib);
-    static const double per_unit[] = { 1, 1, 1, 96.0 / 72, 96, 96.0 / 300, 96 / 25.4 };
-    double px = size * (unit >= 0 && unit <= 6 ? per_unit[unit] : 1);
-    return px > 2 && px < 500 ? px : 13;
-}
-
-#define DT_WORDBREAK 0x10
-#define DT_SINGLELINE 0x20
-#define DT_CALCRECT 0x400
-typedef struct { int32_t left, top, right, bottom; } RECT;
-
-EXPORT int DrawText(void *hdc, const uint16_t *lpString, int nCount, RECT *lpRect, uint32_t uFormat)
-{
-    double px = font_px(hdc), cw = px * 0.55;
-    int lh = (int)(px * 1.2 + 0.99), lines = 1;
-    double width = 0, line = 0, maxw = lpRect ? lpRect->right - lpRect->left : 0;
-    int wrap = (uFormat & DT_WORDBREAK) && !(uFormat & DT_SINGLELINE) && maxw > 0;
-    if (!lpString || !lpRect) return 0;
-    if (nCount < 0) for (nCount = 0; lpString[nCount]; nCount++) {}
-    for (int i = 0; i < nCount; i++) {
-        if (lpString[i] == '\n' && !(uFormat & DT_SINGLELINE)) { if (line > width) width = line; line = 0; lines++; continue; }
-        if (lpString[i] == '\r') continue;
-        if (wrap && lpString[i] != ' ' && (i == 0 || lpString[i - 1] == ' ')) {  /* start of a word */
-            int j = i;
-            while (j < nCount && lpString[j] != ' ' && lpString[j] != '\n') j++;
-            if (line > 0 && line + (j - i) * cw > maxw) { if (line > width) width = line; line = 0; lines++; }
-        }
-        if (!(wrap && line == 0 && lpString[i] == ' ')) line += lpString[i] >= 0x2E80 ? px : cw;
-    }
-    if (line > width) width = line;
-    if (uFormat & DT_CALCRECT) {
-        lpRect->right = lpRect->left + (int)(width + 0.99);
-        lpRect->bottom = lpRect->top + lines * lh;
-    }
-    return lines * lh;
-}
-int DrawTextW(void *, const uint16_t *, int, RECT *, uint32_t) ALIAS(DrawText);

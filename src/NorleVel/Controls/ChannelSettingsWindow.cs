@@ -84,7 +84,6 @@ namespace NorleVel.Controls
 			this.CaptionBox.Size = new System.Drawing.Size(181, 19);
 			this.CaptionBox.Text = "Caption";
 			this.CaptionBox.TextAlignment = Alignment.TopRight;
-			this.CaptionBox.ForeColor = Colours.COLOR_CAPTION_TEXT;
 			base.Children.Add(this.ChannelIcon);
 			base.Children.Add(this.DirectionIcon);
 			base.Children.Add(this.TaskIcon);

@@ -248,17 +248,11 @@ namespace Resco.UIElements
     {
         /// <summary>The size value.</summary>
         public double Value { get; set; }
-        /// <summary>Unit of the value.</summary>
-        public GridLineValueType ValueType { get; set; }
-        /// <summary>Whether the line is in use.</summary>
-        public bool IsEnabled { get; set; }
 
-        /// <summary>A row or column of the given size.</summary>
+        /// <summary>A row or column of the given size in pixels (the unit and the enabled flag are not kept).</summary>
         public GridLinePosition(double dValue, GridLineValueType eType, bool bEnabled)
         {
             Value = dValue;
-            ValueType = eType;
-            IsEnabled = bEnabled;
         }
     }
 
@@ -302,19 +296,16 @@ namespace Resco.UIElements
     public delegate void UIMouseEventHandler(object sender, UIMouseEventArgs e);
 
     /// <summary>
-    /// Old and new index of a selection.
+    /// The new index of a selection.
     /// </summary>
     public class SelectedIndexChangedEventArgs : EventArgs
     {
-        /// <summary>Index before the change.</summary>
-        public int OldIndex { get; private set; }
         /// <summary>Index after the change.</summary>
         public int NewIndex { get; private set; }
 
-        /// <summary>Selection change data.</summary>
+        /// <summary>Selection change data (the old index is not kept).</summary>
         public SelectedIndexChangedEventArgs(int iOldIndex, int iNewIndex)
         {
-            OldIndex = iOldIndex;
             NewIndex = iNewIndex;
         }
     }

@@ -223,7 +223,6 @@ namespace Welvirix.UI.Forms.Table
       if( appTheme == NorleVel.E_THEME.Dark )
       {
           panelScrollData.BackColor = System.Drawing.Color.Black;
-          panelScrollData.ForeColor = System.Drawing.Color.White;
       }
       else
       {
@@ -342,7 +341,6 @@ namespace Welvirix.UI.Forms.Table
       if( appTheme == NorleVel.E_THEME.Dark )
       {
           panelScrollData.BackColor = System.Drawing.Color.Black;
-          panelScrollData.ForeColor = System.Drawing.Color.White;
       }
       else
       {

@@ -2,6 +2,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using Microsoft.Win32;
 
 namespace Resco.UIElements.Controls
 {
@@ -31,6 +32,42 @@ namespace Resco.UIElements.Controls
             SetStyle(ControlStyles.OptimizedDoubleBuffer | ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint
                 | ControlStyles.ResizeRedraw | ControlStyles.SupportsTransparentBackColor, true);
             AllowedScrollDirection = ScrollDirection.None;
+        }
+
+        /// <summary>
+        /// Background; left to the system it is the window colour of the device's colour scheme
+        /// (grey in both of the DPI612's schemes), not the desktop's.
+        /// </summary>
+        public override Color BackColor
+        {
+            get
+            {
+                Color color = base.BackColor;
+                return color == DefaultBackColor ? Color.FromArgb(110, 111, 112) : color;
+            }
+            set { base.BackColor = value; }
+        }
+
+        /// <summary>
+        /// Text colour, which the elements inherit; left to the system it is the window text colour of the
+        /// device's colour scheme, the one named in HKCU\ControlPanel\Appearance "Current": black in
+        /// "GE Light", white in "GE Dark" (the device's own until the theme is changed).
+        /// </summary>
+        public override Color ForeColor
+        {
+            get
+            {
+                Color color = base.ForeColor;
+                if (color != DefaultForeColor)
+                {
+                    return color;
+                }
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"ControlPanel\Appearance"))
+                {
+                    return key != null && "GE Light".Equals(key.GetValue("Current")) ? Color.Black : Color.White;
+                }
+            }
+            set { base.ForeColor = value; }
         }
 
         /// <summary>The root elements, back to front.</summary>
