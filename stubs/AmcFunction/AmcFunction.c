@@ -31,8 +31,7 @@
  *   process start/stop/end  -> WM_MESG_FUNCTION_PROCESS_UPDATE(a, 1/0)
  *   switch test toggles     -> WM_MESG_FUNCTION_SWITCH_TEST_UPDATE(a, 0x10 | 1 open / 0 closed), while the switch
  *                              test is on or documenting; AmcSetOperatingMode(1) -> (a, state) for each area
-AREA_FN(AmcSetMaxMin(int a, int s), { if (s && !A->maxmin) { A->n = 0; A->sum = 0; } A->maxmin = s; })
-AREA_FN(AmcResetMaxMin(int a), { A->n = 0; A->sum = 0; })
+ *   AmcShutdown, AmcExit    -> nothing more: the engine thread stops and what was pending is dropped
  *   AmcCheckCalStatus(a)    -> WM_MESG_CAL_STATUS(a, 1): the area is calibrated
  *
  * Device events for tests and manual tries (sensor connect/disconnect, faults, remote requests,
