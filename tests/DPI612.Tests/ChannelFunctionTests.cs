@@ -237,6 +237,33 @@ namespace DPI612.Tests
         }
 
         [Fact]
+        public void TheRampMenuChosenFromTheProcessListShowsOkAndPagesToDwellAndAutoRepeat()
+        {
+            SetFunction(ELEC, E_FUNCTION_TYPE.FUNCTION_MA, E_IO_TYPE.IO_SOURCE);
+            p.Run(() => cal.SetSourceProcessType(ELEC, E_SOURCE_PROCESS_TYPE.SOURCE_PROC_NUDGE));
+            FunctionView fv = View(ELEC);
+            p.Post(() => fv.FunctionSettings());
+            p.Pump(500);
+            try
+            {
+                p.Tap("AUTOMATION");
+                p.Tap("PROCESS");
+                p.Run(() => Elements(Program.navigationGetTop()).OfType<Welvirix.UI.Panels.GPanelMenuItemRadio>()
+                    .First(r => r.Caption.Text == DInstrument.Translate("ID_RAMP")).Children.OfType<Resco.UIElements.UIRadioButton>().First().PerformClick());
+                Assert.Equal(E_MENU_ID.AUTOMATION_RAMP, p.Run(() => ((GFormMenu)Program.navigationGetTop()).theMenuID));
+                Assert.True(p.Run(() => Elements(Program.navigationGetTop()).OfType<Welvirix.UI.Panels.GPanelFooter>().First().getButton3().Image != null), "Ok shown");
+                p.Footer(4);
+                Assert.Equal(new[] { "DWELL", "AUTO REPEAT" }, p.Items());
+                p.Footer(3);
+                Assert.Equal(E_MENU_ID.SOURCE_FUNCTION_SETTINGS, p.Run(() => ((GFormMenu)Program.navigationGetTop()).theMenuID));
+            }
+            finally
+            {
+                p.Home();
+            }
+        }
+
+        [Fact]
         public void AProcessWithInvalidSettingsDoesNotStart()
         {
             SetFunction(ELEC, E_FUNCTION_TYPE.FUNCTION_MA, E_IO_TYPE.IO_SOURCE);

@@ -264,7 +264,8 @@ namespace Welvirix.UI.Forms
             }
             //--- Replace with old icons
 
-            this.gformPanelFooter.getButton3().Image = tmpImage;
+            if (isPageTwo)
+                this.gformPanelFooter.getButton3().Image = tmpImage;
             pagePanelMenu.ShowPage(0, 0);
             isPageTwo = false;
             isPageOne = true;
@@ -840,6 +841,16 @@ namespace Welvirix.UI.Forms
                         gformPanelFooter.getButton3().Size = new System.Drawing.Size(131, 42);
                         gformPanelFooter.getButton4().Visible = false;
                         gformPanelFooter.getButton4().Image = null;
+                        if (nextItemInList < NumIconItems || thisPage > 1)
+                        {
+                            // more items than a page holds: Ok narrows, button 4 pages down and up (as UpDownNext's button 3)
+                            gformPanelFooter.getButton3().Size = new System.Drawing.Size(65, 42);
+                            gformPanelFooter.getButton4().Visible = true;
+                            gformPanelFooter.getButton4().Click -= ClickShowNextItems;
+                            gformPanelFooter.getButton4().Click -= ClickShowPrevItems;
+                            gformPanelFooter.getButton4().Image = (nextItemInList < NumIconItems) ? NorleVel.ButtonIcons.GetPageDown() : NorleVel.ButtonIcons.GetPageUp();
+                            gformPanelFooter.getButton4().AddClickEventHandler((nextItemInList < NumIconItems) ? (UIMouseEventHandler)ClickShowNextItems : ClickShowPrevItems);
+                        }
                         break;
 
                     case E_MENU_BUTTONS.Cancel:
