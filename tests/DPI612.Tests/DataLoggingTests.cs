@@ -78,7 +78,8 @@ namespace DPI612.Tests
         {
             Queue<object> todo = new Queue<object>(answers);
             bool done = false;
-            p.Post(() => { try { action(); } finally { done = true; } });
+            Exception thrown = null;
+            p.Post(() => { try { action(); } catch (Exception e) { thrown = e; } finally { done = true; } });
             DateTime end = DateTime.Now.AddSeconds(20);
             while ((!done || todo.Count > 0) && DateTime.Now < end)
             {
@@ -113,6 +114,7 @@ namespace DPI612.Tests
                 });
             }
             Assert.True(done, "still waiting; left: " + string.Join(", ", todo));
+            Assert.Null(thrown);
             Assert.Empty(todo);
         }
 
@@ -176,6 +178,17 @@ namespace DPI612.Tests
         {
             string[] lines = File.ReadAllLines(sFile);
             return lines.Skip(Array.FindIndex(lines, l => l.StartsWith("DATA")) + 2).ToArray();
+        }
+
+        [Fact]
+        public void ARefusedPeriodIsAskedAgainAndOnlyTheGoodOneIsKept()
+        {
+            Do(() => Program.navigationRemoveAll());
+            Tap(T("ID_DATA_LOGGING"));
+            Tap(T("ID_SETUP"));
+            Tap(T("ID_PERIOD"), "00:00:0a", DialogResult.OK, "00:00:03");
+            Assert.Equal(new[] { T("ID_PLEASE_REENTER_TIME_OR_CANCEL") }, messages);
+            Assert.Equal(3, DataLogging.m_Period);
         }
 
         [Fact]

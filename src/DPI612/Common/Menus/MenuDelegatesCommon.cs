@@ -65,7 +65,7 @@ namespace Welvirix.MenuDelegates
             }
             catch (Exception)
             {
-                GMessageBox.ShowDialog("ID_INVALID_DATE", "ID_PLEASE_REENTER_DATE_OR_CANCEL", GMessageBoxButtons.YesNo, GMessageBoxIcon.Question);
+                validDate = false;
             }
             if (validDate == false)
             {
@@ -156,26 +156,18 @@ namespace Welvirix.MenuDelegates
             }
             catch (Exception)
             {
-                DialogResult result = GMessageBox.ShowDialog("ID_INVALID_TIME", "ID_PLEASE_REENTER_TIME_OR_CANCEL", GMessageBoxButtons.OK, GMessageBoxIcon.Question);
-                if (result == DialogResult.OK)
-                {
-                    SetDataLogPeriod();
-                }
-                else
-                {
-                    SetDataLogPeriod();
-                }
+                validTime = false;
             }
             if (validTime == false)
             {
                 DialogResult result = GMessageBox.ShowDialog("ID_INVALID_TIME", "ID_PLEASE_REENTER_TIME_OR_CANCEL", GMessageBoxButtons.OK, GMessageBoxIcon.Question);
                 if (result == DialogResult.OK)
                 {
-                    if (setTime) SetClockTime(); else SetDataLogPeriod();
+                    if (setTime) SetClockTime();
                 }
                 else
                 {
-                    if (setTime) SetClockTime(); else SetDataLogPeriod();
+                    if (setTime) SetClockTime();
                 }
             }
             else

@@ -362,6 +362,8 @@ namespace Welvirix.MenuDelegates
 					if (nNewPeriod != nOriPeriod)
 						DataLogging.m_Period = nNewPeriod;
 				}
+				else
+					SetDataLogPeriod();
 			}
 		}
 
