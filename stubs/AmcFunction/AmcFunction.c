@@ -20,7 +20,7 @@
  * through coredll_post, one message at a time, from one engine thread (started by AmcCreate/AmcRun):
  *   AmcCreate               -> WM_MESG_AMCFUNCTION_STATUS(0, ADS_READY_TO_RUN)
  *   AmcSelectFunction(a..)  -> WM_MESG_AMCFUNCTION_STATUS(a, ADS_FUNCTION_CHANGING); after AmcRun also:
- *   AmcRun, and AmcRunFunction/AmcRestartFunction(a..) -> (CHANGING for these two, then ~300 ms later)
+ *   AmcRun, and AmcRunFunction/AmcRestartFunction(a..) -> (CHANGING for these two, then ~1 s later)
  *                              WM_MESG_FUNCTION_RANGE_UPDATE(a, decimal places) if a has a function,
  *                              WM_MESG_AMCFUNCTION_STATUS(a, ADS_FUNCTION_READY)
  *   AmcRun                  -> also WM_MESG_SENSOR_CONNECTED(0, SENSOR_ID_P1): the P1 sensor built into the instrument
@@ -404,8 +404,8 @@ static void function_ready(int a)             /* g_lock held */
 {
     AREA *A = &g_area[a];
     A->running = A->func > 0;
-    if (A->running) send(M_RANGE, a, A->dp, 300);
-    send(M_STATUS, a, ADS_FUNCTION_READY, 300);
+    if (A->running) send(M_RANGE, a, A->dp, 1000);
+    send(M_STATUS, a, ADS_FUNCTION_READY, 1000);
 }
 
 GLOBAL_FN(AmcRun(void), { start_engine(); g_run = 1; for (int a = 0; a < NAREAS; a++) if (g_area[a].func > 0) function_ready(a);
