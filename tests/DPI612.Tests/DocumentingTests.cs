@@ -229,7 +229,7 @@ namespace DPI612.Tests
             p.Footer(4);
             p.Footer(4);
             Assert.True(p.WaitFor(() => DInstrument.DocFunction.DocMode == E_DOC_MODE_TYPE.STARTING_SWITCH_PROC
-                && Program.navigationGetTop() == Program.formCalibrator, 8000), "switch test ready");
+                && Program.navigationGetTop() == Program.formCalibrator && Settled(), 8000), "switch test ready");
             AmcStubCommand("READING " + P1 + " 2.0");
             p.Pump(800);
             TakeReading();

@@ -66,10 +66,11 @@ namespace DPI612.Tests
             }
         }
 
-        /// <summary>No function of the calibrator is changing: its "function setting" banner is gone.</summary>
+        /// <summary>No function of the calibrator is changing: the engine has said each is ready, its "function setting" banner is gone.</summary>
         public static bool Settled()
         {
-            return !Program.isChangingFunctions && !Application.OpenForms.OfType<GFormBanner>().Any(b => b.Visible);
+            return !Program.isChangingFunctions && (int)Field(Program.formCalibrator, "m_iFunctionsChanging") == 0
+                && !Application.OpenForms.OfType<GFormBanner>().Any(b => b.Visible);
         }
 
         /// <summary>Closes the message boxes left open and shows the main screen again, settled.</summary>
