@@ -113,6 +113,7 @@ namespace DPI612.Tests
             {
                 File.WriteAllText(sFile, sSaved);
                 p.Run(() => Program.Instrument.SelectSettingsFile());
+                p.WaitFor(ProgramFixture.Settled, 5000);
             }
         }
     }
