@@ -212,17 +212,23 @@ namespace DPI612.Tests
             Assert.Equal(4, p.Run(() => cw.GetMainReading()));
         }
 
-        [Fact]
-        public void ARampMovesTheOutputUntilItIsStopped()
+        /// <summary>Window 1 sources current with a ramp from 4 mA to dHi in iTravel seconds.</summary>
+        private void SetUpRamp(double dHi, int iTravel)
         {
             SetFunction(ELEC, E_FUNCTION_TYPE.FUNCTION_MA, E_IO_TYPE.IO_SOURCE);
             p.Run(() =>
             {
                 cal.SetSourceProcessType(ELEC, E_SOURCE_PROCESS_TYPE.SOURCE_PROC_RAMP);
                 cal.SetRampLo(ELEC, 4);
-                cal.SetRampHi(ELEC, 20);
-                cal.SetRampTravel(ELEC, 10);
+                cal.SetRampHi(ELEC, dHi);
+                cal.SetRampTravel(ELEC, iTravel);
             });
+        }
+
+        [Fact]
+        public void ARampMovesTheOutputUntilItIsStopped()
+        {
+            SetUpRamp(20, 10);
             ChannelWindow cw = Window(ELEC);
             FunctionView fv = View(ELEC);
             p.Run(() => cw.Button1.PerformClick());
@@ -239,13 +245,9 @@ namespace DPI612.Tests
         [Fact]
         public void ARampThatEndsByItselfShowsGoAgainAndReportsTheAutomationDone()
         {
-            SetFunction(ELEC, E_FUNCTION_TYPE.FUNCTION_MA, E_IO_TYPE.IO_SOURCE);
+            SetUpRamp(6, 1);
             p.Run(() =>
             {
-                cal.SetSourceProcessType(ELEC, E_SOURCE_PROCESS_TYPE.SOURCE_PROC_RAMP);
-                cal.SetRampLo(ELEC, 4);
-                cal.SetRampHi(ELEC, 6);
-                cal.SetRampTravel(ELEC, 1);
                 cal.SetRampDwell(ELEC, 0);
                 cal.SetRampAutoRepeat(ELEC, false);
             });
