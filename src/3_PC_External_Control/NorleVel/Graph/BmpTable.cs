@@ -272,6 +272,7 @@ namespace UI.Graph
 			int curtitleTextX = 0;
 			int curXY = 0;
 			int curYText = 0;
+			int curCol = 0;
 			for (int i = 0; i < m_DataSeries.Count; i++) {
 				string xFmtStr = m_DataSeries[i].m_XFormatString;
 				string yFmtStr = m_DataSeries[i].m_YFormatString;
@@ -281,7 +282,7 @@ namespace UI.Graph
 				if (bShowTTitle) {
 					origY += textHeight;
 					if (ShouldDrawXValues(i)) {
-						curtitleTextX = (int)((tableColWid[i * 2] + tableColWid[i * 2 + 1]) / (float)2);
+						curtitleTextX = (int)((tableColWid[curCol] + tableColWid[curCol + 1]) / (float)2);
 						g.DrawString(m_DataSeries[i].m_Title, m_Font, drawBrush, origX + curtitleTextX, origY, sf);
 					}
 					else {
@@ -290,15 +291,17 @@ namespace UI.Graph
 					}
 				}
 
+				curXY = (int)(tableColWid[i] / (float)2);
+				if (ShouldDrawXValues(i)) {
+					curYText = tableColWid[i] + tableColWid[i + 1] / 2;
+				}
+				else {
+					curYText = curXY;
+				}
 				if (bShowXTitle) {
 					origY += textHeight;
-					curXY = (int)(tableColWid[i] / (float)2);
 					if (ShouldDrawXValues(i)) {
-						curYText = tableColWid[i] + tableColWid[i + 1] / 2;
 						g.DrawString(m_DataSeries[i].m_XTitle, m_Font, drawBrush, origX + curXY, origY, sf);
-					}
-					else {
-						curYText = curXY;
 					}
 					g.DrawString(m_DataSeries[i].m_YTitle, m_Font, drawBrush, origX + curYText, origY, sf);
 				}
@@ -339,10 +342,12 @@ namespace UI.Graph
 				}
 
 				if (ShouldDrawXValues(i)) {
-					origX += tableColWid[i * 2] + tableColWid[i * 2 + 1];
+					origX += tableColWid[curCol] + tableColWid[curCol + 1];
+					curCol += 2;
 				}
 				else {
-					origX += tableColWid[i];
+					origX += tableColWid[curCol];
+					curCol++;
 				}
 				m_bGraphChanged = false;
 			}
