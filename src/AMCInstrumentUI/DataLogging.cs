@@ -329,7 +329,7 @@ namespace Welvirix.Logging
             }
             catch
             {
-                if (File.Exists(this.m_FullFilename))
+                if ((path != string.Empty) && (Path.GetDirectoryName(this.m_FullFilename) == path) && File.Exists(this.m_FullFilename))
                 {
                     File.Delete(this.m_FullFilename);
                 }
