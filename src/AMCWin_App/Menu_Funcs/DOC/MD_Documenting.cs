@@ -952,8 +952,11 @@ namespace Welvirix.MenuDelegates
 				ProcUserDetails[0] = m_TextEntryTitles[0];
 				ProcUserDetails[1] = m_TextEntryEntries[0];
 				ProcUserDetails[2] = "";
-				ProcUserDetails[3] = m_TextEntryTitles[1];
-				ProcUserDetails[4] = m_TextEntryEntries[1];
+				if(m_TextEntryTitles.Count > 1)
+				{
+					ProcUserDetails[3] = m_TextEntryTitles[1];
+					ProcUserDetails[4] = m_TextEntryEntries[1];
+				}
 				ProcUserDetails[5] = "";
 			}
 
