@@ -17,6 +17,9 @@ namespace NorleVel.Utilities
         [DllImport("coredll.dll", SetLastError = true)]
         private static extern IntPtr SelectObject(IntPtr hdc, IntPtr hgdiobj);
 
+        [DllImport("coredll.dll", SetLastError = true)]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         struct Rect
         {
             public int Left;
@@ -54,6 +57,7 @@ namespace NorleVel.Utilities
             DrawText(hDC, text, text.Length, ref r, flags); // calc rect
             SelectFont(hDC, lastFont);
             g.ReleaseHdc(hDC);
+            DeleteObject(hFont);
             return new SizeF(r.Right, r.Bottom);
         }
     }
