@@ -625,7 +625,8 @@ namespace Welvirix.UI.Forms.Table
        }
        else
        {
-        if( graphDataAsFound!=null && graphDataAsFound[0].m_DataPoints.Count > TableSize )
+        if( asFound ? ( graphDataAsFound!=null && graphDataAsFound[0].m_DataPoints.Count > TableSize )
+                    : ( graphDataAsLeft!=null && graphDataAsLeft[0].m_DataPoints.Count > TableSize ) )
         {
             gformPanelFooter.getButton3().Click -= UpDownPage_Touch;
             gformPanelFooter.getButton3().Image = NorleVel.ButtonIcons.GetPageDown();
