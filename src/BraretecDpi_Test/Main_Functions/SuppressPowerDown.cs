@@ -205,6 +205,7 @@ namespace NorleVel
             m_bHartRunning = false;
             m_bFieldCalRunning = false;
             m_bDesktopMode = false;
+            UpdateDll();
         }
     }
 }
