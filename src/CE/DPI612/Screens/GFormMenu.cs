@@ -830,7 +830,7 @@ namespace Welvirix.UI.Forms
                         gformPanelFooter.getButton3().Size = new System.Drawing.Size(65, 42);
                         gformPanelFooter.getButton4().Visible = true;
                         gformPanelFooter.getButton4().Image = NorleVel.ButtonIcons.GetStart();
-                        gformPanelFooter.getButton4().AddClickEventHandler(ApplyToParent);
+                        gformPanelFooter.getButton4().AddClickEventHandler(ApplyToParent2);
 
                         break;
 
