@@ -196,7 +196,7 @@ namespace Welvirix
 
             if (BatteryCurrent != 0)
             {
-                flags = BatteryCurrent.ToString() + "mA";
+                flags = unchecked((int)BatteryCurrent).ToString() + "mA";
             }
             return flags;
         }
