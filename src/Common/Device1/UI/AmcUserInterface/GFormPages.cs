@@ -72,10 +72,13 @@ namespace Welvirix.UI.Forms
             // derived mouse events are the way to go
             //
             System.Drawing.Point mouseUpPoint = e.Location;
-            if ( mouseUpPoint.X < e.MouseDownLocation.X )
-                pageNo++;
-            else
-                pageNo--;
+            if (this.MainPagePanel.IsScrolling)
+            {
+                if ( mouseUpPoint.X < e.MouseDownLocation.X )
+                    pageNo++;
+                else
+                    pageNo--;
+            }
 
             if (pageNo < 0)
                 pageNo = 0;
