@@ -241,7 +241,8 @@ namespace UI.Graph
                         DrawGraphLine(gxOff, linePen, drwLines[jj]); 
                     }
 
-                    CalcBmMarkers(drawRect, m_ViewSize, ds.m_DataPoints, ref markerPts);
+                    if (m_bDrawMarkers)
+                        CalcBmMarkers(drawRect, m_ViewSize, ds.m_DataPoints, ref markerPts);
                     for (int jj = 0; jj < markerPts.Count; jj++)
                     {
                         DrawMarker(gxOff, linePen, markerPts[jj]);
