@@ -146,7 +146,10 @@ namespace UI.Graph
 				m_CtrlBitmap = GetBmpDel() as Bitmap;
 				
 				if (m_CtrlBitmap == null)
+				{
+					m_bScrollable = false;
 					return;
+				}
 				
 				// If image dimensions have changed scroll back to a default position
 				if (m_CtrlBitmap.Size != szOld)
