@@ -293,8 +293,8 @@ namespace UI.Graph
 
             Pen dashPen;
 
-            float xMinRange = (float)m_XAxis.Min;
-            float xRange = (float)(m_XAxis.Max - m_XAxis.Min);
+            float xMinRange = m_XAxis != null ? (float)m_XAxis.Min : 0.0f;
+            float xRange = m_XAxis != null ? (float)(m_XAxis.Max - m_XAxis.Min) : 0.0f;
 
 
             float yMinRange, yRange;
@@ -316,7 +316,8 @@ namespace UI.Graph
                 yMinRange = (float)m_YAxisList[i].Min;
                 yRange = (float)(m_YAxisList[i].Max - m_YAxisList[i].Min);
 
-                viewRect = new RectangleF(xMinRange, yMinRange, xRange, yRange);
+                viewRect = m_XAxis != null ? new RectangleF(xMinRange, yMinRange, xRange, yRange)
+                    : new RectangleF(m_YAxisList[i].m_DataSeries.m_ViewSize.X, yMinRange, m_YAxisList[i].m_DataSeries.m_ViewSize.Width, yRange);
                 m_YAxisList[i].m_DataSeries.m_ViewSize = viewRect;
 
                 dashPen = new Pen(m_YAxisList[i].m_DataSeries.m_LineColour);
