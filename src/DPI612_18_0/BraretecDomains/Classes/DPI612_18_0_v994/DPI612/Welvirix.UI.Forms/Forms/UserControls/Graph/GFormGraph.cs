@@ -172,7 +172,7 @@ namespace Welvirix.UI.Forms.Graph
                 {
                     // Manually adjust the x value dependent on whether the value is a timepoint or actual X value
                     compactChart1.LineChart.MainAxis.Minimum = 1;
-                    compactChart1.LineChart.MainAxis.Maximum = pointCount;
+                    compactChart1.LineChart.MainAxis.Maximum = xValues[pointCount - 1];
                     Unit = 1;
                 }
                 else
@@ -230,6 +230,7 @@ namespace Welvirix.UI.Forms.Graph
                     int xValue = (int)System.Math.Round(d1);
 
                     xValue = (xValue / span);
+                    xValue = Math.Max(0, Math.Min(xValue, compactChart1.Series[0].Count - 1));
 
                     // Get unit used to calc the y axis labels for each point
                     double unit = compactChart1.LineChart.MainAxis.Unit;
