@@ -134,6 +134,7 @@ namespace UI.Graph
         {
             m_DataPoints.Clear();
             m_ExpectedPoints.Clear();
+            m_TextList.Clear();
         }
         public int AddDataPoint(double x, double y)
         {
