@@ -116,6 +116,7 @@ namespace NorleVel
                 WindowSize = eWindowSize;
                 Expanded = bCanResize;
                 IoType = eIoType;
+                Utility = eUtility;
                 ProcessType = eProcessType;
 
                 ExtraButtonType = null;
