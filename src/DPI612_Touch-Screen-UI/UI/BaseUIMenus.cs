@@ -212,6 +212,8 @@ namespace Welvirix
         {
             ListOption listOption = new ListOption(ref Icon, Caption,
                 TouchFunction, HoldFunction, UpdateFunction, NextMenu, ButtonMode, UpdateTimeInterval, StatusFunction, m_eButtonState, ButtonStateFunction, HelpContext);
+            listOption.UpdateFunctionHart = UpdateFunctionHart;
+            listOption.ButtonStateFunctionHart = ButtonStateFunctionHart;
             return listOption;
         }
     }
