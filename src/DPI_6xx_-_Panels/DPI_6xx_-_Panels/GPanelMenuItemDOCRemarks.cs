@@ -117,6 +117,7 @@ namespace Welvirix.UI.Panels
             {
                 string[] stringArray = GetArrayDelegate();
                 lineCount = 0;
+                stringCount = 0;
                 foreach (string msg in stringArray)
                 {
                     if (msg != null)
