@@ -544,6 +544,8 @@ namespace Welvirix.Doc
             Setup.TripDirection = eTripDirection;
             Setup.WetContactVoltage = 0.0;
             Setup.RepeatCount = 1;
+            Setup.TripTolAdjust = 0.0;
+            Setup.ResetTolAdjust = 0.0;
         }
 
         internal void Configure(string cmdStr, int ch,
@@ -566,6 +568,8 @@ namespace Welvirix.Doc
             Setup.TripDirection = eTripDirection;
             Setup.WetContactVoltage = dWetContactVoltage;
             Setup.RepeatCount = 1;
+            Setup.TripTolAdjust = 0.0;
+            Setup.ResetTolAdjust = 0.0;
         }
 
         internal void Configure(string cmdStr, int ch,
