@@ -31,11 +31,11 @@ namespace Welvirix.Logging
             else
             {
                 int currTicks = LogSnapshot.GetTicks();
+                long tiksDiff = (long)currTicks - m_StartTicks;
                 if (currTicks < m_StartTicks)
                 {
-                    currTicks += (int.MaxValue - m_StartTicks);
+                    tiksDiff += 1L + uint.MaxValue;
                 }
-                int tiksDiff = currTicks - m_StartTicks;
                 now = m_StartTime.AddMilliseconds(tiksDiff);
             }
             return now;
