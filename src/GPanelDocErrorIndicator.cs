@@ -235,6 +235,7 @@ namespace Welvirix.UI.Panels
                 this.IndicatorNameText.Visible = value;
                 this.uiImageIndicatorArrowRed.Visible = value;
                 this.uiImageIndicatorArrowGreen.Visible = value;
+                this.uiImageIndicatorArrowYellow.Visible = value;
             }
         }
 
