@@ -117,7 +117,7 @@ namespace NorleVel.Controls
             m_ValueStr4 = string.Empty;
             ClearChannelWindowStatusInfo();
 
-            // Route touches on images and labels (other than the main reading) to window selection
+            // Route touches on images and labels (other than the main and secondary readings) to window selection
             foreach (UIControl control in Children)
             {
                 control.AutoSize = false;
@@ -130,7 +130,7 @@ namespace NorleVel.Controls
                 else if (!(control is UIButton))
                 {
                     GUILabel label = control as GUILabel;
-                    if ((label != null) && !label.Equals(MainReading))
+                    if ((label != null) && !label.Equals(MainReading) && !label.Equals(SecondaryReading))
                     {
                         label.Click += new UIMouseEventHandler(ChannelWindowControl_Touch);
                     }
@@ -937,7 +937,7 @@ namespace NorleVel.Controls
         }
         private void ClearTolerance()
         {
-            FlashTimer.Enabled = false;
+            FlashTimer.Enabled = m_bAlarmCondition;
             m_bInTolerance = true;
             MainReading.ForeColor = MainReadingForeColor;
         }
