@@ -384,6 +384,9 @@ namespace Welvirix.UI.Forms
             // Delete the cached file.
             File.Delete(DuciRequestedFile);
 
+            if (filename == null)
+                return;
+
             if (filename.StartsWith("="))
             {
                 filename = filename.Substring(1);
@@ -730,6 +733,8 @@ namespace Welvirix.UI.Forms
             // the basis of many other robustness issues (ID0006410).
 
             DLL.AmcLockTransmission();
+            try
+            {
             byte[] bytes;
             using (StreamReader sr = new StreamReader(filename, Encoding.UTF8, false))
             {
@@ -747,7 +752,11 @@ namespace Welvirix.UI.Forms
                 }
             }
 
-            DLL.AmcUnlockTransmission();
+            }
+            finally
+            {
+                DLL.AmcUnlockTransmission();
+            }
         }
 
         public static void TransmitFileConcatenated(string filename, string eol, string eof)
@@ -756,6 +765,8 @@ namespace Welvirix.UI.Forms
             // completed. This resolves intermixing of RS232 messages and forms
             // the basis of many other robustness issues (ID0006410).
             DLL.AmcLockTransmission();
+            try
+            {
             int max_transmit_len = 2048;
             string strTransmit = "";
             using (StreamReader sr = new StreamReader(filename, Encoding.UTF8, false))
@@ -777,7 +788,11 @@ namespace Welvirix.UI.Forms
                     TransmitResponse(eof);
 
             }//end of using
-            DLL.AmcUnlockTransmission();
+            }
+            finally
+            {
+                DLL.AmcUnlockTransmission();
+            }
         }
 
 
