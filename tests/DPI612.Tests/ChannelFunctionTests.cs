@@ -381,6 +381,32 @@ namespace DPI612.Tests
         }
 
         [Fact]
+        public void AScalingInputIsEnteredWithinTheSensorsOwnRange()
+        {
+            p.Run(() =>
+            {
+                cal.SetScalingX1(P1, 0);
+                cal.SetScalingX2(P1, 10);
+                cal.SetScalingY1(P1, 0);
+                cal.SetScalingY2(P1, 100);
+                cal.SetScalingState(P1, true);
+            });
+            FunctionView fv = View(P1);
+            p.Post(() => fv.FunctionSettings());
+            Assert.True(p.WaitFor(() => Program.navigationGetTop() is GFormMenu, 5000), "a menu opens");
+            try
+            {
+                p.Post(() => Welvirix.MenuDelegates.MD.SetScalingX1());
+                TypeOnKeypad("5");                          // 5 mbar of P1's -1 to 20 mbar
+                Assert.True(p.WaitFor(() => Menus.CurrentContext.FunctionSettings.GetScalingX1() == 5, 5000), "X1 is taken");
+            }
+            finally
+            {
+                p.Home();
+            }
+        }
+
+        [Fact]
         public void ALeakTestWaitsTimesAndEndsDone()
         {
             p.Run(() =>

@@ -521,11 +521,6 @@ namespace Welvirix.MenuDelegates
             double dMax = Menus.CurrentContext.PositiveFS;
             double dMin = Menus.CurrentContext.NegativeFS;
             FunctionData functionData = (FunctionData)(Menus.CurrentContext.FunctionSettings);
-            if (functionData.GetScalingState())
-            {
-                dMax = functionData.ScalingReverse(dMax);
-                dMin = functionData.ScalingReverse(dMin);
-            }
 
             if (Program.NumericKeypadNew.ShowForDoubleWithLimit(DInstrument.Translate("ID_SCALING_X1"), functionData.GetScalingX1(), dMax, dMin) == DialogResult.OK)
             {
@@ -542,11 +537,6 @@ namespace Welvirix.MenuDelegates
             double dMax = Menus.CurrentContext.PositiveFS;
             double dMin = Menus.CurrentContext.NegativeFS;
             FunctionData functionData = (FunctionData)(Menus.CurrentContext.FunctionSettings);
-            if (functionData.GetScalingState())
-            {
-                dMax = functionData.ScalingReverse(dMax);
-                dMin = functionData.ScalingReverse(dMin);
-            }
 
             if (Program.NumericKeypadNew.ShowForDoubleWithLimit(DInstrument.Translate("ID_SCALING_X2"), functionData.GetScalingX2(), dMax, dMin) == DialogResult.OK)
             {
