@@ -402,8 +402,14 @@ namespace NorleVel.Utilities
         {
             foreach (string name in FileList)
             {
-                DirectoryInfo dirInfo = new DirectoryInfo(name);
-                DeleteRecursiveFolder(dirInfo);
+                try
+                {
+                    DirectoryInfo dirInfo = new DirectoryInfo(name);
+                    DeleteRecursiveFolder(dirInfo);
+                }
+                catch (Exception)
+                {
+                }
             }
 
 
@@ -621,7 +627,7 @@ namespace NorleVel.Utilities
                     bOK |= WriteTextFile(strB, dirnameForStorageSpace + ExternalDirectory + filePrefix);
                 }
             }
-            return true;
+            return bOK;
         }
 
         private static bool WriteTextFile(StringBuilder strB, string fileName)
@@ -677,6 +683,7 @@ namespace NorleVel.Utilities
                         DirectoryCopy(subdir.FullName, temppath, copySubDirs);
                     }
                 }
+                bStat = true;
             }
             return bStat;
         }
