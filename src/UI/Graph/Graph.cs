@@ -108,21 +108,21 @@ namespace UI.Graph
 
         private void DetermineMC()
         {
-            this.m = (this.m_yMax - this.m_yMin) / (this.m_xMax - this.m_xMin);
-            this.c = this.m_yMax - (m * this.m_xMax);
+            this.m = ((this.m_yMax - this.m_yMin) << SHIFT_AMOUNT) / (this.m_xMax - this.m_xMin);
+            this.c = this.m_yMax - ((m * this.m_xMax) >> SHIFT_AMOUNT);
         }
 
         public double GetY(double X)
         {
             long lX = (int)X * One;
-            long lY = this.m * lX + this.c;
+            long lY = ((this.m * lX) >> SHIFT_AMOUNT) + this.c;
 
             return lY / One;
         }
 
         public double GetX(double Y)
         {
-            return (Y - this.c) / this.m;
+            return (Y * (double)(One) - this.c) / this.m;
         }
     }
 }
