@@ -70,6 +70,10 @@ namespace DPI612.Tests
             Assert.True(sw.CheckSwitchActData(true, 8.8, false, 0.0));
             Assert.Equal(E_DOC_RESULT_TYPE.FAIL, sw.GetDeActuateResult(0));
             Assert.Equal(1.5, sw.Results[0].HysteresisValue, 6);
+            DocSwitchTestResult cycles = new DocSwitchTestResult();
+            cycles.SetNumRepeatCycles(1);
+            cycles.Results[0] = sw.Results[0];
+            Assert.Equal(E_DOC_RESULT_TYPE.FAIL, cycles.GetResult());    // a failed reset outweighs the adjusted trip
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using NorleVel.Utilities;
 
 namespace Welvirix.Doc
@@ -183,12 +184,12 @@ namespace Welvirix.Doc
             if (result == null)
                 return ",,,";
 
-            string line = result.m_Applied.ToString(appliedStr) + "," +
-                          result.m_Reading.ToString(rdgStr) + "," +
-                          result.m_Error.ToString(errStr) + "," +
+            string line = result.m_Applied.ToString(appliedStr, CultureInfo.InvariantCulture) + "," +
+                          result.m_Reading.ToString(rdgStr, CultureInfo.InvariantCulture) + "," +
+                          result.m_Error.ToString(errStr, CultureInfo.InvariantCulture) + "," +
                           result.m_Result + "," +
-                          result.m_ExpectedIn + "," +
-                          result.m_RefError;
+                          result.m_ExpectedIn.ToString(CultureInfo.InvariantCulture) + "," +
+                          result.m_RefError.ToString(CultureInfo.InvariantCulture);
 
             return line;
         }
@@ -283,7 +284,8 @@ namespace Welvirix.Doc
 
             if (Results[index].InitialStateResult == E_DOC_RESULT_TYPE.PASS)
             {
-                if (Results[index].ActuateResult == E_DOC_RESULT_TYPE.ADJUST || Results[index].DeActuateResult == E_DOC_RESULT_TYPE.ADJUST)
+                if ((Results[index].ActuateResult == E_DOC_RESULT_TYPE.ADJUST || Results[index].DeActuateResult == E_DOC_RESULT_TYPE.ADJUST) &&
+                    Results[index].ActuateResult != E_DOC_RESULT_TYPE.FAIL && Results[index].DeActuateResult != E_DOC_RESULT_TYPE.FAIL)
                 {
                     result = E_DOC_RESULT_TYPE.ADJUST;
                     return result;
