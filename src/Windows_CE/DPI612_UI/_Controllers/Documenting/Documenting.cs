@@ -906,7 +906,7 @@ namespace Welvirix.Doc
                                 m_ParentView.RefreshAllOutputs();
                             }
                             
-                            if (DocMode == E_DOC_MODE_TYPE.RUNNING_PROC)
+                            if (DocMode == E_DOC_MODE_TYPE.RUNNING_PROC && m_AnalysisChannel >= 0 && m_AnalysisChannel < m_ChanData.Length)
                             {
                                 DocChanData secChan = m_ChanData[m_AnalysisChannel];
                                 if (secChan != null)
