@@ -72,7 +72,7 @@ namespace NorleVel.Utilities
 		{
 			string s;
 			int c = 0;
-			s = val.ToString();
+			s = val.ToString(System.Globalization.CultureInfo.InvariantCulture);
 			int dp = s.IndexOf('.');
 			if (dp >= 0)
 			{
@@ -97,7 +97,7 @@ namespace NorleVel.Utilities
 		{
 			string s;
 			int c = 0;
-			s = val.ToString();
+			s = val.ToString(System.Globalization.CultureInfo.InvariantCulture);
 			int dp = s.IndexOf('.');
 			if (dp >= 0)
 			{
