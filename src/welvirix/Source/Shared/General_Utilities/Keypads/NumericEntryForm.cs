@@ -172,9 +172,13 @@ namespace Welvirix.Utilities.Keypads
             }
             else if (sender1.Text.Equals(">"))
             {
-                StringBuilder sb = new StringBuilder(NumberEntryBox.Text);
-                sb.Remove(NumberEntryBox.Text.Length, 1);
-                NumberEntryBox.Text = sb.ToString();
+                if (index < NumberEntryBox.Text.Length)
+                {
+                    StringBuilder sb = new StringBuilder(NumberEntryBox.Text);
+                    sb.Remove(index, 1);
+                    NumberEntryBox.Text = sb.ToString();
+                    NumberEntryBox.Select(index, 0);
+                }
             }
             else if (sender1.Text.Equals("+/-"))
             {
