@@ -1090,14 +1090,14 @@ namespace Welvirix.MenuDelegates
         {
             E_AREA_OF_USE eTemp = Program.Instrument.GetAreaOfUse();
 
-            String sDateTime = null;
             String sDate = null;
             String sTime = null;
-            General.GetNowString(ref sDateTime,
-                                 ref sDate,
+            String sDateTime = null;
+            General.GetNowString(ref sDate,
                                  ref sTime,
+                                 ref sDateTime,
                                  eTemp == E_AREA_OF_USE.AREA_NORTH_AMERICA);
-            return sDateTime;
+            return sDate;
         }
 
         public static void SetClockDate()
@@ -1106,18 +1106,18 @@ namespace Welvirix.MenuDelegates
 
             E_AREA_OF_USE eTemp = Program.Instrument.GetAreaOfUse();
 
-            String sDateTime = null;
             String sDate = null;
             String sTime = null;
+            String sDateTime = null;
 
-            General.GetNowString(ref sDateTime,
-                                 ref sDate,
+            General.GetNowString(ref sDate,
                                  ref sTime,
+                                 ref sDateTime,
                                  eTemp == E_AREA_OF_USE.AREA_NORTH_AMERICA);
 
-            if (GFormCalibrator.SetTextField(sFieldDescription, ref sDateTime, 8, false))
+            if (GFormCalibrator.SetTextField(sFieldDescription, ref sDate, 8, false))
             {
-                DoDateCheck(sDateTime);
+                DoDateCheck(sDate);
             }
         }
     }
