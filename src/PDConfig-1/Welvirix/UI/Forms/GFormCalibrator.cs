@@ -730,7 +730,7 @@ namespace Welvirix.UI.Forms
         {
             // Prevent the unit from sending any other responses until this has
             // completed. This resolves intermixing of RS232 messages and forms
-            // the basis of many other robustness issues (ID0006410).
+            // the basis of many other robustness issues.
 
             DLL.AmcLockTransmission();
             try
@@ -763,7 +763,7 @@ namespace Welvirix.UI.Forms
         {
             // Prevent the unit from sending any other responses until this has
             // completed. This resolves intermixing of RS232 messages and forms
-            // the basis of many other robustness issues (ID0006410).
+            // the basis of many other robustness issues.
             DLL.AmcLockTransmission();
             try
             {
