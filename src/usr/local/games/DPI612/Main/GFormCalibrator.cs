@@ -27,43 +27,36 @@ namespace Welvirix.UI.Forms
 		public void SetOvershootState(int iArea, bool bNewState)
 		{
 			SourceFunctionData sourceFunctionData = (SourceFunctionData)this.GetFunctionData(iArea);
-			bool flag = bNewState;
-			bool flag2 = sourceFunctionData != null;
-			if (flag2)
+			bool bOvershootState = bNewState;
+			if (sourceFunctionData != null)
 			{
-				bool flag3 = flag != sourceFunctionData.GetOvershootState();
-				if (flag3)
+				if (bOvershootState != sourceFunctionData.GetOvershootState())
 				{
-					sourceFunctionData.SetOvershootState(flag);
+					sourceFunctionData.SetOvershootState(bOvershootState);
 					sourceFunctionData.OvershootState_WriteToFile();
-					DLL.AmcSetOvershootSuppression(iArea, flag ? 1 : 0);
+					DLL.AmcSetOvershootSuppression(iArea, bOvershootState ? 1 : 0);
 				}
 			}
 		}
 
 		public void SetSourceProcessType(int WinIndex, E_SOURCE_PROCESS_TYPE eSourceProcessType)
 		{
-			bool flag = this.FunctionWindowArray[WinIndex] != null && this.FunctionWindowArray[WinIndex].Direction == E_IO_TYPE.IO_SOURCE;
-			if (flag)
+			if (this.FunctionWindowArray[WinIndex] != null && this.FunctionWindowArray[WinIndex].Direction == E_IO_TYPE.IO_SOURCE)
 			{
 				FunctionView functionView = this.FunctionWindowArray[WinIndex].GetFunctionView();
-				bool flag2 = functionView != null && functionView.CanRunAutomationProcess();
-				if (flag2)
+				if (functionView != null && functionView.CanRunAutomationProcess())
 				{
 					SourceFunctionData sourceFunctionData = (SourceFunctionData)functionView.GetFunctionData();
-					bool flag3 = sourceFunctionData == null;
-					if (!flag3)
+					if (sourceFunctionData != null)
 					{
-						bool flag4 = eSourceProcessType != sourceFunctionData.GetActiveProcess();
-						if (flag4)
+						if (eSourceProcessType != sourceFunctionData.GetActiveProcess())
 						{
 							this.SelectWindow(-1);
 							sourceFunctionData.SetActiveProcess(eSourceProcessType);
 							sourceFunctionData.ActiveProcess_WriteToFile();
 							functionView.SetOutputProcess(eSourceProcessType);
 							DLL.AmcSetActiveProcess(WinIndex, (int)eSourceProcessType);
-							bool flag5 = eSourceProcessType != E_SOURCE_PROCESS_TYPE.SOURCE_PROC_RAMP && sourceFunctionData.GetUtility() == 3;
-							if (flag5)
+							if (eSourceProcessType != E_SOURCE_PROCESS_TYPE.SOURCE_PROC_RAMP && sourceFunctionData.GetUtility() == 3)
 							{
 								sourceFunctionData.SetUtility(0);
 								sourceFunctionData.Utility_WriteToFile();
@@ -78,16 +71,13 @@ namespace Welvirix.UI.Forms
 
 		public void SetCaption(int WinIndex, string NewCaption)
 		{
-			bool flag = this.FunctionWindowArray[WinIndex] != null;
-			if (flag)
+			if (this.FunctionWindowArray[WinIndex] != null)
 			{
 				FunctionView functionView = this.FunctionWindowArray[WinIndex].GetFunctionView();
-				bool flag2 = functionView != null;
-				if (flag2)
+				if (functionView != null)
 				{
 					FunctionData functionData = functionView.GetFunctionData();
-					bool flag3 = functionData != null && NewCaption != functionData.GetCaption();
-					if (flag3)
+					if (functionData != null && NewCaption != functionData.GetCaption())
 					{
 						functionData.SetCaption(NewCaption);
 						functionData.Caption_WriteToFile();
@@ -99,16 +89,13 @@ namespace Welvirix.UI.Forms
 
 		public void SetUnits(int WinIndex, int iUnits)
 		{
-			bool flag = this.FunctionWindowArray[WinIndex] != null;
-			if (flag)
+			if (this.FunctionWindowArray[WinIndex] != null)
 			{
 				FunctionView functionView = this.FunctionWindowArray[WinIndex].GetFunctionView();
-				bool flag2 = functionView != null;
-				if (flag2)
+				if (functionView != null)
 				{
 					FunctionData functionData = functionView.GetFunctionData();
-					bool flag3 = functionData != null && iUnits != functionData.GetUnits();
-					if (flag3)
+					if (functionData != null && iUnits != functionData.GetUnits())
 					{
 						functionData.SetUnits(iUnits);
 						functionData.Units_WriteToFile();
@@ -123,11 +110,9 @@ namespace Welvirix.UI.Forms
 		{
 			bool result = false;
 			eIoType = E_IO_TYPE.IO_MEASURE;
-			bool flag = this.FunctionWindowArray[WinIndex] != null;
-			if (flag)
+			if (this.FunctionWindowArray[WinIndex] != null)
 			{
-				bool flag2 = this.FunctionWindowArray[WinIndex].Type > E_FUNCTION_TYPE.FUNCTION_NULL;
-				if (flag2)
+				if (this.FunctionWindowArray[WinIndex].Type > E_FUNCTION_TYPE.FUNCTION_NULL)
 				{
 					eIoType = this.FunctionWindowArray[WinIndex].Direction;
 					result = true;
@@ -139,15 +124,12 @@ namespace Welvirix.UI.Forms
 		public FunctionData GetFunctionData(int WinIndex)
 		{
 			FunctionData result = null;
-			bool flag = this.FunctionWindowArray[WinIndex] != null;
-			if (flag)
+			if (this.FunctionWindowArray[WinIndex] != null)
 			{
-				bool flag2 = this.FunctionWindowArray[WinIndex].Type > E_FUNCTION_TYPE.FUNCTION_NULL;
-				if (flag2)
+				if (this.FunctionWindowArray[WinIndex].Type > E_FUNCTION_TYPE.FUNCTION_NULL)
 				{
 					FunctionView functionView = this.FunctionWindowArray[WinIndex].GetFunctionView();
-					bool flag3 = functionView != null;
-					if (flag3)
+					if (functionView != null)
 					{
 						result = functionView.GetFunctionData();
 					}
@@ -159,15 +141,12 @@ namespace Welvirix.UI.Forms
 		public double GetReading(E_FUNCTION_AREA eArea, E_DISPLAY_WINDOW_FIELD eWhichReading)
 		{
 			double result = 0.0;
-			bool flag = this.FunctionWindowArray[(int)eArea] != null;
-			if (flag)
+			if (this.FunctionWindowArray[(int)eArea] != null)
 			{
-				bool flag2 = this.FunctionWindowArray[(int)eArea].Type > E_FUNCTION_TYPE.FUNCTION_NULL;
-				if (flag2)
+				if (this.FunctionWindowArray[(int)eArea].Type > E_FUNCTION_TYPE.FUNCTION_NULL)
 				{
 					FunctionView functionView = this.FunctionWindowArray[(int)eArea].GetFunctionView();
-					bool flag3 = functionView != null;
-					if (flag3)
+					if (functionView != null)
 					{
 						result = functionView.GetValue(eWhichReading);
 					}
@@ -179,15 +158,12 @@ namespace Welvirix.UI.Forms
 		public string GetReadingString(E_FUNCTION_AREA eArea)
 		{
 			string result = "0";
-			bool flag = this.FunctionWindowArray[(int)eArea] != null;
-			if (flag)
+			if (this.FunctionWindowArray[(int)eArea] != null)
 			{
-				bool flag2 = this.FunctionWindowArray[(int)eArea].Type > E_FUNCTION_TYPE.FUNCTION_NULL;
-				if (flag2)
+				if (this.FunctionWindowArray[(int)eArea].Type > E_FUNCTION_TYPE.FUNCTION_NULL)
 				{
 					FunctionView functionView = this.FunctionWindowArray[(int)eArea].GetFunctionView();
-					bool flag3 = functionView != null;
-					if (flag3)
+					if (functionView != null)
 					{
 						ChannelWindow channelWindow = functionView.GetChannelWindow();
 						result = channelWindow.GetMainReadingString();
@@ -205,16 +181,14 @@ namespace Welvirix.UI.Forms
 		public override void RemoteModeStatusChange(int iParam1, int iParam2)
 		{
 			bool remoteMode = Program.Instrument.GetRemoteMode();
-			bool flag = !remoteMode && iParam1 == 1;
-			if (flag)
+			if (!remoteMode && iParam1 == 1)
 			{
 				remoteMode = true;
 				Program.navigationShowCalibrator();
 			}
 			else
 			{
-				bool flag2 = remoteMode && iParam1 == 0;
-				if (flag2)
+				if (remoteMode && iParam1 == 0)
 				{
 					remoteMode = false;
 				}
@@ -245,15 +219,12 @@ namespace Welvirix.UI.Forms
 
 		public override void FunctionModeChanged(int iArea, int iMode)
 		{
-			bool flag = this.FunctionWindowArray != null && iArea < 7;
-			if (flag)
+			if (this.FunctionWindowArray != null && iArea < (int)E_FUNCTION_AREA.NUM_FUNC_AREAS)
 			{
-				bool flag2 = this.FunctionWindowArray[iArea] != null;
-				if (flag2)
+				if (this.FunctionWindowArray[iArea] != null)
 				{
 					FunctionView functionView = this.FunctionWindowArray[iArea].GetFunctionView();
-					bool flag3 = functionView != null;
-					if (flag3)
+					if (functionView != null)
 					{
 						functionView.SetFunctionMode(iMode);
 					}
@@ -263,15 +234,12 @@ namespace Welvirix.UI.Forms
 
 		public override void AutoUnitsChange(int iArea, int iUnits)
 		{
-			bool flag = this.FunctionWindowArray != null && iArea < 7;
-			if (flag)
+			if (this.FunctionWindowArray != null && iArea < (int)E_FUNCTION_AREA.NUM_FUNC_AREAS)
 			{
-				bool flag2 = this.FunctionWindowArray[iArea] != null;
-				if (flag2)
+				if (this.FunctionWindowArray[iArea] != null)
 				{
 					FunctionView functionView = this.FunctionWindowArray[iArea].GetFunctionView();
-					bool flag3 = functionView != null;
-					if (flag3)
+					if (functionView != null)
 					{
 						functionView.SetUnits(iUnits);
 					}
@@ -282,8 +250,8 @@ namespace Welvirix.UI.Forms
 		public override void AmcQueueMessage(int iMessageId, int iParam1, int iParam2)
 		{
 			GFormCalibrator.AmcMessage item = new GFormCalibrator.AmcMessage(iMessageId, iParam1, iParam2);
-			object obj;
-			Monitor.Enter(obj = GFormCalibrator.AmcMessageHoldingQueueLock);
+			object oQueueLock;
+			Monitor.Enter(oQueueLock = GFormCalibrator.AmcMessageHoldingQueueLock);
 			try
 			{
 				GFormCalibrator.AmcMessageHoldingQueue.Enqueue(item);
@@ -291,7 +259,7 @@ namespace Welvirix.UI.Forms
 			}
 			finally
 			{
-				Monitor.Exit(obj);
+				Monitor.Exit(oQueueLock);
 			}
 		}
 
@@ -302,13 +270,13 @@ namespace Welvirix.UI.Forms
 
 		public override void FunctionRequestSetting(int iFunctionArea, int iRequestSettingType)
 		{
-			double num = 0.0;
-			double num2 = 0.0;
-			double num3 = 0.0;
-			long num4 = 0L;
-			long num5 = 0L;
-			bool flag = false;
-			int num6 = 0;
+			double dLow = 0.0;
+			double dHigh = 0.0;
+			double dSize = 0.0;
+			long lDwell = 0L;
+			long lTravel = 0L;
+			bool bAutoRepeat = false;
+			int iAutoRepeat = 0;
 			int iFunction = 0;
 			int iMessageType = 0;
 			int iDay = 0;
@@ -320,95 +288,61 @@ namespace Welvirix.UI.Forms
 			{
 			case E_REQUEST_SETTING_TYPE.SetNudgeDataRequest:
 			{
-				double num7 = 0.0;
-				DLL.AmcGetNudgeData(iFunctionArea, ref num7, 1);
-				this.SetNudgeValue(iFunctionArea, num7);
+				double dNudgeValue = 0.0;
+				DLL.AmcGetNudgeData(iFunctionArea, ref dNudgeValue, 1);
+				this.SetNudgeValue(iFunctionArea, dNudgeValue);
 				break;
 			}
 			case E_REQUEST_SETTING_TYPE.SetSpanValues:
 			{
-				DLL.AmcGetSpanCheckData(iFunctionArea, ref num, ref num2, ref num4, 1);
-				this.SetSpanCheckData(iFunctionArea, num, num2, num4);
+				DLL.AmcGetSpanCheckData(iFunctionArea, ref dLow, ref dHigh, ref lDwell, 1);
+				this.SetSpanCheckData(iFunctionArea, dLow, dHigh, lDwell);
 				break;
 			}
 			case E_REQUEST_SETTING_TYPE.SetPercentStep:
 			{
-				DLL.AmcGetPCStepData(iFunctionArea, ref num, ref num2, ref num4, ref num3, ref num6, 1);
-				int num8;
-				bool flag2 = num6 != 0;
-				if (flag2)
-				{
-					num8 = 1;
-				}
-				else
-				{
-					num8 = 0;
-				}
-				flag = (num8 != 0);
-				this.SetPCStepData(iFunctionArea, num, num2, num4, num3, flag);
+				DLL.AmcGetPCStepData(iFunctionArea, ref dLow, ref dHigh, ref lDwell, ref dSize, ref iAutoRepeat, 1);
+				bAutoRepeat = iAutoRepeat != 0;
+				this.SetPCStepData(iFunctionArea, dLow, dHigh, lDwell, dSize, bAutoRepeat);
 				break;
 			}
 			case E_REQUEST_SETTING_TYPE.SetDefinedStep:
 			{
-				DLL.AmcGetDefStepData(iFunctionArea, ref num, ref num2, ref num4, ref num3, ref num6, 1);
-				int num8;
-				bool flag3 = num6 != 0;
-				if (flag3)
-				{
-					num8 = 1;
-				}
-				else
-				{
-					num8 = 0;
-				}
-				flag = (num8 != 0);
-				this.SetDefStepData(iFunctionArea, num, num2, num4, num3, flag);
+				DLL.AmcGetDefStepData(iFunctionArea, ref dLow, ref dHigh, ref lDwell, ref dSize, ref iAutoRepeat, 1);
+				bAutoRepeat = iAutoRepeat != 0;
+				this.SetDefStepData(iFunctionArea, dLow, dHigh, lDwell, dSize, bAutoRepeat);
 				break;
 			}
 			case E_REQUEST_SETTING_TYPE.SetRamp:
 			{
-				DLL.AmcGetRampData(iFunctionArea, ref num, ref num2, ref num5, ref num4, ref num6, 1);
-				int num8;
-				bool flag4 = num6 != 0;
-				if (flag4)
-				{
-					num8 = 1;
-				}
-				else
-				{
-					num8 = 0;
-				}
-				flag = (num8 != 0);
-				this.SetRampData(iFunctionArea, num, num2, num5, num4, flag);
+				DLL.AmcGetRampData(iFunctionArea, ref dLow, ref dHigh, ref lTravel, ref lDwell, ref iAutoRepeat, 1);
+				bAutoRepeat = iAutoRepeat != 0;
+				this.SetRampData(iFunctionArea, dLow, dHigh, lTravel, lDwell, bAutoRepeat);
 				break;
 			}
 			case E_REQUEST_SETTING_TYPE.SetUtility:
 			{
 				E_UTILITY_TYPE eUtilityType = E_UTILITY_TYPE.None;
 				DLL.AmcGetUtility(iFunctionArea, ref iFunction);
-				bool flag5 = iFunction == 1;
-				if (flag5)
+				if (iFunction == 1)
 				{
 					eUtilityType = E_UTILITY_TYPE.MaxMin;
 				}
 				else
 				{
-					bool flag6 = iFunction == 2;
-					if (flag6)
+					if (iFunction == 2)
 					{
 						eUtilityType = E_UTILITY_TYPE.SwitchTest;
 					}
 					else
 					{
-						bool flag7 = iFunction == 3;
-						if (flag7)
+						if (iFunction == 3)
 						{
 							eUtilityType = E_UTILITY_TYPE.LeakTest;
 						}
 						else
 						{
-							bool flag8 = iFunction == 4;
-							if (flag8)
+							if (iFunction == 4)
 							{
 								eUtilityType = E_UTILITY_TYPE.ReliefValve;
 							}
@@ -445,8 +379,7 @@ namespace Welvirix.UI.Forms
 			}
 			case E_REQUEST_SETTING_TYPE.ClearTestMessage:
 			{
-				bool flag9 = GFormCalibrator.TestMessageBox != null && !GFormCalibrator.TestMessageBox.IsDisposed;
-				if (flag9)
+				if (GFormCalibrator.TestMessageBox != null && !GFormCalibrator.TestMessageBox.IsDisposed)
 				{
 					GFormCalibrator.TestMessageBox.Close();
 					GFormCalibrator.TestMessageBox = null;
@@ -462,8 +395,7 @@ namespace Welvirix.UI.Forms
 			case E_REQUEST_SETTING_TYPE.SetUnitCaption:
 			{
 				DLL.AmcGetCaption(iFunctionArea, stringBuilder);
-				bool flag10 = Program.Instrument.GetLanguage() == E_LANGUAGE.LANGUAGE_CHINESE || Program.Instrument.GetLanguage() == E_LANGUAGE.LANGUAGE_JAPANESE || Program.Instrument.GetLanguage() == E_LANGUAGE.LANGUAGE_KOREAN;
-				if (flag10)
+				if (Program.Instrument.GetLanguage() == E_LANGUAGE.LANGUAGE_CHINESE || Program.Instrument.GetLanguage() == E_LANGUAGE.LANGUAGE_JAPANESE || Program.Instrument.GetLanguage() == E_LANGUAGE.LANGUAGE_KOREAN)
 				{
 					string functionLabelPassed = Regex.Replace(stringBuilder.ToString(), "\\\\u(?<Value>[a-zA-Z0-9]{4})", (Match m) => ((char)int.Parse(m.Groups["Value"].Value, NumberStyles.HexNumber)).ToString());
 					this.SetFunctionLabel(iFunctionArea, functionLabelPassed);
@@ -476,28 +408,27 @@ namespace Welvirix.UI.Forms
 			}
 			case E_REQUEST_SETTING_TYPE.SetCalDueDate:
 			{
-				General.SYSTEMTIME sYSTEMTIME = default(General.SYSTEMTIME);
+				General.SYSTEMTIME stCalDueDate = default(General.SYSTEMTIME);
 				DLL.AmcGetCalDueData(ref iDay, ref iMonth, ref iYear);
-				sYSTEMTIME.wDay = (ushort)iDay;
-				sYSTEMTIME.wMonth = (ushort)iMonth;
-				sYSTEMTIME.wYear = (ushort)iYear;
-				Program.Instrument.SetNextCalDate(ref sYSTEMTIME);
+				stCalDueDate.wDay = (ushort)iDay;
+				stCalDueDate.wMonth = (ushort)iMonth;
+				stCalDueDate.wYear = (ushort)iYear;
+				Program.Instrument.SetNextCalDate(ref stCalDueDate);
 				break;
 			}
 			case E_REQUEST_SETTING_TYPE.SetLastCalDate:
 			{
-				General.SYSTEMTIME sYSTEMTIME = default(General.SYSTEMTIME);
+				General.SYSTEMTIME stLastCalDate = default(General.SYSTEMTIME);
 				DLL.AmcGetLastCalData(ref iDay, ref iMonth, ref iYear);
-				sYSTEMTIME.wDay = (ushort)iDay;
-				sYSTEMTIME.wMonth = (ushort)iMonth;
-				sYSTEMTIME.wYear = (ushort)iYear;
-				Program.Instrument.SetLastCalDate(ref sYSTEMTIME);
+				stLastCalDate.wDay = (ushort)iDay;
+				stLastCalDate.wMonth = (ushort)iMonth;
+				stLastCalDate.wYear = (ushort)iYear;
+				Program.Instrument.SetLastCalDate(ref stLastCalDate);
 				break;
 			}
 			case E_REQUEST_SETTING_TYPE.BackupCalData:
 			{
-				bool flag11 = File.Exists("\\NANDFlash\\AMC\\CFiles\\AmcData.Cal");
-				if (flag11)
+				if (File.Exists("\\NANDFlash\\AMC\\CFiles\\AmcData.Cal"))
 				{
 					File.Copy("\\NANDFlash\\AMC\\CFiles\\AmcData.Cal", "\\NANDFlash\\AMC\\CFiles\\AmcDataBackup.Cal", true);
 				}
@@ -511,22 +442,22 @@ namespace Welvirix.UI.Forms
 			}
 			case E_REQUEST_SETTING_TYPE.RestoreFactorySettings:
 			{
-				string str = Program.Instrument.GetStorageDevice() + "\\" + Program.Instrument.GetSetupFilesDataPath();
-				string sPath = str + "\\Default";
+				string sSetupFilesPath = Program.Instrument.GetStorageDevice() + "\\" + Program.Instrument.GetSetupFilesDataPath();
+				string sPath = sSetupFilesPath + "\\Default";
 				DInstrument.FileSetupFunc.LoadSettingsFile(sPath);
 				break;
 			}
 			case E_REQUEST_SETTING_TYPE.BackupUserSettings:
 			{
-				string str = Program.Instrument.GetStorageDevice() + "\\" + Program.Instrument.GetSetupFilesDataPath();
-				string destFolder = str + "\\Backup";
+				string sSetupFilesPath = Program.Instrument.GetStorageDevice() + "\\" + Program.Instrument.GetSetupFilesDataPath();
+				string destFolder = sSetupFilesPath + "\\Backup";
 				DInstrument.FileSetupFunc.CopyCurrentSettings(destFolder);
 				break;
 			}
 			case E_REQUEST_SETTING_TYPE.RestoreUserSettings:
 			{
-				string str = Program.Instrument.GetStorageDevice() + "\\" + Program.Instrument.GetSetupFilesDataPath();
-				string sPath = str + "\\Backup";
+				string sSetupFilesPath = Program.Instrument.GetStorageDevice() + "\\" + Program.Instrument.GetSetupFilesDataPath();
+				string sPath = sSetupFilesPath + "\\Backup";
 				DInstrument.FileSetupFunc.LoadSettingsFile(sPath);
 				break;
 			}
@@ -536,8 +467,7 @@ namespace Welvirix.UI.Forms
 				break;
 			}
 			}
-			bool flag12 = createFinally;
-			if (flag12)
+			if (createFinally)
 			{
 				this.CreateViews(this.GetNumWindows());
 			}
@@ -545,36 +475,32 @@ namespace Welvirix.UI.Forms
 
 		public void EraseDocumentingFiles(int iEraseMask)
 		{
-			string text = Program.Instrument.GetStorageDevice() + Program.Instrument.GetDocDataPath();
+			string sDocDataPath = Program.Instrument.GetStorageDevice() + Program.Instrument.GetDocDataPath();
 			string duciString = AmcGetDuciString();
-			string text2;
+			string sFileName;
 			using (StreamReader streamReader = new StreamReader(duciString, Encoding.UTF8))
 			{
-				text2 = streamReader.ReadLine();
+				sFileName = streamReader.ReadLine();
 			}
 			File.Delete(duciString);
-			List<string> list = new List<string>();
-			bool flag = (iEraseMask & 1) != 0;
-			if (flag)
+			List<string> lstFiles = new List<string>();
+			if ((iEraseMask & 1) != 0)
 			{
-				list.Add(Path.Combine(text, text2 + Welvirix.Doc.Documenting.m_FileExtTestProc[0]));
+				lstFiles.Add(Path.Combine(sDocDataPath, sFileName + Welvirix.Doc.Documenting.m_FileExtTestProc[0]));
 			}
-			bool flag2 = (iEraseMask & 2) != 0;
-			if (flag2)
+			if ((iEraseMask & 2) != 0)
 			{
-				list.Add(Path.Combine(text, text2 + ".asfound"));
+				lstFiles.Add(Path.Combine(sDocDataPath, sFileName + ".asfound"));
 			}
-			bool flag3 = (iEraseMask & 4) != 0;
-			if (flag3)
+			if ((iEraseMask & 4) != 0)
 			{
-				list.Add(Path.Combine(text, text2 + ".asleft"));
+				lstFiles.Add(Path.Combine(sDocDataPath, sFileName + ".asleft"));
 			}
 			try
 			{
-				foreach (string path in list)
+				foreach (string path in lstFiles)
 				{
-					bool flag4 = File.Exists(path);
-					if (flag4)
+					if (File.Exists(path))
 					{
 						File.Delete(path);
 					}
@@ -589,63 +515,54 @@ namespace Welvirix.UI.Forms
 		{
 			int winIndex = iParam1;
 			E_IO_TYPE io;
-			E_FUNCTION_TYPE e_FUNCTION_TYPE;
+			E_FUNCTION_TYPE eFunctionType;
 			if (iParam2 <= 0)
 			{
 				io = E_IO_TYPE.IO_MEASURE;
-				e_FUNCTION_TYPE = (E_FUNCTION_TYPE)(-iParam2);
+				eFunctionType = (E_FUNCTION_TYPE)(-iParam2);
 			}
 			else
 			{
 				io = E_IO_TYPE.IO_SOURCE;
-				e_FUNCTION_TYPE = (E_FUNCTION_TYPE)iParam2;
+				eFunctionType = (E_FUNCTION_TYPE)iParam2;
 			}
-			this.SetNewFunction(winIndex, e_FUNCTION_TYPE, io);
+			this.SetNewFunction(winIndex, eFunctionType, io);
 		}
 
 		public bool SetNewFunction(int WinIndex, E_FUNCTION_TYPE FuncType, E_IO_TYPE Dir)
 		{
-			bool flag = Dir == E_IO_TYPE.IO_MEASURE;
-			if (flag)
+			if (Dir == E_IO_TYPE.IO_MEASURE)
 			{
-				bool flag2 = WinIndex == 2 && FuncType == E_FUNCTION_TYPE.FUNCTION_P1;
-				if (flag2)
+				if (WinIndex == 2 && FuncType == E_FUNCTION_TYPE.FUNCTION_P1)
 				{
-					bool flag3 = this.FunctionWindowArray[4].Type == E_FUNCTION_TYPE.FUNCTION_IDOSP1 || this.FunctionWindowArray[4].Type == E_FUNCTION_TYPE.FUNCTION_SUM_IDOSP1 || this.FunctionWindowArray[4].Type == E_FUNCTION_TYPE.FUNCTION_TERPSP1 || this.FunctionWindowArray[4].Type == E_FUNCTION_TYPE.FUNCTION_SUM_TERPSP1;
-					if (flag3)
+					if (this.FunctionWindowArray[4].Type == E_FUNCTION_TYPE.FUNCTION_IDOSP1 || this.FunctionWindowArray[4].Type == E_FUNCTION_TYPE.FUNCTION_SUM_IDOSP1 || this.FunctionWindowArray[4].Type == E_FUNCTION_TYPE.FUNCTION_TERPSP1 || this.FunctionWindowArray[4].Type == E_FUNCTION_TYPE.FUNCTION_SUM_TERPSP1)
 					{
 						this.SetFunction(4, E_FUNCTION_TYPE.FUNCTION_NULL, E_IO_TYPE.IO_MEASURE, true);
 					}
 				}
 				else
 				{
-					bool flag4 = WinIndex == 4 && (FuncType == E_FUNCTION_TYPE.FUNCTION_IDOS || FuncType == E_FUNCTION_TYPE.FUNCTION_TERPS);
-					if (flag4)
+					if (WinIndex == 4 && (FuncType == E_FUNCTION_TYPE.FUNCTION_IDOS || FuncType == E_FUNCTION_TYPE.FUNCTION_TERPS))
 					{
-						bool flag5 = this.FunctionWindowArray[2].Type == E_FUNCTION_TYPE.FUNCTION_P1IDOS || this.FunctionWindowArray[2].Type == E_FUNCTION_TYPE.FUNCTION_SUM_P1IDOS || this.FunctionWindowArray[2].Type == E_FUNCTION_TYPE.FUNCTION_P1TERPS || this.FunctionWindowArray[2].Type == E_FUNCTION_TYPE.FUNCTION_SUM_P1TERPS;
-						if (flag5)
+						if (this.FunctionWindowArray[2].Type == E_FUNCTION_TYPE.FUNCTION_P1IDOS || this.FunctionWindowArray[2].Type == E_FUNCTION_TYPE.FUNCTION_SUM_P1IDOS || this.FunctionWindowArray[2].Type == E_FUNCTION_TYPE.FUNCTION_P1TERPS || this.FunctionWindowArray[2].Type == E_FUNCTION_TYPE.FUNCTION_SUM_P1TERPS)
 						{
 							this.SetFunction(2, E_FUNCTION_TYPE.FUNCTION_NULL, E_IO_TYPE.IO_MEASURE, true);
 						}
 					}
 					else
 					{
-						bool flag6 = WinIndex == 4 && (FuncType == E_FUNCTION_TYPE.FUNCTION_IDOSP1 || FuncType == E_FUNCTION_TYPE.FUNCTION_SUM_IDOSP1 || FuncType == E_FUNCTION_TYPE.FUNCTION_TERPSP1 || FuncType == E_FUNCTION_TYPE.FUNCTION_SUM_TERPSP1);
-						if (flag6)
+						if (WinIndex == 4 && (FuncType == E_FUNCTION_TYPE.FUNCTION_IDOSP1 || FuncType == E_FUNCTION_TYPE.FUNCTION_SUM_IDOSP1 || FuncType == E_FUNCTION_TYPE.FUNCTION_TERPSP1 || FuncType == E_FUNCTION_TYPE.FUNCTION_SUM_TERPSP1))
 						{
-							bool flag7 = this.FunctionWindowArray[2].Type == E_FUNCTION_TYPE.FUNCTION_P1 || this.FunctionWindowArray[2].Type == E_FUNCTION_TYPE.FUNCTION_P1IDOS || this.FunctionWindowArray[2].Type == E_FUNCTION_TYPE.FUNCTION_SUM_P1IDOS || this.FunctionWindowArray[2].Type == E_FUNCTION_TYPE.FUNCTION_P1TERPS || this.FunctionWindowArray[2].Type == E_FUNCTION_TYPE.FUNCTION_SUM_P1TERPS;
-							if (flag7)
+							if (this.FunctionWindowArray[2].Type == E_FUNCTION_TYPE.FUNCTION_P1 || this.FunctionWindowArray[2].Type == E_FUNCTION_TYPE.FUNCTION_P1IDOS || this.FunctionWindowArray[2].Type == E_FUNCTION_TYPE.FUNCTION_SUM_P1IDOS || this.FunctionWindowArray[2].Type == E_FUNCTION_TYPE.FUNCTION_P1TERPS || this.FunctionWindowArray[2].Type == E_FUNCTION_TYPE.FUNCTION_SUM_P1TERPS)
 							{
 								this.SetFunction(2, E_FUNCTION_TYPE.FUNCTION_NULL, E_IO_TYPE.IO_MEASURE, true);
 							}
 						}
 						else
 						{
-							bool flag8 = WinIndex == 2 && (FuncType == E_FUNCTION_TYPE.FUNCTION_P1IDOS || FuncType == E_FUNCTION_TYPE.FUNCTION_SUM_P1IDOS || FuncType == E_FUNCTION_TYPE.FUNCTION_P1TERPS || FuncType == E_FUNCTION_TYPE.FUNCTION_SUM_P1TERPS);
-							if (flag8)
+							if (WinIndex == 2 && (FuncType == E_FUNCTION_TYPE.FUNCTION_P1IDOS || FuncType == E_FUNCTION_TYPE.FUNCTION_SUM_P1IDOS || FuncType == E_FUNCTION_TYPE.FUNCTION_P1TERPS || FuncType == E_FUNCTION_TYPE.FUNCTION_SUM_P1TERPS))
 							{
-								bool flag9 = this.FunctionWindowArray[4].Type == E_FUNCTION_TYPE.FUNCTION_IDOS || this.FunctionWindowArray[4].Type == E_FUNCTION_TYPE.FUNCTION_IDOSP1 || this.FunctionWindowArray[4].Type == E_FUNCTION_TYPE.FUNCTION_SUM_IDOSP1 || this.FunctionWindowArray[4].Type == E_FUNCTION_TYPE.FUNCTION_TERPSP1 || this.FunctionWindowArray[4].Type == E_FUNCTION_TYPE.FUNCTION_SUM_TERPSP1;
-								if (flag9)
+								if (this.FunctionWindowArray[4].Type == E_FUNCTION_TYPE.FUNCTION_IDOS || this.FunctionWindowArray[4].Type == E_FUNCTION_TYPE.FUNCTION_IDOSP1 || this.FunctionWindowArray[4].Type == E_FUNCTION_TYPE.FUNCTION_SUM_IDOSP1 || this.FunctionWindowArray[4].Type == E_FUNCTION_TYPE.FUNCTION_TERPSP1 || this.FunctionWindowArray[4].Type == E_FUNCTION_TYPE.FUNCTION_SUM_TERPSP1)
 								{
 									this.SetFunction(4, E_FUNCTION_TYPE.FUNCTION_NULL, E_IO_TYPE.IO_MEASURE, true);
 								}
@@ -654,8 +571,7 @@ namespace Welvirix.UI.Forms
 					}
 				}
 			}
-			bool flag10 = WinIndex == 1;
-			if (flag10)
+			if (WinIndex == 1)
 			{
 				this.SetFunction(0, E_FUNCTION_TYPE.FUNCTION_NULL, E_IO_TYPE.IO_MEASURE, true);
 			}
@@ -665,99 +581,90 @@ namespace Welvirix.UI.Forms
 		public override void RangeStatusChange(int iArea, int iNumDecimalPlaces)
 		{
 			DisplayWindow displayWindow = this.FunctionWindowArray[iArea];
-			bool flag = displayWindow != null;
-			if (flag)
+			if (displayWindow != null)
 			{
 				FunctionView functionView = displayWindow.GetFunctionView();
-				bool flag2 = functionView != null;
-				if (flag2)
+				if (functionView != null)
 				{
 					functionView.SetFullScale();
 				}
 			}
 			ChannelWindow channnelWindow = this.GetChannnelWindow(iArea);
-			bool flag3 = channnelWindow != null;
-			if (flag3)
+			if (channnelWindow != null)
 			{
 				channnelWindow.SetDecimalPlaces(iNumDecimalPlaces);
-				int num = 0;
-				DLL.AmcGetChannelBestResolution(iArea, ref num);
-				channnelWindow.UpdateRange(num);
+				int iBestDecimalPlaces = 0;
+				DLL.AmcGetChannelBestResolution(iArea, ref iBestDecimalPlaces);
+				channnelWindow.UpdateRange(iBestDecimalPlaces);
 			}
 		}
 
 		public override void FunctionSensorStatus(int iErrorCode, int iParam2)
 		{
 			string captionMessageText = string.Empty;
-			string text = string.Empty;
+			string sMessageText = string.Empty;
 			GMessageBoxIcon icon = GMessageBoxIcon.None;
-			E_SENSOR_STATUS e_SENSOR_STATUS = (E_SENSOR_STATUS)iErrorCode;
-			bool flag = e_SENSOR_STATUS == E_SENSOR_STATUS.ZERO_SUCCESSFUL;
-			if (flag)
+			E_SENSOR_STATUS eSensorStatus = (E_SENSOR_STATUS)iErrorCode;
+			if (eSensorStatus == E_SENSOR_STATUS.ZERO_SUCCESSFUL)
 			{
 				captionMessageText = "ID_ZERO";
-				text = "ID_SUCCESSFUL";
+				sMessageText = "ID_SUCCESSFUL";
 				icon = GMessageBoxIcon.Information;
 			}
 			else
 			{
-				bool flag2 = e_SENSOR_STATUS == E_SENSOR_STATUS.ZERO_FAILED;
-				if (flag2)
+				if (eSensorStatus == E_SENSOR_STATUS.ZERO_FAILED)
 				{
 					captionMessageText = "ID_SENSOR_ERROR";
-					text = "ID_ZERO_FAILED";
+					sMessageText = "ID_ZERO_FAILED";
 					icon = GMessageBoxIcon.Error;
 				}
 			}
-			GMessageBox.ShowDialog(captionMessageText, text, GMessageBoxButtons.OK, icon);
+			GMessageBox.ShowDialog(captionMessageText, sMessageText, GMessageBoxButtons.OK, icon);
 		}
 
 		public override void FunctionSensorResetStatus(int iErrorCode, int iParam2)
 		{
 			string captionMessageText = string.Empty;
-			string text = string.Empty;
+			string sMessageText = string.Empty;
 			GMessageBoxIcon icon = GMessageBoxIcon.None;
-			E_SENSOR_RESET_STATUS e_SENSOR_RESET_STATUS = (E_SENSOR_RESET_STATUS)iErrorCode;
-			switch (e_SENSOR_RESET_STATUS)
+			switch ((E_SENSOR_RESET_STATUS)iErrorCode)
 			{
 			case E_SENSOR_RESET_STATUS.RESET_ZERO_SUCCESSFUL:
 			{
 				captionMessageText = "Reset Zero";
-				text = "ID_SUCCESSFUL";
+				sMessageText = "ID_SUCCESSFUL";
 				icon = GMessageBoxIcon.Information;
 				break;
 			}
 			case E_SENSOR_RESET_STATUS.RESET_ZERO_FAILED:
 			{
 				captionMessageText = "ID_SENSOR_ERROR";
-				text = "Reset Zero Failed";
+				sMessageText = "Reset Zero Failed";
 				icon = GMessageBoxIcon.Error;
 				break;
 			}
 			case E_SENSOR_RESET_STATUS.RESET_ZER0_NOT_IMPLEMENTED:
 			{
 				captionMessageText = "Reset Zero";
-				text = "Reset Zero Not Implemented";
+				sMessageText = "Reset Zero Not Implemented";
 				icon = GMessageBoxIcon.Information;
 				break;
 			}
 			}
-			GMessageBox.ShowDialog(captionMessageText, text, GMessageBoxButtons.OK, icon);
+			GMessageBox.ShowDialog(captionMessageText, sMessageText, GMessageBoxButtons.OK, icon);
 		}
 
 		public override void FunctionCalStatus(int iArea, int iCalStatus)
 		{
 			DisplayWindow displayWindow = this.FunctionWindowArray[iArea];
-			bool flag = displayWindow != null;
-			if (flag)
+			if (displayWindow != null)
 			{
 				FunctionView functionView = displayWindow.GetFunctionView();
-				bool flag2 = functionView != null;
-				if (flag2)
+				if (functionView != null)
 				{
 					functionView.SetCalStatus((iCalStatus != 1) ? 0 : 1);
-					bool flag3 = iCalStatus == 2;
-					if (flag3)
+					if (iCalStatus == 2)
 					{
 						this.ShowOutOfCalMessage();
 					}
@@ -768,12 +675,10 @@ namespace Welvirix.UI.Forms
 		public override void SetFunctionMode(int iArea, int iFuncMode)
 		{
 			DisplayWindow displayWindow = this.FunctionWindowArray[iArea];
-			bool flag = displayWindow != null;
-			if (flag)
+			if (displayWindow != null)
 			{
 				FunctionView functionView = displayWindow.GetFunctionView();
-				bool flag2 = functionView != null;
-				if (flag2)
+				if (functionView != null)
 				{
 					functionView.SetMode(iFuncMode);
 				}
@@ -783,12 +688,10 @@ namespace Welvirix.UI.Forms
 		public override void RemoteUserAction(int iArea, int iAction)
 		{
 			DisplayWindow displayWindow = this.FunctionWindowArray[iArea];
-			bool flag = displayWindow != null;
-			if (flag)
+			if (displayWindow != null)
 			{
 				FunctionView functionView = displayWindow.GetFunctionView();
-				bool flag2 = functionView != null;
-				if (flag2)
+				if (functionView != null)
 				{
 					functionView.ExecuteUserAction(iAction);
 				}
@@ -798,16 +701,13 @@ namespace Welvirix.UI.Forms
 		public override void SetFunctionParameterRequest(int iArea, int iParameterIndex)
 		{
 			DisplayWindow displayWindow = this.FunctionWindowArray[iArea];
-			bool flag = displayWindow != null;
-			if (flag)
+			if (displayWindow != null)
 			{
 				FunctionView functionView = displayWindow.GetFunctionView();
-				bool flag2 = functionView != null;
-				if (flag2)
+				if (functionView != null)
 				{
 					double functionParameter = 0.0;
-					bool flag3 = DLL.AmcGetParameter(iArea, iParameterIndex, ref functionParameter, 1) == 0;
-					if (flag3)
+					if (DLL.AmcGetParameter(iArea, iParameterIndex, ref functionParameter, 1) == 0)
 					{
 						functionView.SetFunctionParameter(iParameterIndex, functionParameter);
 					}
@@ -818,12 +718,10 @@ namespace Welvirix.UI.Forms
 		public override void SetFunctionProcessTareRequest(int iArea, int iOnOff)
 		{
 			DisplayWindow displayWindow = this.FunctionWindowArray[iArea];
-			bool flag = displayWindow != null;
-			if (flag)
+			if (displayWindow != null)
 			{
 				FunctionView functionView = displayWindow.GetFunctionView();
-				bool flag2 = functionView != null;
-				if (flag2)
+				if (functionView != null)
 				{
 					functionView.SetProcessTare(iOnOff == 1);
 				}
@@ -833,12 +731,10 @@ namespace Welvirix.UI.Forms
 		public override void SetFunctionProcessAlarmRequest(int iArea, int iOnOff)
 		{
 			DisplayWindow displayWindow = this.FunctionWindowArray[iArea];
-			bool flag = displayWindow != null;
-			if (flag)
+			if (displayWindow != null)
 			{
 				FunctionView functionView = displayWindow.GetFunctionView();
-				bool flag2 = functionView != null;
-				if (flag2)
+				if (functionView != null)
 				{
 					functionView.SetProcessAlarm(iOnOff == 1);
 				}
@@ -848,12 +744,10 @@ namespace Welvirix.UI.Forms
 		public override void SetFunctionProcessFilterRequest(int iArea, int iOnOff)
 		{
 			DisplayWindow displayWindow = this.FunctionWindowArray[iArea];
-			bool flag = displayWindow != null;
-			if (flag)
+			if (displayWindow != null)
 			{
 				FunctionView functionView = displayWindow.GetFunctionView();
-				bool flag2 = functionView != null;
-				if (flag2)
+				if (functionView != null)
 				{
 					functionView.SetProcessFilter(iOnOff == 1);
 				}
@@ -863,12 +757,10 @@ namespace Welvirix.UI.Forms
 		public override void SetFunctionProcessFlowRequest(int iArea, int iOnOff)
 		{
 			DisplayWindow displayWindow = this.FunctionWindowArray[iArea];
-			bool flag = displayWindow != null;
-			if (flag)
+			if (displayWindow != null)
 			{
 				FunctionView functionView = displayWindow.GetFunctionView();
-				bool flag2 = functionView != null;
-				if (flag2)
+				if (functionView != null)
 				{
 					functionView.SetProcessFlow(iOnOff == 1);
 				}
@@ -878,12 +770,10 @@ namespace Welvirix.UI.Forms
 		public override void SetFunctionProcessScalingRequest(int iArea, int iOnOff)
 		{
 			DisplayWindow displayWindow = this.FunctionWindowArray[iArea];
-			bool flag = displayWindow != null;
-			if (flag)
+			if (displayWindow != null)
 			{
 				FunctionView functionView = displayWindow.GetFunctionView();
-				bool flag2 = functionView != null;
-				if (flag2)
+				if (functionView != null)
 				{
 					functionView.SetProcessScaling(iOnOff == 1);
 				}
@@ -893,12 +783,10 @@ namespace Welvirix.UI.Forms
 		public override void SetFunctionProcessOffsetRequest(int iArea, int iOnOff)
 		{
 			DisplayWindow displayWindow = this.FunctionWindowArray[iArea];
-			bool flag = displayWindow != null;
-			if (flag)
+			if (displayWindow != null)
 			{
 				FunctionView functionView = displayWindow.GetFunctionView();
-				bool flag2 = functionView != null;
-				if (flag2)
+				if (functionView != null)
 				{
 					functionView.SetProcessOffset(iOnOff == 1);
 				}
@@ -915,12 +803,10 @@ namespace Welvirix.UI.Forms
 		public override void FullScaleChange(int iArea, int iParam2)
 		{
 			DisplayWindow displayWindow = this.FunctionWindowArray[iArea];
-			bool flag = displayWindow != null;
-			if (flag)
+			if (displayWindow != null)
 			{
 				FunctionView functionView = displayWindow.GetFunctionView();
-				bool flag2 = functionView != null;
-				if (flag2)
+				if (functionView != null)
 				{
 					functionView.SetFullScale();
 				}
@@ -929,9 +815,9 @@ namespace Welvirix.UI.Forms
 
 		public override void FaultCondition(int iArea, int iFaultId)
 		{
-			E_FAULT_TYPE e_FAULT_TYPE = (E_FAULT_TYPE)iFaultId;
+			E_FAULT_TYPE eFaultType = (E_FAULT_TYPE)iFaultId;
 			string mbMessage = DInstrument.Translate("ID_FAULT_OCCURRED_WHICH_REQUIRES_RESTART") + ". " + DInstrument.Translate("ID_PRESS_IGNORE_TO_RESTART_LATER");
-			switch (e_FAULT_TYPE)
+			switch (eFaultType)
 			{
 			case E_FAULT_TYPE.DFCurrent:
 				this.AcknowledgeFault(iArea, DInstrument.Translate("ID_CURRENT_ERROR"), mbMessage);
@@ -948,8 +834,7 @@ namespace Welvirix.UI.Forms
 		public void AcknowledgeFault(int iArea, string mbTitle, string mbMessage)
 		{
 			DialogResult dialogResult = GMessageBox.ShowDialog(mbTitle, mbMessage, GMessageBoxButtons.RetryIgnore, GMessageBoxIcon.Hand);
-			bool flag = dialogResult == DialogResult.Retry;
-			if (flag)
+			if (dialogResult == DialogResult.Retry)
 			{
 				DLL.AmcRestartFunction(iArea);
 			}
@@ -963,12 +848,10 @@ namespace Welvirix.UI.Forms
 		{
 			ChannelWindow result = null;
 			DisplayWindow displayWindow = this.FunctionWindowArray[iArea];
-			bool flag = displayWindow != null;
-			if (flag)
+			if (displayWindow != null)
 			{
 				FunctionView functionView = displayWindow.GetFunctionView();
-				bool flag2 = functionView != null;
-				if (flag2)
+				if (functionView != null)
 				{
 					result = functionView.GetChannelWindow();
 				}
@@ -981,16 +864,13 @@ namespace Welvirix.UI.Forms
 			string result = "0";
 			ChannelWindow channelWindow = null;
 			DisplayWindow displayWindow = this.FunctionWindowArray[iArea];
-			bool flag = displayWindow != null;
-			if (flag)
+			if (displayWindow != null)
 			{
 				FunctionView functionView = displayWindow.GetFunctionView();
-				bool flag2 = functionView != null;
-				if (flag2)
+				if (functionView != null)
 				{
 					channelWindow = functionView.GetChannelWindow();
-					bool flag3 = channelWindow != null;
-					if (flag3)
+					if (channelWindow != null)
 					{
 						result = ChannelWindow.DecimalPlacesToFormatString(channelWindow.DecimalPlaces);
 					}
@@ -1002,8 +882,7 @@ namespace Welvirix.UI.Forms
 		public override void InToleranceStatusChange(int iParam1, int iParam2)
 		{
 			ChannelWindow channnelWindow = this.GetChannnelWindow(iParam1);
-			bool flag = channnelWindow != null;
-			if (flag)
+			if (channnelWindow != null)
 			{
 				channnelWindow.InToleranceStatus(iParam2 != 0);
 			}
