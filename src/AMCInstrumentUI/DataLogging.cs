@@ -62,49 +62,49 @@ namespace Welvirix.Logging
 
         public void StartLogging()
         {
-            bool flag = false;
-            string str = string.Empty;
+            bool bStarted = false;
+            string sError = string.Empty;
             if (m_Session == string.Empty)
             {
-                str = "ID_FILE_NOT_SPECIFIED";
+                sError = "ID_FILE_NOT_SPECIFIED";
             }
             else
             {
                 this.SetupStorageDevice();
                 if (!NorleVel.Utilities.AmcFileTools.CheckAdequateStorageSpace(m_StorageDevice))
                 {
-                    str = "ID_INSUFFICIENT_SPACE";
+                    sError = "ID_INSUFFICIENT_SPACE";
                 }
                 else if (this.ReadCurrentChannelData() <= 0)
                 {
-                    str = "ID_FUNCTIONS_NOT_SET";
+                    sError = "ID_FUNCTIONS_NOT_SET";
                 }
                 else
                 {
                     NorleVel.Program.navigationShowCalibrator();
-                    flag = true;
-                    bool flag2 = DInstrument.OperatingMode == E_OPERATION_MODE.ANALYSIS;
+                    bStarted = true;
+                    bool bAnalysisMode = DInstrument.OperatingMode == E_OPERATION_MODE.ANALYSIS;
                     if (m_Trigger == E_DATALOG_TRIGGER.PERIODIC)
                     {
-                        DInstrument.OperatingMode = flag2 ? E_OPERATION_MODE.ERROR_LOG_PERIODIC : E_OPERATION_MODE.DATALOGGING_PERIODIC;
+                        DInstrument.OperatingMode = bAnalysisMode ? E_OPERATION_MODE.ERROR_LOG_PERIODIC : E_OPERATION_MODE.DATALOGGING_PERIODIC;
                     }
                     else
                     {
-                        DInstrument.OperatingMode = flag2 ? E_OPERATION_MODE.ERROR_LOG_KEYPRESS : E_OPERATION_MODE.DATALOGGING_KEYPRESS;
+                        DInstrument.OperatingMode = bAnalysisMode ? E_OPERATION_MODE.ERROR_LOG_KEYPRESS : E_OPERATION_MODE.DATALOGGING_KEYPRESS;
                     }
                     NorleVel.Program.formCalibrator.AllowFunctionChange(GFormCalibrator.E_PREVENT_FUNCTION_CHANGE.DataLogging, false);
                     NorleVel.Program.Instrument.SuppressPowerDown(E_POWER_SUPPRESS_TYPE.DATALOGGING, 0, true);
                 }
             }
-            if (!flag)
+            if (!bStarted)
             {
-                GMessageBox.ShowDialog("ID_DATA_LOGGING", str, GMessageBoxButtons.OK, GMessageBoxIcon.Hand);
+                GMessageBox.ShowDialog("ID_DATA_LOGGING", sError, GMessageBoxButtons.OK, GMessageBoxIcon.Hand);
             }
         }
 
         public bool BeginLogging()
         {
-            bool flag = true;
+            bool bOk = true;
             NorleVel.Program.formCalibrator.AllowFunctionChange(GFormCalibrator.E_PREVENT_FUNCTION_CHANGE.DataLogging, false);
             NorleVel.Program.Instrument.SuppressPowerDown(E_POWER_SUPPRESS_TYPE.DATALOGGING, 0, true);
             this.m_bPlayback = false;
@@ -119,9 +119,9 @@ namespace Welvirix.Logging
             }
             else
             {
-                flag = false;
+                bOk = false;
             }
-            return flag;
+            return bOk;
         }
 
         private void SetupStorageDevice()
@@ -144,43 +144,42 @@ namespace Welvirix.Logging
 
         public void SetupPeriodicMode()
         {
-            int num = m_Period * 0x3e8;
-            this.m_ParentView.LogTimer.Interval = num;
+            this.m_ParentView.LogTimer.Interval = m_Period * 1000;
             this.m_ParentView.LogTimer.Enabled = true;
             this.PeriodicLog(null, null);
         }
 
         internal bool StopLogging()
         {
-            bool flag = false;
+            bool bStopped = false;
             if (GMessageBox.ShowDialog("ID_DATA_LOGGING", "ID_LOG_CONFIRM_STOP", GMessageBoxButtons.YesNo, GMessageBoxIcon.Question) == DialogResult.Yes)
             {
                 this.ReplyConfirmExit();
-                flag = true;
+                bStopped = true;
             }
-            return flag;
+            return bStopped;
         }
 
         internal bool AbortLogging()
         {
-            bool flag = false;
+            bool bStopped = false;
             if (GMessageBox.ShowDialog("ID_FILE_ERROR", "ID_LOG_CONFIRM_STOP", GMessageBoxButtons.YesNo, GMessageBoxIcon.Question) == DialogResult.Yes)
             {
                 this.ReplyConfirmExit();
-                flag = true;
+                bStopped = true;
             }
-            return flag;
+            return bStopped;
         }
 
         internal bool StopPlayback()
         {
-            bool flag = false;
+            bool bStopped = false;
             if (GMessageBox.ShowDialog("ID_PLAYBACK_CONFIRM_STOP", "ID_PLAYBACK_CONFIRM_STOP", GMessageBoxButtons.YesNo, GMessageBoxIcon.Question) == DialogResult.Yes)
             {
                 this.ReplyConfirmExit();
-                flag = true;
+                bStopped = true;
             }
-            return flag;
+            return bStopped;
         }
 
         private void ReplyConfirmExit()
@@ -199,8 +198,7 @@ namespace Welvirix.Logging
         {
             if (NorleVel.Utilities.AmcFileTools.IsDirMassStorageAndPresent(NorleVel.Utilities.AmcFileTools.SdCardRoot))
             {
-                string str = GFormCalibrator.ExternalLoggingDataPath() + Path.ChangeExtension(Path.GetFileName(this.m_FullFilename), ".csv");
-                NorleVel.Utilities.AmcFileTools.CopyFile(this.m_FullFilename, str);
+                NorleVel.Utilities.AmcFileTools.CopyFile(this.m_FullFilename, GFormCalibrator.ExternalLoggingDataPath() + Path.ChangeExtension(Path.GetFileName(this.m_FullFilename), ".csv"));
             }
             if (m_AutoUsbTransfer)
             {
@@ -210,21 +208,21 @@ namespace Welvirix.Logging
 
         private void LogAutoUsbTransfer()
         {
-            bool flag = false;
+            bool bDone = false;
             do
             {
                 if (NorleVel.Utilities.AmcFileTools.IsDirMassStorageAndPresent(NorleVel.Utilities.AmcFileTools.UsbStickRoot))
                 {
                     string destNameWithPath = NorleVel.Utilities.AmcFileTools.UsbStickRoot + Path.ChangeExtension(Path.GetFileName(this.m_FullFilename), ".csv");
                     NorleVel.Utilities.AmcFileTools.CopyFile(this.m_FullFilename, destNameWithPath);
-                    flag = true;
+                    bDone = true;
                 }
                 else if (GMessageBox.ShowDialog("ID_ERROR", "ID_ENSURE_USB_FITTED", GMessageBoxButtons.RetryCancel, GMessageBoxIcon.Error) != DialogResult.Retry)
                 {
-                    flag = true;
+                    bDone = true;
                 }
             }
-            while (!flag);
+            while (!bDone);
         }
 
         public void ExitLogging()
@@ -233,12 +231,12 @@ namespace Welvirix.Logging
             this.m_ParentView.EnableChannelButtons();
             m_Session = string.Empty;
             this.m_ParentView.LogTimer.Enabled = false;
-            bool flag = (DInstrument.OperatingMode == E_OPERATION_MODE.ERROR_LOG_PERIODIC) || (DInstrument.OperatingMode == E_OPERATION_MODE.ERROR_LOG_KEYPRESS);
+            bool bErrorLog = (DInstrument.OperatingMode == E_OPERATION_MODE.ERROR_LOG_PERIODIC) || (DInstrument.OperatingMode == E_OPERATION_MODE.ERROR_LOG_KEYPRESS);
             if ((DInstrument.OperatingMode == E_OPERATION_MODE.DATALOGGING_PERIODIC) || (DInstrument.OperatingMode == E_OPERATION_MODE.DATALOGGING_KEYPRESS))
             {
                 this.AutoTransferLoggingData();
             }
-            DInstrument.OperatingMode = flag ? E_OPERATION_MODE.ERROR_STOPPED : E_OPERATION_MODE.NORMAL;
+            DInstrument.OperatingMode = bErrorLog ? E_OPERATION_MODE.ERROR_STOPPED : E_OPERATION_MODE.NORMAL;
             NorleVel.Program.Instrument.SuppressPowerDown(E_POWER_SUPPRESS_TYPE.DATALOGGING, 0, false);
             NorleVel.Program.formCalibrator.AllowFunctionChange(GFormCalibrator.E_PREVENT_FUNCTION_CHANGE.DataLogging, true);
         }
@@ -272,13 +270,12 @@ namespace Welvirix.Logging
             {
                 Directory.CreateDirectory(path);
             }
-            string str2 = path + @"\" + session;
-            return Directory.Exists(str2);
+            return Directory.Exists(path + @"\" + session);
         }
 
         private bool WriteFileHeader()
         {
-            bool flag = true;
+            bool bOk = true;
             string path = string.Empty;
             try
             {
@@ -289,42 +286,38 @@ namespace Welvirix.Logging
                 }
                 path = targetDir + @"\" + m_Session;
                 Directory.CreateDirectory(path);
-                string path1 = null;
-                string str2 = null;
                 string[] files = Directory.GetFiles(@"\NANDFlash\AMC\CFiles\", "*.xml");
                 foreach (string sourceFileName in files)
                 {
-                    path1 = Path.GetFileName(sourceFileName);
-                    str2 = Path.Combine(path, path1);
-                    File.Copy(sourceFileName, str2);
+                    File.Copy(sourceFileName, Path.Combine(path, Path.GetFileName(sourceFileName)));
                 }
                 this.m_FullFilename = Path.Combine(path, "DPI612.DataLog");
                 using (StreamWriter writer = new StreamWriter(this.m_FullFilename, false, Encoding.UTF8))
                 {
-                    string str3;
-                    StringBuilder builder = new StringBuilder();
-                    string str4 = m_FileDelimiter;
+                    string sLine;
+                    StringBuilder sbColumnTitles = new StringBuilder();
+                    string sDelimiter = m_FileDelimiter;
                     writer.WriteLine("FILENAME" + m_FileDelimiter + m_Session);
                     writer.WriteLine("COLUMNS" + m_FileDelimiter + LogSnapshot.NumFileCols.ToString() + m_FileDelimiter + LogChannelRdg.NumFileCols.ToString());
                     writer.WriteLine("START" + m_FileDelimiter + DateTime.Now.ToString(m_DateTimeFmt));
-                    writer.WriteLine("VERSION" + m_FileDelimiter + 3.ToString());
-                    builder.Append(this.m_LastSnapshot.GetFileColumnTitles());
+                    writer.WriteLine("VERSION" + m_FileDelimiter + m_WrittenLogFileVer.ToString());
+                    sbColumnTitles.Append(this.m_LastSnapshot.GetFileColumnTitles());
                     foreach (LogData data in this.m_Channels)
                     {
                         if (data.m_bInUse)
                         {
-                            str3 = "CHANNEL " + data.m_WindowId.ToString("000") + str4 + data.m_Description + str4 + data.m_DirStr + str4 + data.m_UnitStr + str4 + data.m_PosFs.ToString();
+                            sLine = "CHANNEL " + data.m_WindowId.ToString("000") + sDelimiter + data.m_Description + sDelimiter + data.m_DirStr + sDelimiter + data.m_UnitStr + sDelimiter + data.m_PosFs.ToString();
                             if (data.m_SerialNumber > 0L)
                             {
-                                str3 = str3 + str4 + "Sensor " + data.m_SerialNumber.ToString();
+                                sLine = sLine + sDelimiter + "Sensor " + data.m_SerialNumber.ToString();
                             }
-                            writer.WriteLine(str3);
-                            builder.Append(data.m_LastRdg.GetFileColumnTitles());
+                            writer.WriteLine(sLine);
+                            sbColumnTitles.Append(data.m_LastRdg.GetFileColumnTitles());
                         }
                     }
-                    writer.WriteLine("DATA" + str4 + "START");
-                    writer.WriteLine(builder);
-                    return flag;
+                    writer.WriteLine("DATA" + sDelimiter + "START");
+                    writer.WriteLine(sbColumnTitles);
+                    return bOk;
                 }
             }
             catch
@@ -337,36 +330,35 @@ namespace Welvirix.Logging
                 {
                     Directory.Delete(path, true);
                 }
-                flag = false;
+                bOk = false;
             }
-            return flag;
+            return bOk;
         }
 
         public int ReadCurrentChannelData()
         {
             DisplayWindow[] currentFunctionWindowArray = this.m_ParentView.GetCurrentFunctionWindowArray();
-            int num = -1;
-            int num2 = 0;
+            int iChannel = -1;
+            int iNumChannels = 0;
             foreach (DisplayWindow window in currentFunctionWindowArray)
             {
-                num++;
-                if (num >= this.m_Channels.GetLength(0))
+                iChannel++;
+                if (iChannel >= this.m_Channels.GetLength(0))
                 {
                     break;
                 }
-                LogData data = this.m_Channels[num];
+                LogData data = this.m_Channels[iChannel];
                 data.Clear();
                 data.m_bInUse = false;
                 if (window != null)
                 {
-                    E_FUNCTION_TYPE type = window.Type;
-                    if (type != E_FUNCTION_TYPE.FUNCTION_NULL)
+                    if (window.Type != E_FUNCTION_TYPE.FUNCTION_NULL)
                     {
                         NorleVel.FunctionViews.FunctionView functionView = window.GetFunctionView();
                         if (functionView != null)
                         {
                             data.m_bInUse = true;
-                            data.m_ChannelNum = num2++;
+                            data.m_ChannelNum = iNumChannels++;
                             data.m_WindowId = functionView.GetWindowId();
                             data.m_eFunctionType = window.Type;
                             data.m_eIoType = window.Direction;
@@ -377,10 +369,10 @@ namespace Welvirix.Logging
                                 data.m_UnitStr = functionData.GetUnitsString();
                                 data.m_CaptionText = functionData.GetCaption();
                                 data.m_eUtilityType = (E_UTILITY_TYPE)functionData.GetUtility();
-                                NorleVel.MeasureFunctionData data3 = functionData as NorleVel.MeasureFunctionData;
-                                if (data3 != null)
+                                NorleVel.MeasureFunctionData measureData = functionData as NorleVel.MeasureFunctionData;
+                                if (measureData != null)
                                 {
-                                    data.m_SerialNumber = data3.GetSensorSerialNo();
+                                    data.m_SerialNumber = measureData.GetSensorSerialNo();
                                 }
                             }
                             else
@@ -395,14 +387,13 @@ namespace Welvirix.Logging
                         }
                     }
                 }
-                this.m_Channels[num] = data;
+                this.m_Channels[iChannel] = data;
             }
-            return num2;
+            return iNumChannels;
         }
 
         internal E_DATA_LOG_ERROR StartPlayback()
         {
-            E_DATA_LOG_ERROR none = E_DATA_LOG_ERROR.None;
             if (!this.m_bFileValid)
             {
                 return E_DATA_LOG_ERROR.InvalidFile;
@@ -411,8 +402,7 @@ namespace Welvirix.Logging
             {
                 return E_DATA_LOG_ERROR.NoDataPoints;
             }
-            string path = Path.Combine(m_SessionFullname, "UserSettings.xml");
-            if (!File.Exists(path))
+            if (!File.Exists(Path.Combine(m_SessionFullname, "UserSettings.xml")))
             {
                 return E_DATA_LOG_ERROR.InvalidFile;
             }
@@ -426,11 +416,11 @@ namespace Welvirix.Logging
             {
                 this.m_LogStatusBar.FilenameCaption.Text = DInstrument.Translate("ID_FILE") + ": " + m_Session;
                 this.m_LogStatusBar.Show();
-                return none;
+                return E_DATA_LOG_ERROR.None;
             }
             this.m_ParentView.FuncChangedEvEvent -= new GFormCalibrator.FunctionChangeCompleteEvent(this.RunPlayback);
             this.ExitPlayback();
-            return none;
+            return E_DATA_LOG_ERROR.None;
         }
 
         public void ExitPlayback()
@@ -500,7 +490,7 @@ namespace Welvirix.Logging
         public void ReadFileHeader(string filename)
         {
             int index;
-            string str = string.Empty;
+            string sLine = string.Empty;
             this.m_bFileValid = false;
             if (m_Session != string.Empty)
             {
@@ -508,25 +498,25 @@ namespace Welvirix.Logging
                 this.m_FullFilename = filename;
                 using (StreamReader reader = new StreamReader(filename))
                 {
-                    while ((str = reader.ReadLine()) != null)
+                    while ((sLine = reader.ReadLine()) != null)
                     {
-                        if (str.StartsWith("DATA"))
+                        if (sLine.StartsWith("DATA"))
                         {
                             this.m_NumDataPoints = -1;
-                            while ((str = reader.ReadLine()) != null)
+                            while ((sLine = reader.ReadLine()) != null)
                             {
                                 this.m_NumDataPoints++;
                             }
                             this.m_bFileValid = true;
                             break;
                         }
-                        index = str.IndexOf("//");
+                        index = sLine.IndexOf("//");
                         if (index >= 0)
                         {
-                            str = str.Substring(0, index);
+                            sLine = sLine.Substring(0, index);
                         }
-                        index = str.IndexOf(this.m_FileDelimiter);
-                        if ((index >= 0) && (this.ProcessHeaderLine(str.Substring(0, index), str.Substring(index + 1)) < 0))
+                        index = sLine.IndexOf(this.m_FileDelimiter);
+                        if ((index >= 0) && (this.ProcessHeaderLine(sLine.Substring(0, index), sLine.Substring(index + 1)) < 0))
                         {
                             break;
                         }
@@ -560,57 +550,56 @@ namespace Welvirix.Logging
 
         private int ProcessHeaderLine(string key, string value)
         {
-            int num = 0;
+            int iResult = 0;
             if (key.StartsWith("CHANNEL"))
             {
-                string[] strArray = key.Split(new char[] { ' ' });
-                if (strArray.Length >= 2)
+                string[] aKeyParts = key.Split(new char[] { ' ' });
+                if (aKeyParts.Length >= 2)
                 {
-                    int num2 = NorleVel.Utilities.StringParser.ToInt(strArray[1]);
-                    if ((num2 >= 0) && (num2 < this.m_Channels.Length))
+                    int iChannel = NorleVel.Utilities.StringParser.ToInt(aKeyParts[1]);
+                    if ((iChannel >= 0) && (iChannel < this.m_Channels.Length))
                     {
-                        string[] strArray2 = value.Split(new char[] { ',' });
-                        this.m_Channels[num2].m_UnitStr = strArray2[2];
-                        this.m_Channels[num2].m_FullScale = NorleVel.Utilities.StringParser.ToDouble(strArray2[3]);
-                        this.m_Channels[num2].m_bInUse = true;
-                        this.m_Channels[num2].m_GraphTitle = strArray2[2];
-                        this.m_Channels[num2].m_GraphDesc = strArray2[0];
-                        if (strArray2.Length >= 6)
+                        string[] aValues = value.Split(new char[] { ',' });
+                        this.m_Channels[iChannel].m_UnitStr = aValues[2];
+                        this.m_Channels[iChannel].m_FullScale = NorleVel.Utilities.StringParser.ToDouble(aValues[3]);
+                        this.m_Channels[iChannel].m_bInUse = true;
+                        this.m_Channels[iChannel].m_GraphTitle = aValues[2];
+                        this.m_Channels[iChannel].m_GraphDesc = aValues[0];
+                        if (aValues.Length >= 6)
                         {
-                            this.m_Channels[num2].m_SerialNumber = NorleVel.Utilities.StringParser.ToInt(strArray2[5]);
+                            this.m_Channels[iChannel].m_SerialNumber = NorleVel.Utilities.StringParser.ToInt(aValues[5]);
                         }
                     }
                 }
-                return num;
+                return iResult;
             }
-            string str = key;
-            if (str == null)
+            if (key == null)
             {
-                return num;
+                return iResult;
             }
-            if (!(str == "FILENAME"))
+            if (!(key == "FILENAME"))
             {
-                if (str == "VERSION")
+                if (key == "VERSION")
                 {
                     this.m_FileVersion = NorleVel.Utilities.StringParser.ToInt(value);
-                    return num;
+                    return iResult;
                 }
-                if (str != "START")
+                if (key != "START")
                 {
-                    return num;
+                    return iResult;
                 }
             }
             else
             {
-                return num;
+                return iResult;
             }
             this.m_StartTime = DateTime.Parse(value);
-            return num;
+            return iResult;
         }
 
         private void LoadLastReading(bool bSetDefaults)
         {
-            bool flag = false;
+            bool bLineAvailable = false;
             if (!this.m_bPlaybackDirBack)
             {
                 if (!this.m_PlaybackFile.EOF())
@@ -620,16 +609,16 @@ namespace Welvirix.Logging
                         this.m_FilePosnStack.Push(this.m_PlaybackPosn);
                     }
                     this.m_PlaybackPosn = this.m_PlaybackFile.GetCurrentLine();
-                    flag = true;
+                    bLineAvailable = true;
                 }
             }
             else if (this.m_FilePosnStack.Count > 0)
             {
                 this.m_PlaybackPosn = this.m_FilePosnStack.Pop();
                 this.m_PlaybackFile.MoveToLine(this.m_PlaybackPosn);
-                flag = true;
+                bLineAvailable = true;
             }
-            if (flag)
+            if (bLineAvailable)
             {
                 string line = string.Empty;
                 if (this.m_PlaybackFile.ReadNextLine(ref line))
@@ -648,21 +637,20 @@ namespace Welvirix.Logging
         private void DisplayPlaybackRdg()
         {
             DisplayWindow[] currentFunctionWindowArray = this.m_ParentView.GetCurrentFunctionWindowArray();
-            int num = -1;
+            int iChannel = -1;
             foreach (DisplayWindow window in currentFunctionWindowArray)
             {
-                num++;
-                if (num >= this.m_Channels.Length)
+                iChannel++;
+                if (iChannel >= this.m_Channels.Length)
                 {
                     return;
                 }
-                if (this.m_Channels[num].m_bInUse)
+                if (this.m_Channels[iChannel].m_bInUse)
                 {
-                    LogChannelRdg lastRdg = this.m_Channels[num].m_LastRdg;
+                    LogChannelRdg lastRdg = this.m_Channels[iChannel].m_LastRdg;
                     if (window != null)
                     {
-                        E_FUNCTION_TYPE type = window.Type;
-                        if (type != E_FUNCTION_TYPE.FUNCTION_NULL)
+                        if (window.Type != E_FUNCTION_TYPE.FUNCTION_NULL)
                         {
                             NorleVel.FunctionViews.FunctionView functionView = window.GetFunctionView();
                             if (functionView != null)
@@ -692,16 +680,16 @@ namespace Welvirix.Logging
 
         private void ProcessDataLine(string line)
         {
-            string[] strArray = line.Split(new char[] { ',' });
-            if (strArray.Length < 0xff)
+            string[] aFields = line.Split(new char[] { ',' });
+            if (aFields.Length < 0xff)
             {
-                this.m_LastSnapshot.LoadFileString(strArray);
+                this.m_LastSnapshot.LoadFileString(aFields);
                 int startIndex = 3;
                 foreach (LogData data in this.m_Channels)
                 {
                     if (data.m_bInUse)
                     {
-                        startIndex += data.m_LastRdg.LoadFileString(strArray, startIndex, this.m_FileVersion);
+                        startIndex += data.m_LastRdg.LoadFileString(aFields, startIndex, this.m_FileVersion);
                     }
                 }
             }
@@ -748,24 +736,23 @@ namespace Welvirix.Logging
 
         private void LogReadings()
         {
-            LogChannelRdg data;
+            LogChannelRdg lastRdg;
             DisplayWindow[] currentFunctionWindowArray = this.m_ParentView.GetCurrentFunctionWindowArray();
             this.m_LastSnapshot.m_Time = LogSnapshot.SetMsTime(this.m_LastSnapshot.m_SnapShotId);
-            int num = -1;
+            int iChannel = -1;
             foreach (DisplayWindow window in currentFunctionWindowArray)
             {
-                num++;
-                if (num >= this.m_Channels.Length)
+                iChannel++;
+                if (iChannel >= this.m_Channels.Length)
                 {
                     break;
                 }
-                if (this.m_Channels[num].m_bInUse)
+                if (this.m_Channels[iChannel].m_bInUse)
                 {
-                    data = this.m_Channels[num].m_LastRdg;
+                    lastRdg = this.m_Channels[iChannel].m_LastRdg;
                     if (window != null)
                     {
-                        E_FUNCTION_TYPE type = window.Type;
-                        if (type != E_FUNCTION_TYPE.FUNCTION_NULL)
+                        if (window.Type != E_FUNCTION_TYPE.FUNCTION_NULL)
                         {
                             NorleVel.FunctionViews.FunctionView functionView = window.GetFunctionView();
                             if (functionView == null)
@@ -773,21 +760,21 @@ namespace Welvirix.Logging
                                 continue;
                             }
                             NorleVel.Controls.ChannelWindow channelWindow = functionView.GetChannelWindow();
-                            data.m_MainRdg = channelWindow.GetMainReading();
-                            data.m_MainRdgStr = channelWindow.GetMainReadingString();
-                            data.m_DecimalPlaces = channelWindow.DecimalPlaces;
-                            data.m_SecRdgStr = channelWindow.GetSecondaryText();
-                            data.m_AlarmState = channelWindow.Alarm;
-                            channelWindow.GetValueLabelStrings(ref data.m_ValueLabels);
-                            data.m_InRange = channelWindow.GetInRangeState();
-                            data.m_SensorTypetext = channelWindow.GetSensorTypeAuxText();
-                            data.m_SwitchState = channelWindow.GetSwitchState();
-                            data.m_RangeStr = channelWindow.Fullscale;
-                            data.m_UnitStr = channelWindow.GetUnitsText();
-                            data.m_CaptionStr = channelWindow.Caption;
-                            data.m_bAlarmCondition = channelWindow.GetAlarmCondition();
-                            data.m_bInTolerance = channelWindow.GetInToleranceStatus();
-                            this.m_Channels[num].m_LastRdg = data;
+                            lastRdg.m_MainRdg = channelWindow.GetMainReading();
+                            lastRdg.m_MainRdgStr = channelWindow.GetMainReadingString();
+                            lastRdg.m_DecimalPlaces = channelWindow.DecimalPlaces;
+                            lastRdg.m_SecRdgStr = channelWindow.GetSecondaryText();
+                            lastRdg.m_AlarmState = channelWindow.Alarm;
+                            channelWindow.GetValueLabelStrings(ref lastRdg.m_ValueLabels);
+                            lastRdg.m_InRange = channelWindow.GetInRangeState();
+                            lastRdg.m_SensorTypetext = channelWindow.GetSensorTypeAuxText();
+                            lastRdg.m_SwitchState = channelWindow.GetSwitchState();
+                            lastRdg.m_RangeStr = channelWindow.Fullscale;
+                            lastRdg.m_UnitStr = channelWindow.GetUnitsText();
+                            lastRdg.m_CaptionStr = channelWindow.Caption;
+                            lastRdg.m_bAlarmCondition = channelWindow.GetAlarmCondition();
+                            lastRdg.m_bInTolerance = channelWindow.GetInToleranceStatus();
+                            this.m_Channels[iChannel].m_LastRdg = lastRdg;
                         }
                     }
                 }
@@ -796,14 +783,12 @@ namespace Welvirix.Logging
             {
                 using (StreamWriter writer = File.AppendText(this.m_FullFilename))
                 {
-                    string fileString = this.m_LastSnapshot.GetFileString();
-                    writer.Write(fileString);
-                    foreach (LogData data2 in this.m_Channels)
+                    writer.Write(this.m_LastSnapshot.GetFileString());
+                    foreach (LogData data in this.m_Channels)
                     {
-                        if (data2.m_bInUse)
+                        if (data.m_bInUse)
                         {
-                            fileString = data2.m_LastRdg.GetFileString();
-                            writer.Write(fileString);
+                            writer.Write(data.m_LastRdg.GetFileString());
                         }
                     }
                     writer.WriteLine();
@@ -847,9 +832,9 @@ namespace Welvirix.Logging
             }
             else
             {
-                foreach (string str2 in directories)
+                foreach (string sDir in directories)
                 {
-                    files.Add(str2);
+                    files.Add(sDir);
                 }
                 NorleVel.Utilities.AmcFileTools.EraseDirectories(directories.Length, files);
             }
