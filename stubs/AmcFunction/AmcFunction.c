@@ -1,6 +1,6 @@
 /*
  * AmcFunction.c - stand-in for the instrument's measurement engine ("AmcFunction", the device),
- * built to libAmcFunction.so. Entry points: those of src/DPI612/Welvirix/Engine/DFuncs.cs.
+ * built to libAmcFunction.so. Entry points: those of src/Welvirix/DFuncs.cs.
  * A plain stand-in, not a rebuilt instrument: it keeps per-area state (E_FUNCTION_AREA, 7 areas) and
  * makes readings from it, in base units (UserToBaseUnits/BaseToUserUnits are the identity):
  *  - measured value: a steady value inside the area's full scale plus a little noise (a READING

@@ -1,444 +1,833 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using NorleVel;
+using Microsoft.WindowsCE.Forms;
 using NorleVel.FunctionViews;
+using NorleVel;
+using Resco.MessageBox;
+using Resco.Controls.OutlookControls;
+using Microsoft.Win32;
+using System.Drawing;
+using Resco.UIElements;
+using Welvirix.Controls;
+using UI;
+
 
 namespace Welvirix.UI.Forms
 {
-    /// <summary>
-    /// The calibrator's main screen: the members that the other parts use and none of them declares.
-    /// </summary>
     public partial class GFormCalibrator : GFormMessages
     {
-        #region Types
+        // Members
+        public System.Windows.Forms.Timer LogTimer = new System.Windows.Forms.Timer();
+        private int iLeakWindow = -1;
+        private int TestTimeSecs = 20;
+
+        private MouseEventHandler[] DisplayWindowEventHandler = new MouseEventHandler[7];
+
+        private string BatteryPrefix = "C";
+
+        private int SelectedWindow = -1;
 
         /// <summary>
-        /// Reasons that stop the user changing functions; set and cleared through AllowFunctionChange.
+        /// This function initialises this form.
         /// </summary>
-        [Flags]
-        public enum E_PREVENT_FUNCTION_CHANGE : ulong
+        private void InitializeComponent()
         {
-            HoldOn = 0x001,
-            AppRunning = 0x002,
-            DataLogging = 0x004,
-            Documenting = 0x008,
-            Window1Busy = 0x010,
-            Window2Busy = 0x020,
-            Window3Busy = 0x040,
-            Window4Busy = 0x080,
-            Window5Busy = 0x100,
-            Window6Busy = 0x200
+            this.TestTimer = new System.Windows.Forms.Timer();
+            this.MessageTimer = new System.Windows.Forms.Timer();
+            this.SuspendLayout();
+            // 
+            // TestTimer
+            // 
+            this.TestTimer.Interval = 1000;
+            this.TestTimer.Tick += new System.EventHandler(this.TestTimer_Tick);
+
+            // Tick event handler for message form
+            this.MessageTimer.Enabled = true;
+            this.MessageTimer.Tick += new System.EventHandler(MessageTimer_Tick); 
+
+            // 
+            // MainView
+            //
+            this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
+            this.ClientSize = new System.Drawing.Size(272, 480);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+            this.Name = "MainView";
+            this.Text = "MainView";
+            this.Closed += new System.EventHandler(this.MainView_Closed);
+            this.Click += new System.EventHandler(this.MainView_Click);
+            
+            // Disable scrolling.  Scrolling will be manually enabled when needed.
+            MainPagePanel.EnableScroll = false;
+            MainPagePanel.ShowPage(0);
+
+            this.ResumeLayout(false);
         }
 
-        private enum TaskButtton3Function
+         /// <summary>
+        /// Return the leak test duration.
+        /// </summary>
+        public long GetLeakTestTestTime()
         {
-            Save,
-            PrevNext
-        }
-
-        private enum TaskButtton4Function
-        {
-            Delete,
-            AddToFavourites
+            return this.TestTimeSecs;
         }
 
         /// <summary>
-        /// Result of a sensor firmware upgrade, as the engine reports it.
+        /// Set the leak test duration.
         /// </summary>
-        private enum FirmwareState
+        /// <param name="secs"></param>
+        public void SetLeakTestTestTime(int secs)
         {
-            SUCCESS = 0,
-            ERR_FILE_NOT_FOUND,
-            ERR_WRITE_FAILED,
-            ERR_SENSOR_TIMEOUT,
-            ERR_CHECKSUM,
-            ERR_INDIVIDUAL_CHECKSUM,
-            ERR_RECORD_SIZE,
-            ERR_INVALID_RECORD_STRUCTURE
+            this.TestTimeSecs = secs;
         }
 
         /// <summary>
-        /// Which sensors are connected (kept while Hold is on).
+        /// Return the leak teast waiting time
         /// </summary>
-        public struct SensorStates
+        public long GetLeakTestWaitTime()
         {
-            public bool IdosConnected;
-            public bool TerpsConnected;
-            public bool P1Connected;
+            return this.WaitTimeSecs;
         }
 
         /// <summary>
-        /// A device message held for the message thread.
+        /// Set the leak test waiting time.
         /// </summary>
-        private class AmcMessage
+        /// <param name="secs"></param>
+        public void SetLeakTestWaitTime(int secs)
         {
-            public int MessageId;
-            public int Param1;
-            public int Param2;
+            this.WaitTimeSecs = secs;
+        }
 
-            public AmcMessage(int iMessageId, int iParam1, int iParam2)
+        /// <summary>
+        /// Start the leak test.
+        /// </summary>
+        public void StartLeakTest(int iWindowId)
+        {
+            this.TestTimer.Enabled = false;
+            if (WaitTimeSecs > 0)
             {
-                MessageId = iMessageId;
-                Param1 = iParam1;
-                Param2 = iParam2;
+                CountDownTimerSecs = WaitTimeSecs;
+                eLeakState = E_LEAK_STATE.Waiting;
             }
-        }
-
-        /// <summary>
-        /// The splash screen shown until the application is shown.
-        /// </summary>
-        private class SplashScreen : Form
-        {
-            public void RemoveSplash()
+            else if (TestTimeSecs > 0)
             {
-                Close();
+                CountDownTimerSecs = TestTimeSecs;
+                eLeakState = E_LEAK_STATE.Timing;
             }
-        }
-
-        private delegate IntPtr WndProcDelegate(IntPtr hWnd, uint msg, IntPtr wParam, IntPtr lParam);
-
-        private delegate void AllowScrollDelegate(bool bState);
-
-        private delegate void AmcMessageDelegate(AmcMessage msg);
-
-        #endregion
-
-        #region Members
-
-        private ViewUpdateEvent ad;
-        private AutomationDoneEvent ae;
-        private FunctionChangeCompleteEvent af;
-        private VoidFunctionDelegate ag;
-        private DuciSetupCompleteEvent ah;
-
-        private static readonly Queue<AmcMessage> AmcMessageHoldingQueue = new Queue<AmcMessage>();
-        private static readonly object AmcMessageHoldingQueueLock = new object();
-
-        /// <summary>The message box of the engine's remote test message.</summary>
-        public static GMessageBox TestMessageBox;
-
-        /// <summary>The layouts of the channel windows.</summary>
-        public static ChannelWindowManager WindowManager = new ChannelWindowManager();
-
-        /// <summary>The documenting results table.</summary>
-        public static Welvirix.UI.Forms.Table.GFormTable formTable;
-
-        private SplashScreen SplashScreenForm;
-
-        private Resco.UIElements.UIScrollBar mainPageScrollIndicator
-        {
-            get { return ac; }
-        }
-
-        #endregion
-
-        #region Window procedure and message thread
-
-        private static IntPtr MainWndProc(IntPtr hWnd, uint msg, IntPtr wParam, IntPtr lParam)
-        {
-            if (NorleVel.Program.formCalibrator != null)
+            else
             {
-                return NorleVel.Program.formCalibrator.WndProc(hWnd, msg, wParam, lParam);
+                return;
             }
-            return DefWindowProc(hWnd, msg, wParam, lParam);
-        }
-
-        /// <summary>
-        /// Takes the held device messages one at a time and handles each on the UI thread.
-        /// </summary>
-        private void MessageThreadProc()
-        {
-            Thread.CurrentThread.IsBackground = true;
-            while (!IsDisposed)
+            iLeakWindow = iWindowId;
+            LeakTestDisplayWindow = FunctionWindowArray[iLeakWindow];
+            if (LeakTestDisplayWindow != null)
             {
-                AmcMessage msg = null;
-                lock (AmcMessageHoldingQueueLock)
+                LeakTestFunctionView = (MeasureFunctionView)LeakTestDisplayWindow.GetFunctionView();
+                if (LeakTestFunctionView != null)
                 {
-                    if (AmcMessageHoldingQueue.Count > 0)
+                    LeakTestFunctionView.SetLeakTestState(eLeakState);
+                    LeakTestFunctionView.TimeRemaining(CountDownTimerSecs);
+                }
+            }
+            Program.Instrument.SuppressPowerDown(E_POWER_SUPPRESS_TYPE.LEAK_TEST, iWindowId, true);
+            TestTimer.Enabled = true;
+        }
+
+        /// <summary>
+        /// Stop the leak test.
+        /// </summary>
+        public void StopLeakTest(int iWindowId)
+        {
+            if (iLeakWindow == iWindowId)
+            {
+                Program.Instrument.SuppressPowerDown(E_POWER_SUPPRESS_TYPE.LEAK_TEST, iWindowId, false);
+                eLeakState = E_LEAK_STATE.Idle;
+                if (LeakTestFunctionView != null)
+                {
+                    LeakTestFunctionView.SetLeakTestState(eLeakState);
+                }
+                LeakTestDisplayWindow = null;
+                iLeakWindow = -1;
+                TestTimer.Enabled = false;
+            }
+        }
+
+        /// <summary>
+        /// Abort the leak test immediately regardless of what state it is in.
+        /// </summary>
+        public void AbortLeakTest(int iWindowId)
+        {
+            Program.Instrument.SuppressPowerDown(E_POWER_SUPPRESS_TYPE.LEAK_TEST, iWindowId, false);
+            if (iLeakWindow == iWindowId)
+            {
+                eLeakState = E_LEAK_STATE.Idle;
+                LeakTestDisplayWindow = null;
+                iLeakWindow = -1;
+                TestTimer.Enabled = false;
+            }
+        }
+
+        /// <summary>
+        /// Perform a leak test.  This is called by the Timer.Tick event handler at regular intervals.
+        /// </summary>
+        private void DoLeakTest()
+        {
+            if ((iLeakWindow != -1) && (LeakTestFunctionView != null))
+            {
+                switch (eLeakState)
+                {
+                    case E_LEAK_STATE.Waiting:
+                        CountDownTimerSecs--;
+                        if (CountDownTimerSecs <= 0)
+                        {
+                            CountDownTimerSecs = (long)TestTimeSecs;
+                            eLeakState = E_LEAK_STATE.Timing;
+                            LeakTestFunctionView.SetLeakTestState(eLeakState);
+                        }
+                        LeakTestFunctionView.TimeRemaining(CountDownTimerSecs);
+                        break;
+                    case E_LEAK_STATE.Timing:
+                        CountDownTimerSecs--;
+                        if (CountDownTimerSecs <= 0)
+                        {
+                            eLeakState = E_LEAK_STATE.Done;
+                            LeakTestFunctionView.SetLeakTestState(eLeakState);
+                            Program.Instrument.SuppressPowerDown(E_POWER_SUPPRESS_TYPE.LEAK_TEST, iLeakWindow, false);
+                        }
+                        else
+                        {
+                            LeakTestFunctionView.TimeRemaining(CountDownTimerSecs);
+                        }
+                        break;
+                }
+            }
+        }
+
+        private void getc_Click(object sender, System.EventArgs e)
+        {
+        }
+
+        #region Windows Message Handling
+        private IntPtr WndProc(
+                IntPtr hWnd,
+                uint msg,
+                IntPtr wParam,
+                IntPtr lParam
+                )
+        {
+            if (InvokeRequired)
+            {
+                // the engine posts from its own thread: handle the message on the UI thread, as CE's message loop does,
+                // unless the form is gone
+                if (IsHandleCreated)
+                {
+                    BeginInvoke(new WndProcDelegate(WndProc), hWnd, msg, wParam, lParam);
+                }
+                return IntPtr.Zero;
+            }
+            IntPtr iRet = IntPtr.Zero;
+            Message winMsg = new Message();
+            winMsg.Msg = (int)msg;
+            winMsg.WParam = wParam;
+            winMsg.LParam = lParam;
+            if (!HandleUserMessage(ref winMsg))
+            {
+                switch (msg)
+                {
+
+                    case 6: //ignore window activate message, otherwise will be closed
+                        break;
+
+                    default:
+                        iRet = CallWindowProc(lpPrevWndFunc, hWnd, msg, wParam, lParam);
+                        break;
+                }
+            }
+            return (iRet);
+        }
+
+
+        /// <summary>
+        /// This function handle all user messages that is being received when the VER is opened.
+        /// </summary>
+        /// <param name="msg"></param>
+        /// <returns></returns>
+        private bool HandleUserMessage(ref Message msg)
+        {
+            bool bHandled = true;
+            int _iFirstArg = (int)msg.WParam;
+            int _iSecondArg = (int)msg.LParam;
+            if (msg.Msg == Convert.ToInt32(MESG_SHOW_NORLEVEL_APP))
+            {
+                 Show();
+                 NorleVel.Main.RotateDisplay.ShowTaskBar(false);
+                 if (SplashScreenForm != null)
+                 {
+                     SplashScreenForm.RemoveSplash();
+                 }
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_MASS_STORAGE_MODE))
+            {
+                RemoteModeStatusChange(_iFirstArg, _iSecondArg);
+                return true;
+            }
+
+            if (GetType() == typeof(GFormCalibrator))
+            {
+                bool bPlaybackMode = DInstrument.OperatingMode == E_OPERATION_MODE.PLAYBACK_KEYPRESS ||
+                    DInstrument.OperatingMode == E_OPERATION_MODE.PLAYBACK_PERIODIC;
+
+                if (bPlaybackMode || DInstrument.HoldOn)
+                {
+                    if( msg.Msg == Convert.ToInt32(MESG_SENSOR_DISCONNECTED) )
                     {
-                        msg = AmcMessageHoldingQueue.Dequeue();
+                        StoreSensorDisConnect(_iFirstArg, _iSecondArg);
+                    }
+                    else if( msg.Msg == Convert.ToInt32(MESG_SENSOR_CONNECTED) )
+                    {
+                        StoreSensorConnect(_iFirstArg, _iSecondArg);
+                    }
+
+                    return (true);
+                }
+            }
+
+            if (msg.Msg == Convert.ToInt32(MESG_NEW_READING))
+            {
+                NewReadingFunction(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_SENSOR_DISCONNECTED))
+            {
+                AmcQueueMessage(Convert.ToInt32(MESG_SENSOR_DISCONNECTED), _iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_SENSOR_CONNECTED))
+            {
+                AmcQueueMessage(Convert.ToInt32(MESG_SENSOR_CONNECTED), _iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_FUNCTION_VIEW_UPDATE))
+            {
+                ViewUpdateFunction(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_VIEW_STATUS_UPDATE))
+            {
+                ViewUpdateStatus(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_FUNCTION_SETTING_CHANGED))
+            {
+                SettingChangedFunction(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_REMOTE_MODE))
+            {
+                RemoteModeStatusChange(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_REQUEST_SETTING))
+            {
+                AmcQueueMessage(Convert.ToInt32(MESG_REQUEST_SETTING), _iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_REQUEST_FUNCTION))
+            {
+                AmcQueueMessage(Convert.ToInt32(MESG_REQUEST_FUNCTION), _iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_FUNCTION_SWITCH_TEST_UPDATE))
+            {
+                FunctionSwitchTestUpdate(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_FUNCTION_WIRE_MODE_UPDATE))
+            {
+                FunctionWireModeUpdate(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_AMCFUNCTION_STATUS))
+            {
+                FunctionAmcDllStatus(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_FUNCTION_PROCESS_UPDATE))
+            {
+                FunctionProcessUpdate(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_REQUEST_UNITS))
+            {
+                AmcQueueMessage(Convert.ToInt32(MESG_REQUEST_UNITS), _iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_REQUEST_TC_TYPE_CHANGE))
+            {
+                AmcQueueMessage(Convert.ToInt32(MESG_REQUEST_TC_TYPE_CHANGE), _iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_REQUEST_RTD_TYPE_CHANGE))
+            {
+                AmcQueueMessage(Convert.ToInt32(MESG_REQUEST_RTD_TYPE_CHANGE), _iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_TC_TYPE_CHANGE))
+            {
+                TCTypeChange(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_RTD_TYPE_CHANGE))
+            {
+                RTDTypeChange(_iFirstArg, _iSecondArg);
+            }
+
+            else if (msg.Msg == Convert.ToInt32(MESG_SERIAL_NO_CHANGE_REQUEST))
+            {
+                SerialNumberChangeRequest(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_BRAND_ID_CHANGE_REQUEST))
+            {
+                BrandIdChangeRequest(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_ASSY_ID_CHANGE_REQUEST))
+            {
+                AssemblyIdChangeRequest(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_CAL_SAMPLE_DONE))
+            {
+                CalSampleDone();
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_IN_TOLERANCE_UPDATE))
+            {
+                InToleranceStatusChange(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_FUNCTION_RANGE_UPDATE))
+            {
+                RangeStatusChange(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_MEMORY_CMD))
+            {
+                DuciMemoryCmdHandler(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_FAULT_CONDITION))
+            {
+                FaultCondition(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_FULLSCALE_CHANGE))
+            {
+                FullScaleChange(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_PROC_COMPLETE))
+            {
+                DuciProcedureComplete(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_SENSOR_STATUS))
+            {
+                FunctionSensorStatus(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_SENSOR_RESET_STATUS))
+            {
+                FunctionSensorResetStatus(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_SHOW_NORLEVEL_APP))
+            {
+                ReshowApp(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_CAL_STATUS))
+            {
+                FunctionCalStatus(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_REQUEST_FUNCTION_MODE))
+            {
+                SetFunctionMode(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_SENSOR_FIRMWARE_UPGRADE))
+            {
+                UpdateSensorUpgradeStatus(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_AUTO_UNITS_CHANGE))
+            {
+                AutoUnitsChange(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_FUNCTION_MODE_CHANGED))
+            {
+                FunctionModeChanged(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_POWERDOWN_SUPPRESSED))
+            {
+                FunctionPowerDownSuppressed(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_INSTANT_ON_RESUME))
+            {
+                InstantOnResume(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_POWER_BUTTON_PRESSED))
+            {
+                HandlePowerButton(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_POWER_BUTTON_LONG_PRESS))
+            {
+                HandlePowerButtonLongPress(_iFirstArg, _iSecondArg); 
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_CANCEL_SHUTDOWN))
+            {
+                CancelPowerButton(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_START_DOC_PROC_MESSAGE))
+            {
+                RunDocProcedure(_iFirstArg, _iSecondArg); 
+            }
+
+           
+            else if (msg.Msg == Convert.ToInt32(MESG_AUTOMATION_TYPE))
+            {
+                AmcQueueMessage(Convert.ToInt32(MESG_AUTOMATION_TYPE), _iFirstArg, _iSecondArg);
+            }
+
+            else if (msg.Msg == Convert.ToInt32(MESG_ENABLE_SHARED_HART_READINGS))
+            {
+                EnableSharedHARTData(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_ENABLE_SHARED_FF_READINGS))
+            {
+                EnableSharedFFData(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_SETPOINT))
+            {
+                RemoteSetPointRequest(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_REQUEST_USER_ACTION))
+            {
+                AmcQueueMessage(Convert.ToInt32(MESG_REQUEST_USER_ACTION), _iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_SET_PARAMETER))
+            {
+                AmcQueueMessage(Convert.ToInt32(MESG_SET_PARAMETER), _iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_SET_PROCESS_TARE))
+            {
+                AmcQueueMessage(Convert.ToInt32(MESG_SET_PROCESS_TARE), _iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_SET_PROCESS_ALARM))
+            {
+                AmcQueueMessage(Convert.ToInt32(MESG_SET_PROCESS_ALARM), _iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_SET_PROCESS_FILTER))
+            {
+                AmcQueueMessage(Convert.ToInt32(MESG_SET_PROCESS_FILTER), _iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_SET_PROCESS_FLOW))
+            {
+                AmcQueueMessage(Convert.ToInt32(MESG_SET_PROCESS_FLOW), _iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_SET_PROCESS_SCALING))
+            {
+                AmcQueueMessage(Convert.ToInt32(MESG_SET_PROCESS_SCALING), _iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_SET_PROCESS_OFFSET))
+            {
+                AmcQueueMessage(Convert.ToInt32(MESG_SET_PROCESS_OFFSET), _iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_HOST_APP_HEART_BEAT))
+            {
+                HostApplicationHeartBeat(_iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_CANT_GET_COMMUNICATOR_ON))
+            {
+                AmcQueueMessage(Convert.ToInt32(MESG_CANT_GET_COMMUNICATOR_ON), _iFirstArg, _iSecondArg);
+            }
+            else if (msg.Msg == Convert.ToInt32(MESG_BATTERY_CRITICAL))
+            {
+                BatteryCritical(_iFirstArg, _iSecondArg);
+            }
+            else
+            {
+                bHandled = false;
+            }
+            return (bHandled);
+        }
+        #endregion
+
+        public GFormCalibrator()
+        {
+
+            #region controlsInitialise
+            ChannelWindowPanel = new Resco.UIElements.UIPanel();
+            ChannelSelectPanel = new GUIMenu(this);
+            ((Resco.UIElements.UIRectangle)(this.ChannelWindowPanel)).Layout = new Resco.UIElements.ElementLayout(Resco.UIElements.HAlignment.Left, Resco.UIElements.VAlignment.Top, 0, 0, 0, 0, 272, 414);
+            ((Resco.UIElements.UIRectangle)(this.ChannelSelectPanel)).Layout = new Resco.UIElements.ElementLayout(Resco.UIElements.HAlignment.Left, Resco.UIElements.VAlignment.Top, 0, 0, 0, 0, 272, 414);
+            ((Resco.UIElements.UIScrollView)(this.ChannelSelectPanel)).AllowedScrollDirection = Resco.UIElements.ScrollDirection.None;
+            ((Resco.UIElements.UIScrollView)(this.ChannelSelectPanel)).EnableScroll = false;
+            this.ChannelSelectPanel.ItemSelect += new GUIMenu.MenuItemSelectEvent(ChannelSelectPanel_ItemSelect);
+
+            MainPagePanel.Children.Add(this.ChannelWindowPanel);
+            MainPagePanel.Children.Add(this.ChannelSelectPanel);
+            MainPagePanel.SelectedPageIndexChanged += new SelectedIndexChangedEventHandler(MainPagePanel_SelectedPageIndexChanged);
+
+            MainPagePanel.EnableScroll = false;
+
+            ((Resco.UIElements.UIScrollIndicator)(mainPageScrollIndicator)).MinimalThumbSize = 272 / MainPagePanel.Children.Count;
+
+            mainPageScrollIndicator.Enabled = false;
+
+            
+            // Subclass the parent window so that we can receive messages
+            lpPrevWndFunc = GetWindowLong(this.Handle, -4);
+            MainViewWndProc = new WndProcDelegate(this.WndProc);
+            SetWindowLong(this.Handle, -4, MainViewWndProc);
+
+            InitializeComponent();
+
+            isInitialised = true;
+
+            InitDocumenting();
+            InitFileSetup();
+            InitDataLogging();
+            InitWifi();
+            InitSharedData();
+
+
+            CreateStorageArea();
+        }
+        #endregion
+        
+        private void MainPagePanel_SelectedPageIndexChanged(object sender, SelectedIndexChangedEventArgs e)
+        {
+
+            if (DInstrument.OperatingMode != default(E_OPERATION_MODE))
+            {
+                return;
+            }
+
+            if (e.NewIndex == 0)
+            {
+                this.gformPanelFooter.getButton4().Click -= new UIMouseEventHandler(this.LeftPage_Touch);
+                this.setButton4();
+                this.gformPanelFooter.getButton3().Click -= new UIMouseEventHandler(this.SaveTaskEventhandler);
+                this.gformPanelFooter.getButton4().Click -= new UIMouseEventHandler(this.AddToFavourites);
+                this.setButton3();
+                this.gformPanelFooter.imgDivider3.Visible = true;
+                return;
+            }
+            else if (e.NewIndex == 1)
+            {
+                this.gformPanelFooter.getButton4().Click -= new UIMouseEventHandler(this.RightPage_Touch);
+                this.gformPanelFooter.getButton4().Visible = true;
+                this.gformPanelFooter.getButton4().UnscribeDefaultHandler();
+                this.gformPanelFooter.getButton4().Image = ButtonIcons.GetLogLast();
+                this.gformPanelFooter.getButton4().AddClickEventHandler(this.LeftPage_Touch);
+
+                this.gformPanelFooter.getButton3().Click -= new UIMouseEventHandler(this.HoldButton_Touch);
+                this.gformPanelFooter.getButton3().Visible = true;
+                this.gformPanelFooter.getButton3().UnscribeDefaultHandler();
+                this.gformPanelFooter.getButton3().Image = ButtonIcons.GetFileSave();
+                this.gformPanelFooter.getButton3().AddClickEventHandler(this.SaveTaskEventhandler);
+
+                if (ChannelSelectPanel.TaskStack.Count > 1)
+                {
+                    if (System.IO.Path.GetFileName(ChannelSelectPanel.TaskStack.Peek()).ToUpper() == "USER")
+                    {
+                        ShowTaskButton4(TaskButtton4Function.Delete);
+                    }
+                    else
+                    {
+                        ShowTaskButton4(TaskButtton4Function.AddToFavourites);
                     }
                 }
+                 
 
-                if (msg == null)
-                {
-                    Thread.Sleep(50);
-                    continue;
-                }
+                this.gformPanelFooter.imgDivider3.Visible = true;
 
-                try
-                {
-                    Invoke(new AmcMessageDelegate(HandleAmcMessage), new object[] { msg });
-                }
-                catch (Exception)
-                {
-                    if (IsDisposed)
-                    {
-                        return;
-                    }
-                }
+                return;
             }
         }
 
-        private void HandleAmcMessage(AmcMessage msg)
-        {
-            uint id = (uint)msg.MessageId;
-            int p1 = msg.Param1;
-            int p2 = msg.Param2;
 
-            if (id == MESG_SENSOR_DISCONNECTED) SensorDisconnectedFunction(p1, p2);
-            else if (id == MESG_SENSOR_CONNECTED) SensorConnectedFunction(p1, p2);
-            else if (id == MESG_REQUEST_SETTING) FunctionRequestSetting(p1, p2);
-            else if (id == MESG_REQUEST_FUNCTION) RequestFunction(p1, p2);
-            else if (id == MESG_REQUEST_UNITS) RequestUnits(p1, p2);
-            else if (id == MESG_REQUEST_TC_TYPE_CHANGE) RequestTCType(p1, p2);
-            else if (id == MESG_REQUEST_RTD_TYPE_CHANGE) RequestRTDType(p1, p2);
-            else if (id == MESG_AUTOMATION_TYPE) RequestAutomationType(p1, p2);
-            else if (id == MESG_REQUEST_USER_ACTION) RemoteUserAction(p1, p2);
-            else if (id == MESG_SET_PARAMETER) SetFunctionParameterRequest(p1, p2);
-            else if (id == MESG_SET_PROCESS_TARE) SetFunctionProcessTareRequest(p1, p2);
-            else if (id == MESG_SET_PROCESS_ALARM) SetFunctionProcessAlarmRequest(p1, p2);
-            else if (id == MESG_SET_PROCESS_FILTER) SetFunctionProcessFilterRequest(p1, p2);
-            else if (id == MESG_SET_PROCESS_FLOW) SetFunctionProcessFlowRequest(p1, p2);
-            else if (id == MESG_SET_PROCESS_SCALING) SetFunctionProcessScalingRequest(p1, p2);
-            else if (id == MESG_SET_PROCESS_OFFSET) SetFunctionProcessOffsetRequest(p1, p2);
-            else if (id == MESG_CANT_GET_COMMUNICATOR_ON) CantGetHartOn(p1, p2);
-        }
-
-        /// <summary>
-        /// A new reading of a function area (iParam1) and channel (iParam2): shown in the area's window.
-        /// </summary>
-        public override void NewReadingFunction(int iArea, int iChannelIndex)
+        private void ShowTaskButton3(TaskButtton3Function btnFunc)
         {
-            ViewUpdateFunction(iArea, iChannelIndex);
-        }
-
-        /// <summary>
-        /// The switch input of a function area (iParam1) changed (iParam2: bit 0 closed, 0x10 a switch test event): its view shows it.
-        /// </summary>
-        public override void FunctionSwitchTestUpdate(int iArea, int iSwitchState)
-        {
-            FunctionView fv = GetFunctionView((E_FUNCTION_AREA)iArea);
-            if (fv != null)
+            this.gformPanelFooter.getButton3().Size = new System.Drawing.Size(65, 42);
+            this.gformPanelFooter.imgDivider3.Visible = true;
+            this.gformPanelFooter.getButton3().UnscribeDefaultHandler();
+            if (btnFunc == TaskButtton3Function.Save )
             {
-                fv.SwitchTestUpdate(iSwitchState);
+                this.gformPanelFooter.getButton3().Click -= new UIMouseEventHandler(this.clickShowPrevNextFiles);
+                this.gformPanelFooter.getButton3().Image = ButtonIcons.GetFileSave();
+                this.gformPanelFooter.getButton3().AddClickEventHandler(this.SaveTaskEventhandler);
             }
-        }
-
-        /// <summary>
-        /// The process of a function area (iParam1) started (iParam2 1) or ended (0): a process that ended
-        /// by itself is stopped in its view, as its Stop button does, and the automation is reported done.
-        /// </summary>
-        public override void FunctionProcessUpdate(int iArea, int iState)
-        {
-            SourceFunctionView sv = GetFunctionView((E_FUNCTION_AREA)iArea) as SourceFunctionView;
-            if ((iState == 0) && (sv != null) && sv.ProcessActive)
+            else
             {
-                sv.StopActiveProcess();
-                if (ae != null)
+                this.gformPanelFooter.getButton3().Click -= new UIMouseEventHandler(this.SaveTaskEventhandler);
+                if (ChannelSelectPanel.IsSinglePage)
                 {
-                    ae();
+                    this.gformPanelFooter.getButton3().Visible = false;
+                }
+                else
+                {
+                    this.gformPanelFooter.getButton3().Image = ButtonIcons.GetLogNext();
+                    this.gformPanelFooter.getButton3().AddClickEventHandler(this.clickShowPrevNextFiles);
                 }
             }
+            this.gformPanelFooter.getButton3().Visible = true;
         }
 
-        /// <summary>
-        /// The engine has taken a calibration sample: the open calibration screen goes on.
-        /// </summary>
-        public override void CalSampleDone()
+        private void ShowTaskButton4(TaskButtton4Function btnFunc)
         {
-            if (GFormCalView.ActiveView != null)
+            this.gformPanelFooter.getButton4().Size = new System.Drawing.Size(65, 42);
+            this.gformPanelFooter.imgDivider3.Visible = true;
+            this.gformPanelFooter.getButton4().UnscribeDefaultHandler();
+            this.gformPanelFooter.getButton4().Click -= new UIMouseEventHandler(this.LeftPage_Touch);
+            if (btnFunc == TaskButtton4Function.Delete)
             {
-                GFormCalView.ActiveView.CalSampleDone();
+                this.gformPanelFooter.getButton4().Click -= new UIMouseEventHandler(this.AddToFavourites);
+                this.gformPanelFooter.getButton4().Image = ButtonIcons.GetFileDelete();
+                this.gformPanelFooter.getButton4().AddClickEventHandler(this.DeleteTaskEventhandler);
             }
-        }
-
-        /// <summary>
-        /// While a host application has been launched, allows function changes again once it has ended.
-        /// </summary>
-        private void MessageTimer_Tick(object sender, EventArgs e)
-        {
-            if ((DInstrument.SDC625AppProcess != null) || (DInstrument.FFBAppProcess != null))
+            else
             {
-                checkAppRunning();
+                this.gformPanelFooter.getButton4().Click -= new UIMouseEventHandler(this.DeleteTaskEventhandler);
+                this.gformPanelFooter.getButton4().Image = ButtonIcons.GetAddUser();
+                this.gformPanelFooter.getButton4().AddClickEventHandler(this.AddToFavourites);
             }
+            this.gformPanelFooter.getButton4().Visible = true;
         }
 
-        private void TestTimer_Tick(object sender, EventArgs e)
+        private void HideTaskButton4()
         {
-            DoLeakTest();
+            this.gformPanelFooter.getButton3().Click -= new UIMouseEventHandler(this.RightPage_Touch);
+            this.gformPanelFooter.getButton3().Click -= new UIMouseEventHandler(this.clickShowPrevNextFiles);
+            this.gformPanelFooter.getButton3().AddClickEventHandler(this.SaveTaskEventhandler);
+            this.gformPanelFooter.getButton3().Image = ButtonIcons.GetFileSave();
+
+            this.gformPanelFooter.getButton4().UnscribeDefaultHandler();
+            this.gformPanelFooter.getButton4().Click -= new UIMouseEventHandler(this.DeleteTaskEventhandler);
+            this.gformPanelFooter.getButton4().AddClickEventHandler(this.LeftPage_Touch);
+            this.gformPanelFooter.getButton4().Image = ButtonIcons.GetLogLast();
         }
 
-        #endregion
 
-        #region Function views
-
-        /// <summary>
-        /// Returns the view shown in the given function area, or null.
-        /// </summary>
-        public FunctionView GetFunctionView(E_FUNCTION_AREA eArea)
+        private void SaveTaskEventhandler(object sender, UIMouseEventArgs e)
         {
-            DisplayWindow dw = GetDisplayWindow(eArea);
-            return (dw == null) ? null : dw.GetFunctionView();
+            this.SaveCurrentAsTask();
         }
 
-        /// <summary>
-        /// Returns the measure or source views of a function area, indexed by E_FUNCTION_TYPE, or null.
-        /// </summary>
-        public FunctionView[] GetFunctionViewArray(E_FUNCTION_AREA eArea, E_IO_TYPE eIoType)
+        private void AddToFavourites(object sender, UIMouseEventArgs e)
         {
-            DisplayWindow dw = GetDisplayWindow(eArea);
-            if (dw == null)
+           
+            if ((MainPagePanel.SelectedPageIndex > 0) && (ChannelSelectPanel.TaskStack.Count >1))
             {
-                return null;
+                ChannelSelectPanel.CopySelectedFiles();
             }
-            return (eIoType == E_IO_TYPE.IO_SOURCE) ? dw.SourceFunctionViews : dw.MeasureFunctionViews;
+
+            ShowTaskButton3(TaskButtton3Function.Save);
+            
         }
 
-        private DisplayWindow GetDisplayWindow(E_FUNCTION_AREA eArea)
+        private void DeleteTaskEventhandler(object sender, UIMouseEventArgs e)
         {
-            if ((FunctionWindowArray == null) || (eArea < 0) || ((int)eArea >= FunctionWindowArray.Length))
+            if ((MainPagePanel.SelectedPageIndex > 0) && (ChannelSelectPanel.TaskStack.Count > 1))
             {
-                return null;
+                ChannelSelectPanel.DeleteSelectedFiles();
             }
-            return FunctionWindowArray[(int)eArea];
+           
         }
+    
+        /// <summary>
+        /// Shows the first page of the main panel.
+        /// </summary>
+        public void SetPage()
+        {
+            MainPagePanel.ShowPage(0, 0);
+        }
+
 
         /// <summary>
-        /// Opens the task settings with the functions of the channel windows.
+        /// Checks if host application is running and if enable/disable accordingly
         /// </summary>
-        private void TaskSetupButtonFunction()
+        public void checkAppRunning()
         {
-            NorleVel.Program.formCalibratorTasks.Initialise();
-            for (int i = 0; i < DInstrument.MAX_VISIBLE_VIEWS; i++)
+            bool bHostApp625Running = false;
+            if (DInstrument.SDC625AppProcess != null)
             {
-                FunctionView fv = GetFunctionView((E_FUNCTION_AREA)i);
-                NorleVel.FunctionData fd = (fv != null) ? fv.GetFunctionData() : null;
-                if (fd != null)
+                if (!DInstrument.SDC625AppProcess.HasExited)
                 {
-                    NorleVel.Program.formCalibratorTasks.LoadSettings((E_FUNCTION_AREA)i, FunctionWindowArray[i].Type,
-                        fv.GetDescription(), FunctionWindowArray[i].Direction, fd.GetCaption(), fd.GetUnits(),
-                        fd.GetUnitsType(), (E_UTILITY_TYPE)fd.GetUtility());
+                    bHostApp625Running = true;
                 }
             }
-            if (NorleVel.Program.formCalibratorTasks.ShowDialogForm() == DialogResult.OK)
+            bool bHostAppFFBRunning = false;
+            if (DInstrument.FFBAppProcess != null)
             {
-                for (int i = 0; i < DInstrument.MAX_VISIBLE_VIEWS; i++)
+                if (!DInstrument.FFBAppProcess.HasExited)
                 {
-                    NorleVel.Setup.ChannelSettingsData cs = NorleVel.Program.formCalibratorTasks.ChannelSettingsWindowArray[i].ChannelSettings;
-                    SetFunctionWindow(i, cs.GetFunctionType(), cs.GetIoType(), cs.GetUtilityType(), cs.GetCaptionText(), cs.GetUnits());
-                }
-                CreateViews(GetNumWindows());
-            }
-        }
-
-        #endregion
-
-        #region Remote (DUCI) commands
-
-        /// <summary>
-        /// True when the engine can take a DUCI command.
-        /// </summary>
-        public static bool QueryReadyForCommand()
-        {
-            return DLL.QueryReadyForCommand() != 0;
-        }
-
-        /// <summary>
-        /// Has the engine execute a DUCI command.
-        /// </summary>
-        public static int ExecuteCommand(string sCommand)
-        {
-            return DLL.ExecuteCommand(Encoding.ASCII.GetBytes(sCommand + "\0"));
-        }
-
-        #endregion
-
-        #region Battery
-
-        /// <summary>
-        /// Warns when the fitted rechargeable battery fails the engine's authentication.
-        /// </summary>
-        private void TestBatterySha1()
-        {
-            int iMilliVolts = 0;
-            bool bRechargeable = false;
-            bool bGenuine = false;
-            DLL.AmcGetBatteryVolts(ref iMilliVolts, ref bRechargeable);
-            if (bRechargeable)
-            {
-                DLL.AmcTestBatterySha1(ref bGenuine);
-                if (!bGenuine)
-                {
-                    GMessageBox.ShowDialog("ID_BATTERY", "ID_BATTERY_NOT_AUTHENTIC", GMessageBoxButtons.OK, GMessageBoxIcon.Warning);
+                    bHostAppFFBRunning = true;
                 }
             }
+            //This flag gets set when the host application is launched
+            bool bHostAppRunning =  bHostApp625Running | bHostAppFFBRunning;
+
+            NorleVel.Program.formCalibrator.AllowFunctionChange(GFormCalibrator.E_PREVENT_FUNCTION_CHANGE.AppRunning, !bHostAppRunning);
         }
 
-        /// <summary>
-        /// Logs the battery voltage (the last MAX_BATTERY_LOG_ENTRIES readings) and warns when the
-        /// voltage of non-rechargeable batteries lies outside their range.
-        /// </summary>
-        private void CheckBatteryVoltage()
+
+        public void AllowFunctionChange(GFormCalibrator.E_PREVENT_FUNCTION_CHANGE eFlag, Boolean bState)
         {
-            int iMilliVolts = 0;
-            bool bRechargeable = false;
-            DLL.AmcGetBatteryVolts(ref iMilliVolts, ref bRechargeable);
+            if (bState)
+            {
+                this.PreventFunctionChangeMask &= (~(UInt64)eFlag);
+            }
+            else
+            {
+                this.PreventFunctionChangeMask |= (UInt64)eFlag;
+            }
+
             try
             {
-                List<string> lines = new List<string>();
-                if (File.Exists(Paths.BATTERYLOGFILE))
-                {
-                    lines.AddRange(File.ReadAllLines(Paths.BATTERYLOGFILE));
-                }
-                lines.Add(DateTime.Now.ToString(GetDateTimeFormatString(true)) + "\t" + iMilliVolts.ToString());
-                if (lines.Count > MAX_BATTERY_LOG_ENTRIES)
-                {
-                    lines.RemoveRange(0, lines.Count - MAX_BATTERY_LOG_ENTRIES);
-                }
-                File.WriteAllLines(Paths.BATTERYLOGFILE, lines.ToArray());
+                Boolean bAnyFlagSet = this.PreventFunctionChangeMask != 0;
+                this.AllowBlueBarScroll(!bAnyFlagSet);
+                this.AllowMainPageScroll(!bAnyFlagSet);
             }
             catch (Exception)
             {
             }
+        }
 
-            if (!bRechargeable && (iMilliVolts > 0) &&
-                ((iMilliVolts < LOWER_BATTERY * BATTERY_OFF_LOWER_FACTOR) || (iMilliVolts > UPPER_BATTERY * BATTERY_OFF_UPPER_FACTOR)))
+
+
+        /// <summary>
+        /// This function allows or disallow the scrolling of the blue bar.
+        /// Since this can be invoked any thread, we need to use invoke to execute this in the main thread.
+        /// </summary>
+        /// <param name="bState"></param>
+        private void AllowBlueBarScroll(Boolean bState)
+        {
+            if (this.mainPageScrollIndicator.InvokeRequired)
             {
-                GMessageBox.ShowDialog("ID_BATTERY", "ID_CHECK_BATTERY", GMessageBoxButtons.OK, GMessageBoxIcon.Warning);
+                this.mainPageScrollIndicator.Invoke(new AllowScrollDelegate(AllowBlueBarScroll), new object[] { bState });
+                return;
             }
+            this.mainPageScrollIndicator.SuspendLayout();
+            this.mainPageScrollIndicator.Enabled = bState;
+            this.mainPageScrollIndicator.Enabled = false;
+            this.mainPageScrollIndicator.Invalidate();
+            this.mainPageScrollIndicator.ResumeLayout();
         }
 
         /// <summary>
-        /// Gives the touch debounce time its initial value when none is set.
+        /// This function allows or disallow the scrolling of the main page.
+        /// Since this can be invoked any thread, we need to use invoke to execute this in the main thread.
         /// </summary>
-        private void SetInitialDebounceValue(int iValue)
+        /// <param name="bState"></param>
+        private void AllowMainPageScroll(Boolean bState)
         {
-            if (NorleVel.Program.Instrument.GetDebounceTime() <= 0)
+            if (this.MainPagePanel.InvokeRequired)
             {
-                NorleVel.Program.Instrument.SetDebounceTime(iValue);
-                NorleVel.Program.Instrument.DebounceTime_WriteToFile();
+                this.MainPagePanel.Invoke(new AllowScrollDelegate(AllowMainPageScroll), new object[] { bState });
+                return;
             }
+            this.bAllowScrolling = bState;
         }
 
         /// <summary>
-        /// The battery is nearly empty: ends data logging, warns and switches the instrument off.
+        /// Returns true if all flags are clear.
         /// </summary>
-        public override void BatteryCritical(int iParam1, int iParam2)
+        /// <returns></returns>
+        public Boolean IsFunctionChangeAllowed()
         {
-            if (IsFunctionRunning(E_PREVENT_FUNCTION_CHANGE.DataLogging) && (DInstrument.LogFunction != null))
-            {
-                DInstrument.LogFunction.ExitLogging();
-            }
-            GMessageBox.ShowDialog("ID_BATTERY", "ID_BATTERY_CRITICAL_SWITCHING_OFF", GMessageBoxButtons.OK, GMessageBoxIcon.Error);
-            DLL.AmcShutdown();
-            AbortProgram();
+            return ((this.PreventFunctionChangeMask == 0));
         }
 
-        #endregion
+        /// <summary>
+        /// Returns true if the specified bit is high.
+        /// </summary>
+        /// <param name="eFlag"></param>
+        /// <returns></returns>
+        public Boolean IsFunctionRunning(GFormCalibrator.E_PREVENT_FUNCTION_CHANGE eFlag)
+        {
+            return ((this.PreventFunctionChangeMask & (UInt64)eFlag) == (UInt64)eFlag);
+        }
     }
 }
