@@ -336,6 +336,14 @@ namespace DPI612.Tests
             p.Answer("ID_CANCEL");
             Assert.Equal(E_MENU_ID.SETTINGS, p.Run(() => Top.theMenuID));
 
+            DInstrument instrument = p.Run(() => Program.Instrument);
+            p.Run(() => instrument.Config.Save(ref instrument.Config.SettingsTable, "SKELETON PIN", "2580"));
+            p.Tap("ADVANCED");
+            p.Keypad<PINEntryForm>("7", "7", "7", "7");     // a service PIN is the one this instrument's Config.xml holds
+            p.Answer("ID_CANCEL");
+            p.Run(() => instrument.Config.Save(ref instrument.Config.SettingsTable, "SKELETON PIN", "7777"));
+            Assert.Equal(E_MENU_ID.SETTINGS, p.Run(() => Top.theMenuID));
+
             p.Tap("ADVANCED");
             p.Keypad<PINEntryForm>(UserPin().Select(c => c.ToString()).ToArray());
             Assert.Equal(E_MENU_ID.CALIBRATION, p.Run(() => Top.theMenuID));

@@ -9,10 +9,11 @@ namespace Welvirix.Utilities.Keypads
 {
     public class PINEntryForm : NumericEntryFormBase
     {
-        private const string SKELETON_PIN = "7777";
-        private const string CONFIGURATION_PIN = "1129";
-        private const string ENGINEERING_PIN = "1875";
-        private const string SW_UPDATE_PIN = "5487";
+        // The service PINs are set per instrument in Config.xml, under these keys
+        private const string SKELETON_PIN = "SKELETON PIN";
+        private const string CONFIGURATION_PIN = "CONFIGURATION PIN";
+        private const string ENGINEERING_PIN = "ENGINEERING PIN";
+        private const string SW_UPDATE_PIN = "SW UPDATE PIN";
 
 
         private uint lengthLimit;
@@ -91,6 +92,7 @@ namespace Welvirix.Utilities.Keypads
         private void DoPINCheck()
         {
             string configuredCalibrationPIN;
+            var config = NorleVel.Program.Instrument.Config;
 
             eAcceptedPIN = E_PIN.NULL;
           
@@ -98,22 +100,22 @@ namespace Welvirix.Utilities.Keypads
                 {
                     case E_PIN.CALIBRATION:
                         NorleVel.Program.Instrument.GetUserCalPIN(out configuredCalibrationPIN);
-                        if (actualPIN == configuredCalibrationPIN || actualPIN == SKELETON_PIN)
+                        if (actualPIN == configuredCalibrationPIN || actualPIN == config.Get(ref config.SettingsTable, SKELETON_PIN, null))
                         {
                             eAcceptedPIN = E_PIN.CALIBRATION;
                             bCorrectPIN = true;
                         }
-                        else if (actualPIN == CONFIGURATION_PIN)
+                        else if (actualPIN == config.Get(ref config.SettingsTable, CONFIGURATION_PIN, null))
                         {
                             eAcceptedPIN = E_PIN.CONFIGURATION;
                             bCorrectPIN = true;
                         }
-                        else if (actualPIN == ENGINEERING_PIN)
+                        else if (actualPIN == config.Get(ref config.SettingsTable, ENGINEERING_PIN, null))
                         {
                             eAcceptedPIN = E_PIN.ENGINEERING;
                             bCorrectPIN = true;
                         }
-                        else if (actualPIN == SW_UPDATE_PIN)
+                        else if (actualPIN == config.Get(ref config.SettingsTable, SW_UPDATE_PIN, null))
                         {
                             eAcceptedPIN = E_PIN.UPGRADE;
                             bCorrectPIN = true;
