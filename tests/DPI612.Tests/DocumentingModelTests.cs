@@ -77,6 +77,22 @@ namespace DPI612.Tests
         }
 
         [Fact]
+        public void AProcedureFailsWhenAnyChannelFails()
+        {
+            DuciProcFile proc = new DuciProcFile(3);
+            proc.m_ResultState = E_DOC_RESULT_STATE.AS_FOUND;
+            E_DOC_RESULT_TYPE[] points = { E_DOC_RESULT_TYPE.FAIL, E_DOC_RESULT_TYPE.PASS };
+            for (int i = 0; i < points.Length; i++)
+            {
+                proc.m_Results[i].m_bInUse = true;
+                proc.m_Results[i].AddTestPointResult(E_DOC_RESULT_STATE.AS_FOUND, 5.0, 12.0, 0.0,
+                    E_DOC_CALC_TYPE.PERCENT_SPAN, points[i], 5.0, 0.0);
+            }
+            proc.CheckProcResults();
+            Assert.Equal(E_DOC_RESULT_TYPE.FAIL, proc.GetResult());    // the first channel failed, the second passed
+        }
+
+        [Fact]
         public void ProcedureLinesAreParsed()
         {
             DuciProcCmd ta = new DuciProcCmd("TA1=4,20,mA,0,10,bar,0,0,1.0,0.5");

@@ -1107,6 +1107,7 @@ namespace Welvirix.Doc
 					return m_AsLeftSwitchResult.GetResult();
 				}
 			}
+			E_DOC_RESULT_TYPE result = E_DOC_RESULT_TYPE.FAIL;
 			for( int i = 0; i < m_Results.Count; i++ )
 			{
 				if( m_Results[i].m_bInUse )
@@ -1117,12 +1118,17 @@ namespace Welvirix.Doc
 						{
 							if( !m_Results[i].m_bAsFoundAdjust )
 							{
-								return E_DOC_RESULT_TYPE.PASS;
+								if( result != E_DOC_RESULT_TYPE.ADJUST )
+									result = E_DOC_RESULT_TYPE.PASS;
 							}
 							else
 							{
-								return E_DOC_RESULT_TYPE.ADJUST;
+								result = E_DOC_RESULT_TYPE.ADJUST;
 							}
+						}
+						else
+						{
+							return E_DOC_RESULT_TYPE.FAIL;
 						}
 					}
 					else
@@ -1131,17 +1137,22 @@ namespace Welvirix.Doc
 						{
 							if( !m_Results[i].m_bAsLeftAdjust )
 							{
-								return E_DOC_RESULT_TYPE.PASS;
+								if( result != E_DOC_RESULT_TYPE.ADJUST )
+									result = E_DOC_RESULT_TYPE.PASS;
 							}
 							else
 							{
-								return E_DOC_RESULT_TYPE.ADJUST;
+								result = E_DOC_RESULT_TYPE.ADJUST;
 							}
+						}
+						else
+						{
+							return E_DOC_RESULT_TYPE.FAIL;
 						}
 					}
 				}
 			}
-			return E_DOC_RESULT_TYPE.FAIL;
+			return result;
 		}
 
 		internal void CheckProcResults()
