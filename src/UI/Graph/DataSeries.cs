@@ -166,7 +166,7 @@ namespace UI.Graph
         {
             // RectangleF(Single, Single, Single, Single)
             // Initializes a new instance of the RectangleF structure with the specified location and size.
-            RectangleF tmp = new RectangleF((float)xMax, (float)yMax, (float)(yMax - yMin), (float)(xMax - xMin));
+            RectangleF tmp = new RectangleF((float)xMin, (float)yMin, (float)(xMax - xMin), (float)(yMax - yMin));
 
 
             return tmp;
