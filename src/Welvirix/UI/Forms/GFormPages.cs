@@ -80,6 +80,8 @@ namespace Welvirix.UI.Forms
                     pageNo--;
             }
 
+            if (pageNo > MainPagePanel.Children.Count - 1)
+                pageNo = MainPagePanel.Children.Count - 1;
             if (pageNo < 0)
                 pageNo = 0;
 
