@@ -363,6 +363,12 @@ namespace DPI612.Tests
             Assert.Equal(sOld, p.Run(() => UserPin()));
 
             p.Tap("CHANGE CAL PIN");
+            p.Keypad<PINEntryForm>();
+            p.Keypad<PINEntryForm>();                   // OK twice with no digits: not set
+            Assert.Contains(DInstrument.Translate("ID_PINS_ARE_DIFFERENT"), p.Answer("ID_OK"));
+            Assert.Equal(sOld, p.Run(() => UserPin()));
+
+            p.Tap("CHANGE CAL PIN");
             p.Keypad<PINEntryForm>(sNew.Select(c => c.ToString()).ToArray());
             p.Keypad<PINEntryForm>(sNew.Select(c => c.ToString()).ToArray());
             p.Answer("ID_OK");

@@ -172,7 +172,7 @@ namespace Welvirix.Utilities.Keypads
 
         private void NewPINSecondEntry()
         {
-            if (actualPIN == sSavedPIN)
+            if (actualPIN == sSavedPIN && actualPIN.Length == lengthLimit)
             {
                 if (NewPIN == E_PIN.CALIBRATION)
                 {
@@ -183,7 +183,7 @@ namespace Welvirix.Utilities.Keypads
             }
             else
             {
-                //PINs not the same
+                //PINs not the same, or not all four digits given
                 GMessageBox.ShowDialog("ID_PINS_ARE_DIFFERENT", "ID_NOT_SET", GMessageBoxButtons.OK, GMessageBoxIcon.Error);
                 this.DialogResult = DialogResult.Cancel;
                 NorleVel.Program.navigationRemoveFromTop(false);
